@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Removes every Collider below this object at any depth, leaving this object's own collider in
+/// place.
+/// </summary>
+public class DestroyChildColliders : MonoBehaviour
+{
+    void Start()
+    {
+        Transform parent = transform;
+        DestroyChildCollidersRecursive(parent);
+    }
+
+    void DestroyChildCollidersRecursive(Transform parent)
+    {
+        foreach (Transform child in parent)
+        {
+            Collider collider = child.GetComponent<Collider>();
+            if (collider != null)
+            {
+                // Destroy is deferred to the end of the frame, so the traversal is not affected by
+                // the removal.
+                Destroy(collider);
+            }
+
+            // Recursion covers grandchildren, since iterating a Transform yields only direct
+            // children.
+            DestroyChildCollidersRecursive(child);
+        }
+    }
+}
