@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 
 /// <summary>
 /// Each object has a group of three controls, and only one is shown at a time: the dissolve button

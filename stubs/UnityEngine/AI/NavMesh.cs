@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.AI, plainly: the NavMesh is the ground plane y = 0, and an agent walks
+// straight to its destination at its speed and stops at its stopping distance.
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+        private Vector3 destination;
+        private bool hasPath;
+
+        public float speed = 3.5f;
+        public float stoppingDistance;
+        public bool isStopped;
+        public Vector3 velocity { get; private set; }
+
+        /// <summary>Enabled, active and standing on the ground plane.</summary>
+        public bool isOnNavMesh => isActiveAndEnabled && Mathf.Abs(transform.position.y) < 0.5f;
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!isOnNavMesh)
+                return false;
+            destination = new Vector3(target.x, 0f, target.z);
+            hasPath = true;
+            return true;
+        }
+
+        internal void Step(float deltaTime)
+        {
+            velocity = Vector3.zero;
+            if (!enabled || !isOnNavMesh || !hasPath || isStopped)
+                return;
+            Vector3 position = transform.position;
+            Vector3 to = destination - new Vector3(position.x, 0f, position.z);
+            if (to.magnitude <= stoppingDistance)
+                return;
+            Vector3 next = Vector3.MoveTowards(position, new Vector3(destination.x, position.y, destination.z), speed * deltaTime);
+            velocity = (next - position) / deltaTime;
+            transform.position = next;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine.Animator: it keeps its parameters and a current state, which Play and
+// CrossFade set, and the time spent in it; the current clip is named after the state and lasts a
+// second. No state machine runs: the host plays states and delivers animation events.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+
+        /// <summary>Time in the state over the clip's length of one second.</summary>
+        public float normalizedTime { get; internal set; }
+
+        public bool IsName(string name) => state == name;
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        private string state = "Idle";
+        private float stateTime;
+
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
+
+        public void Play(string stateName)
+        {
+            state = stateName;
+            stateTime = 0f;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            new AnimatorStateInfo { state = state, normalizedTime = stateTime };
+
+        internal void Step(float deltaTime)
+        {
+            if (enabled)
+                stateTime += deltaTime;
+        }
+    }
+}

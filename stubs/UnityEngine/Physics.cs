@@ -1,0 +1,165 @@
+// Stand-in for Unity's physics, plainly: colliders are their simple shapes (box, sphere, capsule as its
+// bounds), casts test the enabled ones against a layer mask, and the ground is the plane y = 0.
+// Contacts are not computed: the host sends OnTriggerEnter and the other messages.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+
+        /// <summary>The world-space box the shape fills; a sphere overrides it with its own test.</summary>
+        internal virtual (Vector3 min, Vector3 max) Box() => BoxOf(Vector3.zero, Vector3.one);
+
+        internal (Vector3 min, Vector3 max) BoxOf(Vector3 center, Vector3 size)
+        {
+            Vector3 min = Vector3.positiveInfinity, max = -Vector3.positiveInfinity;
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+                Vector3 p = transform.TransformPoint(center + Vector3.Scale(corner, size));
+                min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+                max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+            }
+            return (min, max);
+        }
+
+        /// <summary>Where a ray from outside the shape, grown by radius, first meets it; false from inside.</summary>
+        internal virtual bool Cast(Vector3 origin, Vector3 direction, float radius, out float distance)
+        {
+            (Vector3 min, Vector3 max) = Box();
+            Vector3 grow = Vector3.one * radius;
+            min -= grow;
+            max += grow;
+            distance = 0f;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
+                float d = axis == 0 ? direction.x : axis == 1 ? direction.y : direction.z;
+                float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
+                float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+                if (Math.Abs(d) < 1e-8f)
+                {
+                    if (o < lo || o > hi)
+                        return false;
+                    continue;
+                }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far && near > 0f;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+
+        internal override (Vector3 min, Vector3 max) Box() => BoxOf(center, size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+
+        internal override bool Cast(Vector3 origin, Vector3 direction, float castRadius, out float distance)
+        {
+            Vector3 s = transform.lossyScale;
+            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) + castRadius;
+            Vector3 toCenter = transform.TransformPoint(center) - origin;
+            float along = Vector3.Dot(toCenter, direction);
+            float off = toCenter.sqrMagnitude - along * along;
+            distance = along - (float)Math.Sqrt(Math.Max(0f, r * r - off));
+            return toCenter.sqrMagnitude > r * r && off <= r * r && along > 0f;
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public float height = 2f;
+
+        internal override (Vector3 min, Vector3 max) Box() =>
+            BoxOf(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
+    }
+
+    public class MeshCollider : Collider
+    {
+    }
+
+    public class Rigidbody : Component
+    {
+        public bool isKinematic;
+        public bool useGravity = true;
+        public bool freezeRotation;
+        public Vector3 linearVelocity;
+
+        /// <summary>The fixed step: gravity, then the move by the velocity, stopped by the ground.</summary>
+        internal void Step(float deltaTime)
+        {
+            if (isKinematic)
+                return;
+            if (useGravity)
+                linearVelocity += new Vector3(0f, -9.81f, 0f) * deltaTime;
+            Vector3 p = transform.position + linearVelocity * deltaTime;
+            if (p.y < 0f)
+            {
+                p.y = 0f;
+                linearVelocity.y = 0f;
+            }
+            transform.position = p;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public float distance;
+        public Collider collider;
+        public Transform transform => collider != null ? collider.transform : null;
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+
+        public static implicit operator int(LayerMask mask) => mask.value;
+        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
+    }
+
+    public static class Physics
+    {
+        /// <summary>Every layer but Ignore Raycast (2), as in the engine.</summary>
+        public const int DefaultRaycastLayers = ~(1 << 2);
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) =>
+            Cast(start, end - start, 0f, out hitInfo, (end - start).magnitude, DefaultRaycastLayers);
+
+        private static bool Cast(Vector3 origin, Vector3 direction, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero)
+                return false;
+            float best = maxDistance;
+            foreach (Collider c in Host.All<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
+            {
+                if (c.Cast(origin, dir, radius, out float d) && d <= best)
+                {
+                    best = d;
+                    hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
+                }
+            }
+            return hitInfo.collider != null;
+        }
+    }
+}
