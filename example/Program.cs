@@ -5,7 +5,7 @@ public static class Program
 {
     public static int Main()
     {
-        bool ok = EndingScene.Run();
+        bool ok = MainScene.Run() & EndingScene.Run();
         Console.WriteLine(ok ? "done" : "FAILED");
         return ok ? 0 : 1;
     }

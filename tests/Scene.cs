@@ -28,6 +28,15 @@ public abstract class SceneTest
         return c;
     }
 
+    /// <summary>The scene's "GameManager"; the game begins after startDelay seconds.</summary>
+    protected static GameManager1 Manager(float startDelay = 1f)
+    {
+        GameObject go = Make("GameManager");
+        GameManager1 manager = Add<GameManager1>(go, m => m.startDelay = startDelay);
+        Live(go);
+        return manager;
+    }
+
     protected static GameObject Live(GameObject go)
     {
         go.SetActive(true);

@@ -1,0 +1,83 @@
+// The game's main scene: the GameManager, spawn and console points, and the masters that fill the
+// level with their (blank placeholder) prefabs.
+using System.Linq;
+using UnityEngine;
+
+public static class MainScene
+{
+    private static readonly string[] Masters =
+        { "GemMaster", "CrateMaster", "BatteryMaster", "HealMaster", "RaderMaster", "ConsoleMaster", "DummyMaster" };
+
+    /// <summary>An object made inactive at a position, to get its components before it starts.</summary>
+    public static GameObject Object(string name, string tag = "Untagged", Vector3 position = default, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(parent != null);
+        go.tag = tag;
+        if (parent != null)
+            go.transform.SetParent(parent, false);
+        go.transform.position = position;
+        return go;
+    }
+
+    private static GameObject Prefab(string name, string tag)
+    {
+        GameObject prefab = Host.Prefab(name);
+        prefab.tag = tag;
+        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        return prefab;
+    }
+
+    private static void Master(string name, params GameObject[] resources)
+    {
+        GameObject go = Object(name);
+        go.AddComponent<ResourceMaster>().resources = resources;
+        go.SetActive(true);
+    }
+
+    public static bool Run()
+    {
+        Host.Reset();
+        Program.Say("main scene");
+        GameObject managerObject = Object("GameManager");
+        GameManager1 manager = managerObject.AddComponent<GameManager1>();
+        managerObject.SetActive(true);
+        for (int i = 0; i < 12; i++)
+        {
+            Quaternion around = Quaternion.Euler(0f, i * 30f, 0f);
+            Object("SpawnPoint", "SpawnPoint", around * new Vector3(0f, 0f, 30f + 10f * (i % 3))).SetActive(true);
+            if (i % 3 == 0)
+                Object("ConsolePoint", "ConsolePoint", around * new Vector3(0f, 0f, 15f)).SetActive(true);
+        }
+
+        GameObject crate = Prefab("Crate", "Crate");
+        crate.AddComponent<Crate>();
+        GameObject heal = Host.Prefab("HealBox");
+        GameObject healBox = Prefab("Box", "Heal");
+        healBox.transform.SetParent(heal.transform, false);
+        healBox.AddComponent<HealBox>();
+        GameObject rader = Prefab("Rader", "Rader");
+        rader.AddComponent<RaderCol>();
+        GameObject dummy = Host.Prefab("Dummy");
+        dummy.tag = "Dummy";
+        dummy.AddComponent<DummyRobo>();
+        Master("GemMaster", Prefab("Gem", "Gem"));
+        Master("CrateMaster", crate);
+        Master("BatteryMaster", Prefab("Battery", "Bat"));
+        Master("HealMaster", heal);
+        Master("RaderMaster", rader);
+        Master("ConsoleMaster", Prefab("Console", "Console"));
+        Master("DummyMaster", dummy);
+
+        while (!manager.GameStart())
+            Host.Run(1);
+        Program.Say("the game starts");
+        foreach (string name in Masters)
+        {
+            Transform master = GameObject.Find(name).transform;
+            string kinds = string.Join(", ", master.Cast<Transform>().GroupBy(t => t.name).Select(g => $"{g.Count()} {g.Key}"));
+            Program.Say($"{name} spawned {kinds}");
+        }
+        return Masters.All(name => GameObject.Find(name).transform.childCount > 0);
+    }
+}
