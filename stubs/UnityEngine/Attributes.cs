@@ -1,5 +1,5 @@
 // Stand-in for the Unity attributes that the scripts carry; only SerializeField has an effect here
-// (Instantiate copies such fields).
+// (Instantiate copies such fields). The others are for the editor.
 using System;
 
 namespace UnityEngine
@@ -23,5 +23,19 @@ namespace UnityEngine
         public AddComponentMenu(string menuName)
         {
         }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string menuName { get; set; }
     }
 }

@@ -1,12 +1,18 @@
-// Stand-in for UnityEngine.Object: names, Unity's "== null" for destroyed objects, deferred Destroy
-// and Instantiate, which clones an object with its children and components.
+// Stand-in for UnityEngine.Object: names, Unity's "== null" for destroyed objects, deferred Destroy,
+// Instantiate, which clones an object with its children and components, and FindObjectsByType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
+    public enum FindObjectsSortMode
+    {
+        None
+    }
+
     public class Object
     {
         private string objectName;
@@ -40,6 +46,10 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+
+        /// <summary>The live components of type T on the scene's active objects.</summary>
+        public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object =>
+            Host.All<Component>().OfType<T>().ToArray();
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 

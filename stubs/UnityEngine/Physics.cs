@@ -144,6 +144,12 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) =>
             Cast(start, end - start, 0f, out hitInfo, (end - start).magnitude, DefaultRaycastLayers);
 
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+            Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask);
+
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+            Cast(origin, direction, radius, out hitInfo, maxDistance, layerMask);
+
         private static bool Cast(Vector3 origin, Vector3 direction, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;

@@ -1,16 +1,31 @@
 // Stand-in for UnityEngine.AI, plainly: the NavMesh is the ground plane y = 0, and an agent walks
-// straight to its destination at its speed and stops at its stopping distance.
+// straight to its destination at its speed and stops at its stopping distance. Paths are computed at
+// once, so none is ever pending.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        private Vector3 destination;
+        private Vector3 goal;
         private bool hasPath;
 
         public float speed = 3.5f;
         public float stoppingDistance;
+        public float radius = 0.5f;
         public bool isStopped;
         public Vector3 velocity { get; private set; }
+
+        /// <summary>Setting it is SetDestination.</summary>
+        public Vector3 destination
+        {
+            get => goal;
+            set => SetDestination(value);
+        }
+
+        /// <summary>The distance left to the destination on the ground plane; 0 without a path.</summary>
+        public float remainingDistance =>
+            hasPath ? Vector3.Distance(new Vector3(transform.position.x, 0f, transform.position.z), goal) : 0f;
+
+        public bool pathPending => false;
 
         /// <summary>Enabled, active and standing on the ground plane.</summary>
         public bool isOnNavMesh => isActiveAndEnabled && Mathf.Abs(transform.position.y) < 0.5f;
@@ -19,7 +34,7 @@ namespace UnityEngine.AI
         {
             if (!isOnNavMesh)
                 return false;
-            destination = new Vector3(target.x, 0f, target.z);
+            goal = new Vector3(target.x, 0f, target.z);
             hasPath = true;
             return true;
         }
@@ -30,10 +45,10 @@ namespace UnityEngine.AI
             if (!enabled || !isOnNavMesh || !hasPath || isStopped)
                 return;
             Vector3 position = transform.position;
-            Vector3 to = destination - new Vector3(position.x, 0f, position.z);
+            Vector3 to = goal - new Vector3(position.x, 0f, position.z);
             if (to.magnitude <= stoppingDistance)
                 return;
-            Vector3 next = Vector3.MoveTowards(position, new Vector3(destination.x, position.y, destination.z), speed * deltaTime);
+            Vector3 next = Vector3.MoveTowards(position, new Vector3(goal.x, position.y, goal.z), speed * deltaTime);
             velocity = (next - position) / deltaTime;
             transform.position = next;
         }
