@@ -24,7 +24,7 @@ public static class MainScene
     {
         GameObject prefab = Host.Prefab(name);
         prefab.tag = tag;
-        prefab.AddComponent<BoxCollider>().isTrigger = true;
+        prefab.AddComponent<SphereCollider>().isTrigger = true;
         return prefab;
     }
 
@@ -69,6 +69,9 @@ public static class MainScene
         Master("ConsoleMaster", Prefab("Console", "Console"));
         Master("DummyMaster", dummy);
 
+        PlayerScene.Camera(Vector3.zero);
+        GameObject player = PlayerScene.Player(Vector3.zero);
+
         while (!manager.GameStart())
             Host.Run(1);
         Program.Say("the game starts");
@@ -78,6 +81,14 @@ public static class MainScene
             string kinds = string.Join(", ", master.Cast<Transform>().GroupBy(t => t.name).Select(g => $"{g.Count()} {g.Key}"));
             Program.Say($"{name} spawned {kinds}");
         }
-        return Masters.All(name => GameObject.Find(name).transform.childCount > 0);
+
+        var play = new Play(player, manager);
+        play.Walk(new Vector3(0f, 0f, 1f), 0.5f);
+        Transform gem = GameObject.FindGameObjectsWithTag("Gem").OrderBy(g => Vector3.Distance(g.transform.position, player.transform.position)).First().transform;
+        Program.Say($"heads for the gem at {gem.position}");
+        play.Walk(gem.position - player.transform.position, 3f, () => manager.gems > 0);
+        play.Jump();
+        play.Attack();
+        return Masters.All(name => GameObject.Find(name).transform.childCount > 0) && manager.gems > 0;
     }
 }

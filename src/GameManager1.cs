@@ -160,6 +160,22 @@ public class GameManager1 : MonoBehaviour
         batteries++;
     }
 
+    /// <summary>
+    /// A heal box picked up by the player gives back 30 health.
+    /// </summary>
+    public void HealBox()
+    {
+        GameObject.FindGameObjectWithTag("Player").GetComponent<SimplePlayerHealth>().HPPlus(30f);
+    }
+
+    /// <summary>
+    /// The robot ally's heal gives back 10 health.
+    /// </summary>
+    public void PlayerHeal()
+    {
+        GameObject.FindGameObjectWithTag("Player").GetComponent<SimplePlayerHealth>().HPPlus(10f);
+    }
+
     public void ConsoleOn()
     {
         consoles++;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ThirdPersonCameraWithLockOn;
-using TMPro;
 using UnityEngine.UI; // UIを扱うのに必要。 
 using Tiny;
 
@@ -1016,14 +1015,14 @@ bool IsPlayerIdle()
             Invoke("DamageDelay", 0.3f);
         }
 
-        // EShield contact deals a flat 5. damageOnce is never cleared here, so it depends on
-        // another hit's DamageDelay to reset.
+        // EShield contact deals a flat 5, and the hit lock clears 0.3 s later as for GSword.
         if (other.gameObject.tag == "EShield" && !damageOnce && !shieldOK)
         {
             damageOnce = true;
 
             gameObject.GetComponent<SimplePlayerHealth>().TakeDamage2(transform.position, transform.position, 5f, other, null);
             anim.SetTrigger("Damage");
+            Invoke("DamageDelay", 0.3f);
         }
 
         if (other.gameObject.tag == "Console" && !consoleOn)

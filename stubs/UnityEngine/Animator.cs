@@ -5,6 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public class RuntimeAnimatorController : Object
+    {
+    }
+
     public struct AnimatorStateInfo
     {
         internal string state;
@@ -21,8 +25,17 @@ namespace UnityEngine
         private string state = "Idle";
         private float stateTime;
 
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public bool applyRootMotion;
+
         public void SetBool(string name, bool value) => parameters[name] = value;
+
+        /// <summary>A bool or a trigger; a trigger stays set, as no transition consumes it here.</summary>
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
+
+        public void SetTrigger(string name) => parameters[name] = true;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
 
         public void Play(string stateName)
         {

@@ -38,4 +38,9 @@ namespace UnityEngine
     {
         public string menuName { get; set; }
     }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
 }

@@ -7,6 +7,15 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
+        public float volume = 1f;
+
         public void PlayOneShot(AudioClip clip) => Host.Sounds.Add(clip);
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f) => Host.Sounds.Add(clip);
+    }
+
+    public static class AudioListener
+    {
+        public static bool pause { get; set; }
     }
 }

@@ -96,12 +96,42 @@ namespace UnityEngine
     {
     }
 
+    public class CharacterController : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public float height = 2f;
+
+        internal override (Vector3 min, Vector3 max) Box() =>
+            BoxOf(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
+    }
+
+    /// <summary>A contact, as the host delivers it with OnCollisionEnter.</summary>
+    public class Collision
+    {
+        public Collision(Collider other) => collider = other;
+
+        public Collider collider { get; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+    }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionY = 4,
+        FreezeRotation = 112
+    }
+
     public class Rigidbody : Component
     {
         public bool isKinematic;
         public bool useGravity = true;
         public bool freezeRotation;
+        public RigidbodyConstraints constraints;
         public Vector3 linearVelocity;
+        public Vector3 angularVelocity;
 
         /// <summary>The fixed step: gravity, then the move by the velocity, stopped by the ground.</summary>
         internal void Step(float deltaTime)
@@ -140,6 +170,12 @@ namespace UnityEngine
     {
         /// <summary>Every layer but Ignore Raycast (2), as in the engine.</summary>
         public const int DefaultRaycastLayers = ~(1 << 2);
+
+        /// <summary>The host's fixed step already runs the physics, as the engine's automatic
+        /// simulation does, which refuses a manual step.</summary>
+        public static void Simulate(float step)
+        {
+        }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) =>
             Cast(start, end - start, 0f, out hitInfo, (end - start).magnitude, DefaultRaycastLayers);

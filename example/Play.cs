@@ -1,0 +1,87 @@
+// The scripted input of the main scene, with the host's part: trigger contacts by nearness,
+// animation events, and a line for each change in the player's state.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Play
+{
+    private readonly GameObject player;
+    private readonly GameManager1 manager;
+    private readonly SimplePlayerHealth health;
+    private readonly HashSet<Collider> touching = new HashSet<Collider>();
+    private string last;
+
+    public Play(GameObject player, GameManager1 manager)
+    {
+        this.player = player;
+        this.manager = manager;
+        health = player.GetComponent<SimplePlayerHealth>();
+    }
+
+    /// <summary>Runs a frame, delivers new trigger contacts with the player, and reports changes.</summary>
+    public void Frame()
+    {
+        Host.Run(1);
+        if (player == null || !player.activeInHierarchy)
+            return;
+        foreach (Collider c in UnityEngine.Object.FindObjectsByType<Collider>(FindObjectsSortMode.None))
+        {
+            bool near = c.enabled && c.transform.root != player.transform &&
+                        Vector3.Distance(c.transform.position, player.transform.position) < 1.5f;
+            if (near && touching.Add(c))
+                player.SendMessage("OnTriggerEnter", c);
+            else if (!near)
+                touching.Remove(c);
+        }
+        string now = $"health {health.PHealth():F0}, level {GameManager1.m_level} exp {manager.exp:F1}, gems {manager.gems}";
+        if (now != last)
+            Program.Say(last = now);
+    }
+
+    public void Run(float seconds, Func<bool> until = null)
+    {
+        for (float t = 0f; t < seconds && !(until?.Invoke() ?? false); t += Time.deltaTime)
+            Frame();
+    }
+
+    /// <summary>Pushes the stick toward a direction (the camera looks along +z) for a while.</summary>
+    public void Walk(Vector3 direction, float seconds, Func<bool> until = null)
+    {
+        Vector3 d = new Vector3(direction.x, 0f, direction.z).normalized;
+        Host.Axis("Horizontal", d.x);
+        Host.Axis("Vertical", d.z);
+        Run(seconds, until);
+        Host.Axis("Horizontal", 0f);
+        Host.Axis("Vertical", 0f);
+        Frame();
+        Program.Say($"player walked to {player.transform.position}");
+    }
+
+    public void Jump()
+    {
+        Host.Press(KeyCode.Joystick1Button1);
+        Host.Release(KeyCode.Joystick1Button1);
+        float top = player.transform.position.y;
+        for (int i = 0; i < 50; i++)
+        {
+            Frame();
+            top = Mathf.Max(top, player.transform.position.y);
+        }
+        Program.Say($"player jumped {top:F1} high and landed at y {player.transform.position.y:F1}");
+    }
+
+    /// <summary>Presses attack; the swing's animation events switch the sword on and off.</summary>
+    public void Attack()
+    {
+        Host.Press(KeyCode.Joystick1Button0);
+        Host.Release(KeyCode.Joystick1Button0);
+        Frame();
+        player.SendMessage("BoxOn");
+        player.SendMessage("SwordP");
+        Program.Say("player swings the sword");
+        Run(0.3f);
+        player.SendMessage("BoxOff");
+        Run(0.2f);
+    }
+}
