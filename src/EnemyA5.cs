@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using System.Collections;
-using TMPro;
 using EnemyAI;
 
 public class EnemyA5 : MonoBehaviour

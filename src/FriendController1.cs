@@ -1,4 +1,3 @@
-using Aura2API;
 using EnemyAI;
 using System;
 using System.Collections;

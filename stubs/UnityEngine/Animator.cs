@@ -9,6 +9,16 @@ namespace UnityEngine
     {
     }
 
+    public class AnimationClip : Object
+    {
+        public float length => 1f;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
+    }
+
     public struct AnimatorStateInfo
     {
         internal string state;
@@ -27,6 +37,7 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
+        public float speed = 1f;
 
         public void SetBool(string name, bool value) => parameters[name] = value;
 
@@ -43,13 +54,18 @@ namespace UnityEngine
             stateTime = 0f;
         }
 
+        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName);
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
+            new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state } } };
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { state = state, normalizedTime = stateTime };
 
         internal void Step(float deltaTime)
         {
             if (enabled)
-                stateTime += deltaTime;
+                stateTime += deltaTime * speed;
         }
     }
 }

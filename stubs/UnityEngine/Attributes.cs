@@ -43,4 +43,13 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute
     {
     }
+
+    /// <summary>AddComponent adds the required components first, as the engine does.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type requiredComponent) => type = requiredComponent;
+
+        internal Type type { get; }
+    }
 }

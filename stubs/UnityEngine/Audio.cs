@@ -8,6 +8,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
+        public float pitch = 1f;
 
         public void PlayOneShot(AudioClip clip) => Host.Sounds.Add(clip);
 

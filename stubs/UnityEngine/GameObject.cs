@@ -93,6 +93,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.type) == null)
+                    AddComponent(required.type);
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             Host.Refresh(this);

@@ -96,11 +96,34 @@ namespace UnityEngine
     {
     }
 
+    [Flags]
+    public enum CollisionFlags
+    {
+        None = 0,
+        Below = 4
+    }
+
     public class CharacterController : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
+
+        /// <summary>Whether the last Move ended on the ground.</summary>
+        public bool isGrounded { get; private set; }
+
+        /// <summary>Moves by motion, stopped by the ground plane y = 0.</summary>
+        public CollisionFlags Move(Vector3 motion)
+        {
+            if (!enabled || !gameObject.activeInHierarchy)
+                return CollisionFlags.None;
+            Vector3 p = transform.position + motion;
+            isGrounded = p.y <= 0f;
+            if (isGrounded)
+                p.y = 0f;
+            transform.position = p;
+            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+        }
 
         internal override (Vector3 min, Vector3 max) Box() =>
             BoxOf(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
@@ -180,8 +203,14 @@ namespace UnityEngine
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) =>
             Cast(start, end - start, 0f, out hitInfo, (end - start).magnitude, DefaultRaycastLayers);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
-            Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
+            int layerMask = DefaultRaycastLayers) => Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask);
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) =>
+            Cast(origin, direction, 0f, out _, maxDistance, DefaultRaycastLayers);
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+            Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, layerMask);
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
             Cast(origin, direction, radius, out hitInfo, maxDistance, layerMask);

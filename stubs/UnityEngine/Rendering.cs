@@ -9,10 +9,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+        public void SetFloat(string name, float value) => values[name] = value;
+        public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        public void SetColor(string name, Color value) => values[name] = value;
+        public Color GetColor(string name) => values.TryGetValue(name, out object v) && v is Color c ? c : default;
     }
 
     public class Renderer : Component
@@ -20,6 +22,13 @@ namespace UnityEngine
         public bool enabled = true;
         /// <summary>This renderer's own materials (Unity makes them instances on first use).</summary>
         public Material[] materials = new Material[0];
+
+        /// <summary>The first material, as sharedMaterial: this renderer's materials are its own.</summary>
+        public Material material
+        {
+            get => sharedMaterial;
+            set => sharedMaterial = value;
+        }
 
         public Material sharedMaterial
         {

@@ -12,7 +12,8 @@ namespace UnityEngine.AI
         public float stoppingDistance;
         public float radius = 0.5f;
         public bool isStopped;
-        public Vector3 velocity { get; private set; }
+        /// <summary>Set by the step to the agent's own motion; a value set from outside lasts until then.</summary>
+        public Vector3 velocity { get; set; }
 
         /// <summary>Setting it is SetDestination.</summary>
         public Vector3 destination
@@ -32,12 +33,14 @@ namespace UnityEngine.AI
 
         public bool SetDestination(Vector3 target)
         {
-            if (!isOnNavMesh)
+            if (!isOnNavMesh || float.IsInfinity(target.x) || float.IsInfinity(target.z))
                 return false;
             goal = new Vector3(target.x, 0f, target.z);
             hasPath = true;
             return true;
         }
+
+        public void ResetPath() => hasPath = false;
 
         internal void Step(float deltaTime)
         {
@@ -51,6 +54,24 @@ namespace UnityEngine.AI
             Vector3 next = Vector3.MoveTowards(position, new Vector3(goal.x, position.y, goal.z), speed * deltaTime);
             velocity = (next - position) / deltaTime;
             transform.position = next;
+        }
+    }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position;
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        /// <summary>The point straight below or above source on the ground plane, if within maxDistance.</summary>
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            bool found = Mathf.Abs(sourcePosition.y) <= maxDistance;
+            hit = new NavMeshHit { position = found ? new Vector3(sourcePosition.x, 0f, sourcePosition.z) : Vector3.positiveInfinity };
+            return found;
         }
     }
 }
