@@ -20,7 +20,7 @@ public static class MainScene
         return go;
     }
 
-    private static GameObject Prefab(string name, string tag)
+    public static GameObject Prefab(string name, string tag)
     {
         GameObject prefab = Host.Prefab(name);
         prefab.tag = tag;
@@ -28,10 +28,14 @@ public static class MainScene
         return prefab;
     }
 
+    /// <summary>A master; the enemy and boss masters get the same prefabs for every city.</summary>
     private static void Master(string name, params GameObject[] resources)
     {
+        if (resources.Length == 0)
+            return;
         GameObject go = Object(name);
-        go.AddComponent<ResourceMaster>().resources = resources;
+        ResourceMaster master = go.AddComponent<ResourceMaster>();
+        master.resources = master.resources2 = master.resources3 = resources;
         go.SetActive(true);
     }
 
@@ -68,6 +72,8 @@ public static class MainScene
         Master("RaderMaster", rader);
         Master("ConsoleMaster", Prefab("Console", "Console"));
         Master("DummyMaster", dummy);
+        Master("EnemyMaster", MeleeEnemies.Prefabs().Concat(Creatures.Prefabs()).Concat(Robots.Prefabs()).ToArray());
+        Master("BossMaster", Bosses.Prefabs());
 
         PlayerScene.Camera(Vector3.zero);
         GameObject player = PlayerScene.Player(Vector3.zero);
