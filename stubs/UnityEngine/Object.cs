@@ -82,6 +82,8 @@ namespace UnityEngine
                 if (pair.Key is Component from && from is not Transform)
                     CopyFields(from, pair.Value, map);
             clone.name = source.name + "(Clone)";
+            // Placed before it wakes, as the engine does.
+            clone.activeSelf = false;
             clone.transform.SetParent(parent, false);
             if (position.HasValue)
             {
@@ -94,6 +96,7 @@ namespace UnityEngine
                 clone.transform.localRotation = source.transform.rotation;
             }
             clone.inScene = true;
+            clone.activeSelf = source.activeSelf;
             Host.Refresh(clone);
             return (Object)map[original];
         }
