@@ -281,9 +281,6 @@ public class FriendController : MonoBehaviour
             enemyTarget = null;
             if (enemyTarget2 == null)
                 StartCoroutine("SearchEnemy"); // 적 찾음
-            // Copies whatever aimTarget2 holds; SearchEnemy writes enemyTarget2 directly, so this
-            // may overwrite its result.
-            enemyTarget2 = aimTarget2;
 
             navMeshAgent.enabled = true;
             anim.SetBool("Walk", true); // 애니메이션 걷기 실행

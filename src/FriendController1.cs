@@ -248,6 +248,7 @@ public class FriendController1 : MonoBehaviour
         }
 
         playerAP1 = GameManager1.attackPoint;
+        playerAP2 = GameManager1.defensePoint;
 
         enemyDP = GameManager1.enemyDefensePoint;
 
@@ -1028,7 +1029,7 @@ public class FriendController1 : MonoBehaviour
             }
 
         }
-        if (other.gameObject.CompareTag("EBSword"))
+        if (other.gameObject.CompareTag("BSword"))
         {
 
             if (damageOnce == false && shieldOK == false)
