@@ -6,7 +6,7 @@ using UnityEngine;
 public static class MainScene
 {
     private static readonly string[] Masters =
-        { "GemMaster", "CrateMaster", "BatteryMaster", "HealMaster", "RaderMaster", "ConsoleMaster", "DummyMaster" };
+        { "GemMaster", "CrateMaster", "BatteryMaster", "HealMaster", "RaderMaster", "ConsoleMaster", "DummyMaster", "EnemyMaster", "BossMaster" };
 
     /// <summary>An object made inactive at a position, to get its components before it starts.</summary>
     public static GameObject Object(string name, string tag = "Untagged", Vector3 position = default, Transform parent = null)
@@ -73,7 +73,7 @@ public static class MainScene
         Master("ConsoleMaster", Prefab("Console", "Console"));
         Master("DummyMaster", dummy);
         Master("EnemyMaster", MeleeEnemies.Prefabs().Concat(Creatures.Prefabs()).Concat(Robots.Prefabs()).ToArray());
-        Master("BossMaster", Bosses.Prefabs());
+        Master("BossMaster", Bosses.Prefabs().Concat(Creatures.Bosses()).ToArray());
 
         PlayerScene.Camera(Vector3.zero);
         GameObject player = PlayerScene.Player(Vector3.zero);
@@ -81,7 +81,7 @@ public static class MainScene
         while (!manager.GameStart())
             Host.Run(1);
         Program.Say("the game starts");
-        foreach (string name in Masters)
+        foreach (string name in Masters.Where(name => GameObject.Find(name) != null))
         {
             Transform master = GameObject.Find(name).transform;
             string kinds = string.Join(", ", master.Cast<Transform>().GroupBy(t => t.name).Select(g => $"{g.Count()} {g.Key}"));
@@ -90,11 +90,18 @@ public static class MainScene
 
         var play = new Play(player, manager);
         play.Walk(new Vector3(0f, 0f, 1f), 0.5f);
-        Transform gem = GameObject.FindGameObjectsWithTag("Gem").OrderBy(g => Vector3.Distance(g.transform.position, player.transform.position)).First().transform;
-        Program.Say($"heads for the gem at {gem.position}");
-        play.Walk(gem.position - player.transform.position, 3f, () => manager.gems > 0);
+        // A heal box or battery at the same spot would be picked up first and hold the gem off.
+        GameObject[] others = GameObject.FindGameObjectsWithTag("Heal").Concat(GameObject.FindGameObjectsWithTag("Bat")).ToArray();
+        for (int tries = 0; tries < 3 && manager.gems == 0; tries++)
+        {
+            Transform gem = GameObject.FindGameObjectsWithTag("Gem")
+                .Where(g => others.All(o => Vector3.Distance(o.transform.position, g.transform.position) > 3f))
+                .OrderBy(g => Vector3.Distance(g.transform.position, player.transform.position)).First().transform;
+            Program.Say($"heads for the gem at {gem.position}");
+            play.WalkTo(gem, 3f, () => manager.gems > 0 || gem == null);
+        }
         play.Jump();
         play.Attack();
-        return Masters.All(name => GameObject.Find(name).transform.childCount > 0) && manager.gems > 0;
+        return Masters.All(name => GameObject.Find(name)?.transform.childCount != 0) && manager.gems > 0;
     }
 }

@@ -28,7 +28,7 @@ public class Play
         foreach (Collider c in UnityEngine.Object.FindObjectsByType<Collider>(FindObjectsSortMode.None))
         {
             bool near = c.enabled && c.transform.root != player.transform &&
-                        Vector3.Distance(c.transform.position, player.transform.position) < 1.5f;
+                        Vector3.Distance(c.transform.position, player.transform.position + Vector3.up) < 1.5f;
             if (near && touching.Add(c))
                 player.SendMessage("OnTriggerEnter", c);
             else if (!near)
@@ -46,12 +46,22 @@ public class Play
     }
 
     /// <summary>Pushes the stick toward a direction (the camera looks along +z) for a while.</summary>
-    public void Walk(Vector3 direction, float seconds, Func<bool> until = null)
+    public void Walk(Vector3 direction, float seconds, Func<bool> until = null) => Walk(() => direction, seconds, until);
+
+    /// <summary>Steers the stick toward a target each frame until it is reached.</summary>
+    public void WalkTo(Transform target, float seconds, Func<bool> until) =>
+        Walk(() => target.position - player.transform.position, seconds, until);
+
+    private void Walk(Func<Vector3> direction, float seconds, Func<bool> until)
     {
-        Vector3 d = new Vector3(direction.x, 0f, direction.z).normalized;
-        Host.Axis("Horizontal", d.x);
-        Host.Axis("Vertical", d.z);
-        Run(seconds, until);
+        for (float t = 0f; t < seconds && !(until?.Invoke() ?? false); t += Time.deltaTime)
+        {
+            Vector3 d = direction();
+            d = new Vector3(d.x, 0f, d.z).normalized;
+            Host.Axis("Horizontal", d.x);
+            Host.Axis("Vertical", d.z);
+            Frame();
+        }
         Host.Axis("Horizontal", 0f);
         Host.Axis("Vertical", 0f);
         Frame();

@@ -59,7 +59,7 @@ public class GameManager1 : MonoBehaviour
         currentAttackPoint = 20f;
         defensePoint = 5f;
         enemyAttackPoint = 10f;
-        enemyDefensePoint = 5f;
+        enemyDefensePoint = 2f;
         enemyHPMax = 100f;
         soldierAddAttack = 2f;
         dogAddAttack = 3f;

@@ -38,12 +38,12 @@ public class FriendController1Tests : CreatureTest
     }
 
     [Theory]
-    [InlineData("BSword", false, 80f)]
+    [InlineData("BSword", false, 77f)]
     [InlineData("BSword", true, 100f)]
-    [InlineData("Mine", true, 80f)]
+    [InlineData("Mine", true, 77f)]
     [InlineData("Particle", false, 98f)]
     [InlineData("Particle", true, 100f)]
-    [InlineData("Gun", true, 85f)]
+    [InlineData("Gun", true, 82f)]
     public void HitsDamageItThroughEnemyHealthOrMeetItsShield(string kind, bool shield, float health) =>
         AssertHit(Creatures.Creature("Creature1"), kind, shield, health);
 

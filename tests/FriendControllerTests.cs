@@ -225,12 +225,12 @@ public class FriendControllerTests : CreatureTest
     }
 
     [Theory]
-    [InlineData("BSword", false, 80f)]
+    [InlineData("BSword", false, 77f)]
     [InlineData("BSword", true, 100f)]
-    [InlineData("Mine", true, 80f)]
+    [InlineData("Mine", true, 77f)]
     [InlineData("Particle", false, 98f)]
     [InlineData("Particle", true, 100f)]
-    [InlineData("Gun", false, 85f)]
+    [InlineData("Gun", false, 82f)]
     [InlineData("Gun", true, 100f)]
     public void HitsDamageItThroughEnemyHealthOrMeetItsShield(string kind, bool shield, float health) =>
         AssertHit(Creatures.Enemy("Enemy2B"), kind, shield, health);

@@ -19,7 +19,17 @@ namespace UnityEngine
         /// <summary>False for a prefab: a root kept out of the scene, whose scripts never run.</summary>
         internal bool inScene;
 
-        public string tag = "Untagged";
+        private string tagField = "Untagged";
+
+        public string tag
+        {
+            get => tagField;
+            set
+            {
+                Host.Retag(this, tagField, value);
+                tagField = value;
+            }
+        }
         public int layer;
 
         public GameObject() : this("New Game Object")
@@ -180,6 +190,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Host.Objects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
+            Host.Tagged(tag).Where(go => go.activeInHierarchy).ToArray();
     }
 }

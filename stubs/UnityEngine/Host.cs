@@ -28,10 +28,13 @@ namespace UnityEngine
         }
 
         private static readonly List<GameObject> objects = new List<GameObject>();
-        private static readonly List<Component> components = new List<Component>();
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        /// <summary>The components by their type, so that the searches by type stay quick.</summary>
+        private static readonly Dictionary<Type, List<Component>> components = new Dictionary<Type, List<Component>>();
         private static readonly List<Pending> invokes = new List<Pending>();
         private static readonly List<Waiting> coroutines = new List<Waiting>();
         private static readonly List<(Object target, double due)> destroys = new List<(Object, double)>();
+        private static readonly Dictionary<string, List<GameObject>> tags = new Dictionary<string, List<GameObject>>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
@@ -52,6 +55,8 @@ namespace UnityEngine
         public static void Reset()
         {
             objects.Clear();
+            tags.Clear();
+            behaviours.Clear();
             components.Clear();
             invokes.Clear();
             coroutines.Clear();
@@ -107,7 +112,8 @@ namespace UnityEngine
             click = clickPending;
             clickPending = null;
 
-            foreach (MonoBehaviour mb in Behaviours())
+            MonoBehaviour[] running = behaviours.ToArray();
+            foreach (MonoBehaviour mb in running)
             {
                 if (!mb.started && mb.isActiveAndEnabled && !mb.destroyed)
                 {
@@ -117,12 +123,12 @@ namespace UnityEngine
             }
 
             Time.deltaTime = Time.fixedDeltaTime;
-            Each("FixedUpdate");
+            Each(running, "FixedUpdate");
             foreach (Rigidbody body in Live<Rigidbody>())
                 body.Step(Time.fixedDeltaTime);
             Time.deltaTime = Time.frameTime;
 
-            Each("Update");
+            Each(running, "Update");
             foreach (NavMeshAgent agent in Live<NavMeshAgent>())
                 agent.Step(Time.deltaTime);
             foreach (Animator animator in Live<Animator>())
@@ -136,8 +142,9 @@ namespace UnityEngine
                     Message(p.owner, p.methodName, null);
             }
 
-            foreach (Waiting w in coroutines.ToArray())
+            for (int i = 0, count = coroutines.Count; i < count; i++)
             {
+                Waiting w = coroutines[i];
                 if (w.coroutine.done)
                     continue;
                 if (w.after != null && !w.after.done || w.frame > Time.frameCount || w.due > now + 1e-6)
@@ -146,8 +153,8 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(w => w.coroutine.done);
 
-            Each("LateUpdate");
-            Each("OnGUI");
+            Each(running, "LateUpdate");
+            Each(running, "OnGUI");
 
             for (int i = 0; i < destroys.Count; i++)
             {
@@ -159,30 +166,62 @@ namespace UnityEngine
                 }
             }
             objects.RemoveAll(o => o.destroyed);
-            components.RemoveAll(c => c.destroyed);
+            foreach (List<GameObject> list in tags.Values)
+                list.RemoveAll(o => o.destroyed);
+            behaviours.RemoveAll(c => c.destroyed);
+            foreach (List<Component> list in components.Values)
+                list.RemoveAll(c => c.destroyed);
             down.Clear();
             click = null;
         }
 
-        private static MonoBehaviour[] Behaviours() => components.OfType<MonoBehaviour>().ToArray();
-
-        private static void Each(string message)
+        private static void Each(MonoBehaviour[] running, string message)
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in running)
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed)
                     Message(mb, message, null);
         }
 
-        private static IEnumerable<T> Live<T>() =>
-            components.OfType<T>().Where(c => !(c as Component).destroyed && (c as Component).gameObject.activeInHierarchy).ToArray();
+        internal static List<T> Live<T>()
+        {
+            var found = new List<T>();
+            foreach (KeyValuePair<Type, List<Component>> pair in components)
+                if (typeof(T).IsAssignableFrom(pair.Key))
+                    foreach (Component c in pair.Value)
+                        if (!c.destroyed && c.gameObject.activeInHierarchy)
+                            found.Add((T)(object)c);
+            return found;
+        }
 
         internal static IEnumerable<GameObject> Objects() => objects.Where(o => !o.destroyed);
 
-        internal static IEnumerable<T> All<T>() where T : Component => Live<T>();
+        internal static void Register(GameObject go)
+        {
+            objects.Add(go);
+            Retag(go, null, go.tag);
+        }
 
-        internal static void Register(GameObject go) => objects.Add(go);
+        /// <summary>The live objects with a tag, kept by tag so that the scripts' searches stay quick.</summary>
+        internal static IEnumerable<GameObject> Tagged(string tag) =>
+            tags.TryGetValue(tag, out List<GameObject> list) ? list : Enumerable.Empty<GameObject>();
 
-        internal static void Register(Component c) => components.Add(c);
+        internal static void Retag(GameObject go, string from, string to)
+        {
+            if (from != null && tags.TryGetValue(from, out List<GameObject> old))
+                old.Remove(go);
+            if (!tags.TryGetValue(to, out List<GameObject> list))
+                tags[to] = list = new List<GameObject>();
+            list.Add(go);
+        }
+
+        internal static void Register(Component c)
+        {
+            if (c is MonoBehaviour mb)
+                behaviours.Add(mb);
+            if (!components.TryGetValue(c.GetType(), out List<Component> list))
+                components[c.GetType()] = list = new List<Component>();
+            list.Add(c);
+        }
 
         /// <summary>Runs Awake, OnEnable and OnDisable on the object and its children as their state asks.</summary>
         internal static void Refresh(GameObject go)

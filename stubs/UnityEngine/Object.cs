@@ -49,7 +49,7 @@ namespace UnityEngine
 
         /// <summary>The live components of type T on the scene's active objects.</summary>
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object =>
-            Host.All<Component>().OfType<T>().ToArray();
+            Host.Live<T>().ToArray();
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 

@@ -222,7 +222,7 @@ namespace UnityEngine
             if (dir == Vector3.zero)
                 return false;
             float best = maxDistance;
-            foreach (Collider c in Host.All<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (Collider c in Host.Live<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 if (c.Cast(origin, dir, radius, out float d) && d <= best)
                 {
