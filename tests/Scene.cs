@@ -1,4 +1,5 @@
 using System;
+using EnemyAI;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,40 @@ public abstract class SceneTest
         GameManager1 manager = Add<GameManager1>(go, m => m.startDelay = startDelay);
         Live(go);
         return manager;
+    }
+
+    /// <summary>An enemy as a spawner clones it (name "Enemy1(Clone)" ...): its animator, voice,
+    /// "Canvas", health HUD prefab with a 200-wide "Bar", a burnable body in each body set, and
+    /// placeholders for its sounds and effects.</summary>
+    protected static EnemyHealth EnemyWithHealth(string name, Vector3 position, string tag = "Enemy")
+    {
+        GameObject go = Make(name, tag: tag);
+        go.transform.position = position;
+        Add<Animator>(go);
+        Add<AudioSource>(go);
+        Make("Canvas", go.transform);
+        GameObject hud = Host.Prefab("healthHUD");
+        hud.AddComponent<HealthBillboardManager>();
+        var bar = new GameObject("Bar", typeof(RectTransform));
+        bar.transform.SetParent(hud.transform, false);
+        ((RectTransform)bar.transform).sizeDelta = new Vector2(200f, 20f);
+        GameObject Body(string body)
+        {
+            GameObject b = Make(body, go.transform);
+            Add<SkinnedMeshRenderer>(b, r => r.materials = new[] { new Material { name = body } });
+            return b;
+        }
+        EnemyHealth health = Add<EnemyHealth>(go, h =>
+        {
+            h.healthHUD = hud;
+            h.enemyBody = new[] { Body("Body") };
+            h.enemyBody2 = new[] { Body("Body2") };
+            h.enemyMat = new Material[1];
+            h.enemyMat2 = new Material[1];
+        });
+        Placeholders.Fill(health);
+        Live(go);
+        return health;
     }
 
     protected static GameObject Live(GameObject go)

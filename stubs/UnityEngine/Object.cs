@@ -106,8 +106,8 @@ namespace UnityEngine
             clone.layer = source.layer;
             clone.activeSelf = source.activeSelf;
             Transform t = source.transform;
-            if (t is RectTransform)
-                clone.ReplaceTransform(new RectTransform());
+            if (t is RectTransform rect)
+                clone.ReplaceTransform(new RectTransform { sizeDelta = rect.sizeDelta });
             clone.transform.localPosition = t.localPosition;
             clone.transform.localRotation = t.localRotation;
             clone.transform.localScale = t.localScale;
