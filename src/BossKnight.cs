@@ -226,6 +226,7 @@ public class BossKnight : MonoBehaviour {
 		anim = GetComponent<Animator> ();
 		navMeshAgent = GetComponent<NavMeshAgent> ();
 		audioSource = GetComponent<AudioSource> ();
+		footS = GetComponent<AudioSource> ();
 		dodgeSystem.SetActive (false);
 		firePoint = transform.Find ("firePoint").gameObject;
 		if(gameObject.CompareTag("Enemy")){
@@ -239,6 +240,9 @@ public class BossKnight : MonoBehaviour {
 			p4=sword.transform.Find("P4").gameObject.transform;
 			trailT=sword2.GetComponent<Tiny.Trail> ();
 			trailT.enabled = false;
+			trails=sword2.GetComponent<TrailsFX.TrailEffect> ();
+			shieldB = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_l/upperarm_l/lowerarm_l/hand_l/Shield").GetComponent<BoxCollider>();
+			footB = transform.Find("root/pelvis/thigh_r/calf_r/foot_r").GetComponent<SphereCollider>();
 		}
 		skin6 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject.GetComponent<MeshRenderer>();
 		skin6.material = bossM3;
@@ -583,7 +587,7 @@ public class BossKnight : MonoBehaviour {
 						}	
 
 				}
-		if(fireOK == false){
+		if(fireOK == false && enemyTarget != null){
 			// Turns toward the target only between attacks, so a committed swing keeps its
 			// heading.
 			Quaternion targetRotation = Quaternion.LookRotation (enemyTarget.position - transform.position);

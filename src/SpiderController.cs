@@ -242,7 +242,7 @@ public class SpiderController : MonoBehaviour
     /// <summary>Game start state from the manager.</summary>
     private bool gameBegin;
     /// <summary>Enables the homing alert sound.</summary>
-    private bool soundOK;
+    private bool soundOK = true;
     private int whichMech;
     /// <summary>Guards a single SearchEnemy coroutine restart.</summary>
     private bool searchOnce;
