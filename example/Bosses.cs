@@ -41,9 +41,10 @@ public static class Bosses
         EnemyHealth boss = Object.FindObjectsByType<EnemyHealth>(FindObjectsSortMode.None).Where(h => h.name == "BossA(Clone)")
             .OrderBy(h => Vector3.Distance(h.transform.position, player.transform.position)).First();
         Program.Say($"the player fights {boss.name}");
-        for (float t = Time.time + seconds; Time.time < t && !boss.KillOnce(); )
+        SimplePlayerHealth health = player.GetComponent<SimplePlayerHealth>();
+        for (float t = Time.time + seconds; Time.time < t && !boss.KillOnce() && health.PHealth() > 0f; )
         {
-            play.Walk(boss.transform.position - player.transform.position, 0.3f);
+            play.WalkTo(boss.transform, 0.3f, () => Vector3.Distance(boss.transform.position, player.transform.position) < 2f);
             play.Attack();
         }
         return boss == null || boss.KillOnce();

@@ -102,6 +102,8 @@ public static class MainScene
         }
         play.Jump();
         play.Attack();
+        Bosses.Fight(play, player, 30f);
+        play.Run(4f);
         return Masters.All(name => GameObject.Find(name)?.transform.childCount != 0) && manager.gems > 0;
     }
 }

@@ -2,6 +2,7 @@
 // animation events, and a line for each change in the player's state.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class Play
@@ -34,7 +35,7 @@ public class Play
             else if (!near)
                 touching.Remove(c);
         }
-        string now = $"health {health.PHealth():F0}, level {GameManager1.m_level} exp {manager.exp:F1}, gems {manager.gems}";
+        string now = $"health {health.PHealth():F0}, level {GameManager1.m_level} exp {manager.exp:F1}, gems {manager.gems}, kills {manager.kills.Sum()}";
         if (now != last)
             Program.Say(last = now);
     }
