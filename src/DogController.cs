@@ -136,6 +136,10 @@ public class DogController : MonoBehaviour
     {
         boxR = clawR.GetComponent<BoxCollider>();
         boxR.enabled = false;
+        boxL = clawL.GetComponent<BoxCollider>();
+        boxL.enabled = false;
+        boxU = clawU.GetComponent<BoxCollider>();
+        boxU.enabled = false;
         // Requires a child named BotMesh holding a SkinnedMeshRenderer, or this throws.
         meshC = transform.Find("BotMesh").gameObject.GetComponent<SkinnedMeshRenderer>();
         rigid = GetComponent<Rigidbody>();

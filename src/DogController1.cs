@@ -141,6 +141,8 @@ public class DogController1 : MonoBehaviour
         boxR.enabled = false;
         boxL = clawL.GetComponent<BoxCollider>();
         boxL.enabled = false;
+        boxU = clawU.GetComponent<BoxCollider>();
+        boxU.enabled = false;
         rigid = GetComponent<Rigidbody>();
         chara = GetComponent<CharacterController>();
         gameManager = GameObject.Find("GameManager");
@@ -160,6 +162,8 @@ public class DogController1 : MonoBehaviour
     protected virtual void Update()
     {
         gameStart = manager.GameStart();
+        // Frozen by a TSword hit, the creature skips everything below until Stop clears stop.
+        if (stop) return;
         if (!inBatTime)
         {
             damageMG = 1f;
@@ -194,6 +198,8 @@ public class DogController1 : MonoBehaviour
         }
 
         playerAP1 = GameManager1.currentAttackPoint;
+        playerAP2 = GameManager1.defensePoint;
+        enemyDP = GameManager1.enemyDefensePoint;
         if (Physics.Raycast(new Ray(transform.position, transform.forward), out var raycastHit2, rayLength, wallLayer))
         {
             frontWall = true;
