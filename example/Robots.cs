@@ -10,8 +10,8 @@ public static class Robots
     /// <summary>The robot looks that GameManager1.RobotType() picks from, types 0 to 3.</summary>
     private const int Types = 4;
 
-    /// <summary>What EnemyMaster spawns.</summary>
-    public static GameObject[] Prefabs() => new GameObject[0];
+    /// <summary>What EnemyMaster spawns: DogController1's creature.</summary>
+    public static GameObject[] Prefabs() => new[] { Creature() };
 
     /// <summary>The enemy base with a Rigidbody for the scripts' landing.</summary>
     private static GameObject Robot(string name, string tag)
