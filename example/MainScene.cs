@@ -77,6 +77,7 @@ public static class MainScene
 
         PlayerScene.Camera(Vector3.zero);
         GameObject player = PlayerScene.Player(Vector3.zero);
+        GameObject ally = UnityEngine.Object.Instantiate(Robots.Ally(), new Vector3(3f, 0f, 0f), Quaternion.identity);
 
         while (!manager.GameStart())
             Host.Run(1);
@@ -104,6 +105,8 @@ public static class MainScene
         play.Attack();
         Bosses.Fight(play, player, 30f);
         play.Run(4f);
+        Transform allyTarget = ally.GetComponent<DogController>().Enemytarget();
+        Program.Say($"the robot ally is at {ally.transform.position}, after {(allyTarget != null ? allyTarget.name : "nothing")}");
         return Masters.All(name => GameObject.Find(name)?.transform.childCount != 0) && manager.gems > 0;
     }
 }

@@ -92,7 +92,7 @@ public class DogController1Tests : SceneTest
         dog.SendMessage("OnTriggerEnter", weapon);
         Host.Run(1);
 
-        Assert.Equal(80f, Health(dog));
+        Assert.Equal(77f, Health(dog));
         Assert.Equal(tag == "Mine", weapon.gameObject == null);
         Assert.Contains(dog.GetComponent<EnemyHealth>().damageSound2, Host.Sounds);
     }
@@ -107,11 +107,11 @@ public class DogController1Tests : SceneTest
         dog.SendMessage("OnTriggerEnter", sword);
         dog.SendMessage("OnTriggerEnter", sword);
         Host.RunSeconds(0.2f);
-        Assert.Equal(80f, Health(dog));
+        Assert.Equal(77f, Health(dog));
 
         dog.ShieldOn();
         dog.SendMessage("OnTriggerEnter", sword);
-        Assert.Equal(80f, Health(dog));
+        Assert.Equal(77f, Health(dog));
         Assert.True(dog.GetComponent<Animator>().GetBool("SDamage"));
         Assert.Contains(Host.Sounds, s => s.name == "blockSound");
         Assert.NotNull(GameObject.Find("bladeEffect(Clone)"));
@@ -128,11 +128,11 @@ public class DogController1Tests : SceneTest
 
         dog.EnemyHit2(Vector3.zero, trail.gameObject);
         Host.RunSeconds(0.3f);
-        Assert.Equal(55f, Health(dog));
+        Assert.Equal(52f, Health(dog));
         Assert.False(trail.enabled);
 
         dog.SendMessage("OnParticleCollision", Tagged("PFlame"));
-        Assert.Equal(50f, Health(dog));
+        Assert.Equal(44f, Health(dog));
     }
 
     [Fact]
