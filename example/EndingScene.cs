@@ -11,32 +11,37 @@ public static class EndingScene
         return go;
     }
 
-    public static bool Run()
+    /// <summary>Builds the scene and returns its EndingManager, which holds the scene's objects.</summary>
+    public static EndingManager Build()
     {
-        Host.Reset();
-        Program.Say("ending scene");
         GameObject player = Object("Player");
         player.transform.position = new Vector3(0f, 0f, 4f);
         player.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        Animator anim = player.AddComponent<Animator>();
+        player.AddComponent<Animator>();
         player.AddComponent<EndingPlayer>();
-        GameObject warpZone = Object("WarpZone");
-        GameObject tire = Object("Tire");
-        GameObject ship = Object("SpaceShip");
-        GameObject endText = Object("EndText");
-        GameObject pushText = Object("PushAnyKeyText");
         GameObject managerObject = Object("EndingManager");
         managerObject.AddComponent<AudioSource>();
         EndingManager manager = managerObject.AddComponent<EndingManager>();
         manager.player = player;
-        manager.warpZone = warpZone;
-        manager.tire = tire;
-        manager.spaceShip = ship;
-        manager.endText = endText;
-        manager.pushAnyKeyText = pushText;
+        manager.warpZone = Object("WarpZone");
+        manager.tire = Object("Tire");
+        manager.spaceShip = Object("SpaceShip");
+        manager.endText = Object("EndText");
+        manager.pushAnyKeyText = Object("PushAnyKeyText");
         manager.buttonSound = new AudioClip { name = "ButtonSound" };
-        foreach (GameObject go in new[] { player, warpZone, tire, ship, endText, pushText, managerObject })
+        foreach (GameObject go in new[] { player, manager.warpZone, manager.tire, manager.spaceShip, manager.endText, manager.pushAnyKeyText, managerObject })
             go.SetActive(true);
+        return manager;
+    }
+
+    public static bool Run()
+    {
+        Host.Reset();
+        Program.Say("ending scene");
+        EndingManager manager = Build();
+        GameObject player = manager.player, warpZone = manager.warpZone, tire = manager.tire, ship = manager.spaceShip;
+        GameObject endText = manager.endText, pushText = manager.pushAnyKeyText;
+        Animator anim = player.GetComponent<Animator>();
 
         bool turning = false, walkEvent = false, walking = false, hidden = false, warpGone = false, tireGone = false;
         bool launched = false, endShown = false, keyPressed = false;

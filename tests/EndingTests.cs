@@ -6,30 +6,11 @@ public class EndingTests : SceneTest
     [Fact]
     public void PlayerTurnsWalksOffAndTheShipLeavesThenAKeyLoadsTitle()
     {
-        GameObject player = Make("Player");
+        EndingManager manager = EndingScene.Build();
+        GameObject player = manager.player, warp = manager.warpZone, tire = manager.tire, ship = manager.spaceShip;
+        GameObject endText = manager.endText, pushText = manager.pushAnyKeyText;
+        Animator anim = player.GetComponent<Animator>();
         player.transform.position = new Vector3(0f, 0f, 5f);
-        Animator anim = Add<Animator>(player);
-        Add<EndingPlayer>(player);
-        GameObject warp = Live(Make("WarpZone"));
-        GameObject tire = Live(Make("Tire"));
-        GameObject ship = Live(Make("SpaceShip"));
-        GameObject endText = Live(Make("EndText"));
-        GameObject pushText = Live(Make("PushAnyKey"));
-        var button = new AudioClip { name = "Button" };
-        GameObject managerObject = Make("EndingManager");
-        Add<AudioSource>(managerObject);
-        Add<EndingManager>(managerObject, m =>
-        {
-            m.player = player;
-            m.warpZone = warp;
-            m.tire = tire;
-            m.spaceShip = ship;
-            m.endText = endText;
-            m.pushAnyKeyText = pushText;
-            m.buttonSound = button;
-        });
-        Live(player);
-        Live(managerObject);
 
         Host.RunSeconds(7.9f);
         Assert.False(endText.activeSelf);
@@ -83,7 +64,7 @@ public class EndingTests : SceneTest
         Host.Run(1);
         Host.Press(KeyCode.Joystick1Button0);
         Host.Run(1);
-        Assert.Equal(new[] { button }, Host.Sounds);
+        Assert.Equal(new[] { manager.buttonSound }, Host.Sounds);
         Host.RunSeconds(1.9f);
         Assert.Null(Host.LoadedScene);
         Host.RunSeconds(0.2f);
