@@ -353,6 +353,7 @@ public class EnemyA2 : MonoBehaviour {
 		chara.enabled = true;
 		}
 		
+		playerAP = GameManager1.currentAttackPoint;
 		master = GameObject.FindGameObjectWithTag("Player");
 		if(gameObject.tag == "Enemy")
 		{
@@ -402,6 +403,7 @@ public class EnemyA2 : MonoBehaviour {
 		
 		// A dead creature has its weapon colliders closed every step so the corpse cannot deal
 		// hits.
+		killOnce = GetComponent<EnemyHealth>().KillOnce();
 		if(killOnce)
 		{
 		swordB.enabled = false;
@@ -553,7 +555,6 @@ public class EnemyA2 : MonoBehaviour {
 					
 					navMeshAgent.SetDestination(enemyTarget.position);
 					
-					UpdateAttack();
 				
 			
 			}

@@ -279,6 +279,7 @@ public class EnemyA3 : MonoBehaviour {
 			aimTarget = null;
 			enemyTarget = null;
 		}
+		playerAP = GameManager1.currentAttackPoint;
 		// The master is looked up again each step, because the Player object can be replaced.
 		master = GameObject.FindGameObjectWithTag("Player");
 		// Friends copy their target's attack and block state, so they react only when that target
@@ -1435,9 +1436,10 @@ public class EnemyA3 : MonoBehaviour {
 		if (damageOnce == false && shieldOK && clipInfo[0].clip.name == "NPS_Warr_shield_block" || damageOnce == false && shieldOK && clipInfo[0].clip.name == "Block" || damageOnce == false && shieldOK && clipInfo[0].clip.name == "BlockIdle" || damageOnce == false && shieldOK && clipInfo[0].clip.name == "ARPG_Halberd_Guard")
 		{
 			damageOnce = true;
+			GameObject useTarget = player;
 			player = null;
 			enemyTarget = null;
-			enemyTarget = player.transform;
+			enemyTarget = useTarget.transform;
 			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP/2, other.gameObject.GetComponent<MeshCollider>(), null);
 			Destroy(smoke, 0.8f);
@@ -1450,9 +1452,10 @@ public class EnemyA3 : MonoBehaviour {
 		{
 			
 			damageOnce = true;
+			GameObject useTarget = player;
 			player = null;
 			enemyTarget = null;
-			enemyTarget = player.transform;
+			enemyTarget = useTarget.transform;
 			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP / 2, other.gameObject.GetComponent<MeshCollider>(), null);
 			Destroy(smoke, 0.8f);

@@ -281,8 +281,7 @@ public class EnemyA4 : MonoBehaviour
             p2 = sword.transform.Find("P2").gameObject.transform;
             p3 = sword.transform.Find("P3").gameObject.transform;
             p4 = sword.transform.Find("P4").gameObject.transform;
-            // Only the branches above assign trails. This line relies on trails already holding a
-            // value when it runs.
+            trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
             
         }
@@ -297,8 +296,7 @@ public class EnemyA4 : MonoBehaviour
             p2 = sword.transform.Find("P2").gameObject.transform;
             p3 = sword.transform.Find("P3").gameObject.transform;
             p4 = sword.transform.Find("P4").gameObject.transform;
-            // Only the branches above assign trails. This line relies on trails already holding a
-            // value when it runs.
+            trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
         if( gameObject.name == "Boss52(Clone)" )
@@ -311,8 +309,7 @@ public class EnemyA4 : MonoBehaviour
             p2 = sword.transform.Find("P2").gameObject.transform;
             p3 = sword.transform.Find("P3").gameObject.transform;
             p4 = sword.transform.Find("P4").gameObject.transform;
-            // Only the branches above assign trails. This line relies on trails already holding a
-            // value when it runs.
+            trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
     }
@@ -423,6 +420,8 @@ public class EnemyA4 : MonoBehaviour
         // These values are copied from the static GameManager1 fields every frame, so changes to
         // them take effect immediately.
         playerAP1 = GameManager1.currentAttackPoint;
+        playerAP = GameManager1.currentAttackPoint;
+        deathAP = deathTime ? 9999 : 1;
         playerAP2 = GameManager1.defensePoint;
         enemyDP = GameManager1.enemyDefensePoint;
         actor = GameObject.FindGameObjectWithTag("Player");
@@ -2349,7 +2348,7 @@ public class EnemyA4 : MonoBehaviour
             player = other.gameObject.transform.root.gameObject;
             enemyTarget = player.transform;
             anim.SetTrigger("Damage");
-            // Damage is playerAP times deathAP. For example, 20 * 1.5 gives 30.
+            // Damage is playerAP times deathAP. For example, 20 * 1 gives 20.
             eneHealth1.TakeDamage(bloodPos, bloodPos, playerAP * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
             // playerA must be set, which happens in FixedUpdate once a Player-tagged object
             // exists.
@@ -2368,7 +2367,7 @@ public class EnemyA4 : MonoBehaviour
 
             GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
             Destroy(fx2, 0.8f);
-            // A guarded hit takes half damage. For example, 20 / 2 * 1.5 gives 15.
+            // A guarded hit takes half damage. For example, 20 / 2 * 1 gives 10.
             eneHealth1.TakeDamage(bloodPos, bloodPos, playerAP / 2 * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
 
 

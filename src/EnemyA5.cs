@@ -578,6 +578,7 @@ groundImage.SetActive(false);
 		
 		bloodPos = this.transform.position + new Vector3(0f, 1f, 0f);
 		playerAP = GameManager1.currentAttackPoint;
+		playerAP2 = GameManager1.defensePoint;
 		if (this.gameObject.tag == "Enemy" && actor != null && player != null)
 		{
 			if (actor.tag == "Player")
