@@ -28,11 +28,14 @@ public static class MainScene
         return prefab;
     }
 
-    /// <summary>A master; the enemy and boss masters get the same prefabs for every city.</summary>
+    /// <summary>A master; the enemy and boss masters get the same prefabs for every city, with the
+    /// engine's part for their animations.</summary>
     private static void Master(string name, params GameObject[] resources)
     {
         if (resources.Length == 0)
             return;
+        foreach (GameObject prefab in resources.Where(r => r.GetComponent<EnemyAI.EnemyHealth>() != null))
+            prefab.AddComponent<EnemyShow>();
         GameObject go = Object(name);
         ResourceMaster master = go.AddComponent<ResourceMaster>();
         master.resources = master.resources2 = master.resources3 = resources;
@@ -103,8 +106,9 @@ public static class MainScene
         }
         play.Jump();
         play.Attack();
-        Bosses.Fight(play, player, 30f);
-        play.Run(4f);
+        foreach (string master in new[] { "EnemyMaster", "BossMaster" })
+            play.Fight(GameObject.Find(master).GetComponentsInChildren<EnemyAI.EnemyHealth>().Where(Play.Hittable)
+                .OrderBy(e => Vector3.Distance(e.transform.position, player.transform.position)).First(), 25f);
         Transform allyTarget = ally.GetComponent<DogController>().Enemytarget();
         Program.Say($"the robot ally is at {ally.transform.position}, after {(allyTarget != null ? allyTarget.name : "nothing")}");
         return Masters.All(name => GameObject.Find(name)?.transform.childCount != 0) && manager.gems > 0;

@@ -46,14 +46,8 @@ public static class MeleeEnemies
         "root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ Neck/Gorhorrid_ Neck1/Gorhorrid_ Neck2/Gorhorrid_ Head/" +
         string.Join("/", Enumerable.Range(1, 8).Select(i => $"Gorhorrid_Tongue_{i}")) + "/Cube";
 
-    /// <summary>
-    /// What the main scene's EnemyMaster spawns: none yet, as with any enemy near the player the
-    /// lock-on camera keeps its velocity and the scripted walk misses its gem; then Enemies().
-    /// </summary>
-    public static GameObject[] Prefabs() => new GameObject[0];
-
-    /// <summary>One of each name that the scripts set up, for the EnemyMaster's lists.</summary>
-    public static GameObject[] Enemies() =>
+    /// <summary>What the main scene's EnemyMaster spawns: one of each name that the scripts set up.</summary>
+    public static GameObject[] Prefabs() =>
         new[] { A2("OrcEnemy"), A2("Boss"), A3("Juggernaut"), A4("Enemy1B"), A5("BossEnemy") };
 
     /// <summary>EnemyA2 on OrcEnemy, Juggernaut or Boss, with the claws it switches while attacking.</summary>

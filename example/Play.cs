@@ -1,5 +1,6 @@
-// The scripted input of the main scene, with the host's part: trigger contacts by nearness,
-// animation events, and a line for each change in the player's state.
+// The scripted input of the main scene, with the host's part: trigger contacts by nearness, the
+// sword trail's hits on the enemy fought, animation events, and a line for each change in the player's state and in
+// the health of the enemy it fights.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,14 +11,18 @@ public class Play
     private readonly GameObject player;
     private readonly GameManager1 manager;
     private readonly SimplePlayerHealth health;
+    private readonly Transform trail;
     private readonly HashSet<Collider> touching = new HashSet<Collider>();
     private string last;
+    private EnemyAI.EnemyHealth foe;
+    private float foeHealth;
 
     public Play(GameObject player, GameManager1 manager)
     {
         this.player = player;
         this.manager = manager;
         health = player.GetComponent<SimplePlayerHealth>();
+        trail = player.transform.Find("SwordTrail");
     }
 
     /// <summary>Runs a frame, delivers new trigger contacts with the player, and reports changes.</summary>
@@ -35,6 +40,13 @@ public class Play
             else if (!near)
                 touching.Remove(c);
         }
+        // The swinging sword's trail hits the enemy the player fights when it is near.
+        EnemyAI.EnemyHealth hit = foe;
+        if (hit != null && Vector3.Distance(trail.position, hit.transform.position) < 2.5f && trail.GetComponent<Collider>().enabled && player.transform.Find(PlayerScene.Hand + "/Sword/Sword").GetComponent<Collider>().enabled)
+            foreach (MonoBehaviour script in hit.GetComponents<MonoBehaviour>())
+                script.GetType().GetMethod("EnemyHit2")?.Invoke(script, new object[] { trail.position, trail.gameObject });
+        if (foe != null && foe.ReturnHealth() != foeHealth)
+            Program.Say($"{foe.name} health {foeHealth = foe.ReturnHealth():F1}{(foe.KillOnce() ? ": it dies" : "")}");
         string now = $"health {health.PHealth():F0}, level {GameManager1.m_level} exp {manager.exp:F1}, gems {manager.gems}, kills {manager.kills.Sum()}";
         if (now != last)
             Program.Say(last = now);
@@ -67,6 +79,23 @@ public class Play
         Host.Axis("Vertical", 0f);
         Frame();
         Program.Say($"player walked to {player.transform.position}");
+    }
+
+    /// <summary>Whether the sword trail can hit an enemy: one of its scripts takes EnemyHit2.</summary>
+    public static bool Hittable(Component enemy) => enemy.GetComponents<MonoBehaviour>().Any(s => s.GetType().GetMethod("EnemyHit2") != null);
+
+    /// <summary>Walks at an enemy and swings until it dies, the player dies or time runs out.</summary>
+    public void Fight(EnemyAI.EnemyHealth enemy, float seconds)
+    {
+        foe = enemy;
+        foeHealth = enemy.ReturnHealth();
+        Program.Say($"the player fights {enemy.name} at {enemy.transform.position}, health {foeHealth:F1}");
+        for (float end = Time.time + seconds; Time.time < end && enemy != null && !enemy.KillOnce() && health.PHealth() > 0f; )
+        {
+            WalkTo(enemy.transform, 0.3f, () => Vector3.Distance(enemy.transform.position, player.transform.position) < 2f);
+            Attack();
+        }
+        Run(4f);
     }
 
     public void Jump()

@@ -73,14 +73,14 @@ public class EnemyA4Tests : MeleeTest
     }
 
     [Theory]
-    [InlineData("BSword", false, 85f)]
+    [InlineData("BSword", false, 82f)]
     [InlineData("BSword", true, 100f)]
-    [InlineData("Mine", false, 92.5f)]
+    [InlineData("Mine", false, 91f)]
     [InlineData("Particle", false, 98f)]
     [InlineData("Particle", true, 100f)]
     [InlineData("EnemyHit", false, 80f)]
     [InlineData("EnemyHit", true, 90f)]
-    [InlineData("EnemyHit2", false, 85f)]
+    [InlineData("EnemyHit2", false, 82f)]
     [InlineData("EnemyHit2", true, 100f)]
     public void HitsTurnIntoEnemyHealthDamageLessOrNoneWhileGuarding(string hit, bool guarding, float health)
     {

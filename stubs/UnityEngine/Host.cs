@@ -182,15 +182,16 @@ namespace UnityEngine
                     Message(mb, message, null);
         }
 
-        internal static List<T> Live<T>()
+        internal static List<T> Live<T>() => Every<T>().Where(c => (c as Component).gameObject.activeInHierarchy).ToList();
+
+        /// <summary>The components of a type, those on inactive objects too; none may be added meanwhile.</summary>
+        internal static IEnumerable<T> Every<T>()
         {
-            var found = new List<T>();
             foreach (KeyValuePair<Type, List<Component>> pair in components)
                 if (typeof(T).IsAssignableFrom(pair.Key))
                     foreach (Component c in pair.Value)
-                        if (!c.destroyed && c.gameObject.activeInHierarchy)
-                            found.Add((T)(object)c);
-            return found;
+                        if (!c.destroyed)
+                            yield return (T)(object)c;
         }
 
         internal static IEnumerable<GameObject> Objects() => objects.Where(o => !o.destroyed);

@@ -11,11 +11,22 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
 
-        /// <summary>The world-space box the shape fills; a sphere overrides it with its own test.</summary>
-        internal virtual (Vector3 min, Vector3 max) Box() => BoxOf(Vector3.zero, Vector3.one);
+        /// <summary>The local box the shape fills; a sphere also has its own cast.</summary>
+        internal virtual (Vector3 center, Vector3 size) Shape() => (Vector3.zero, Vector3.one);
 
-        internal (Vector3 min, Vector3 max) BoxOf(Vector3 center, Vector3 size)
+        /// <summary>Whether the shape may lie within reach of a point: a quick test before a cast.</summary>
+        internal bool Near(Vector3 point, float reach)
         {
+            (Vector3 center, Vector3 size) = Shape();
+            Vector3 s = transform.lossyScale;
+            float scale = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            return (transform.TransformPoint(center) - point).magnitude <= reach + size.magnitude * 0.5f * scale;
+        }
+
+        /// <summary>The world-space box around the shape.</summary>
+        internal (Vector3 min, Vector3 max) Box()
+        {
+            (Vector3 center, Vector3 size) = Shape();
             Vector3 min = Vector3.positiveInfinity, max = -Vector3.positiveInfinity;
             for (int i = 0; i < 8; i++)
             {
@@ -62,13 +73,15 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal override (Vector3 min, Vector3 max) Box() => BoxOf(center, size);
+        internal override (Vector3 center, Vector3 size) Shape() => (center, size);
     }
 
     public class SphereCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
+
+        internal override (Vector3 center, Vector3 size) Shape() => (center, Vector3.one * radius * 2f);
 
         internal override bool Cast(Vector3 origin, Vector3 direction, float castRadius, out float distance)
         {
@@ -88,8 +101,8 @@ namespace UnityEngine
         public float radius = 0.5f;
         public float height = 2f;
 
-        internal override (Vector3 min, Vector3 max) Box() =>
-            BoxOf(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
+        internal override (Vector3 center, Vector3 size) Shape() =>
+            (center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
     }
 
     public class MeshCollider : Collider
@@ -125,8 +138,8 @@ namespace UnityEngine
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
 
-        internal override (Vector3 min, Vector3 max) Box() =>
-            BoxOf(center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
+        internal override (Vector3 center, Vector3 size) Shape() =>
+            (center, new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f));
     }
 
     /// <summary>A contact, as the host delivers it with OnCollisionEnter.</summary>
@@ -222,9 +235,10 @@ namespace UnityEngine
             if (dir == Vector3.zero)
                 return false;
             float best = maxDistance;
-            foreach (Collider c in Host.Live<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0))
+            foreach (Collider c in Host.Every<Collider>())
             {
-                if (c.Cast(origin, dir, radius, out float d) && d <= best)
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Near(origin, best + radius) &&
+                    c.gameObject.activeInHierarchy && c.Cast(origin, dir, radius, out float d) && d <= best)
                 {
                     best = d;
                     hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
