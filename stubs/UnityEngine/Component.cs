@@ -18,11 +18,8 @@ namespace UnityEngine
 
         public bool CompareTag(string value) => gameObject.tag == value;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
@@ -75,14 +72,7 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.methodName == methodName);
 
-        public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-
-        public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => Host.Invoke(this, methodName, time);
-
-        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-
-        public void CancelInvoke() => Host.CancelInvoke(this, null);
     }
 }

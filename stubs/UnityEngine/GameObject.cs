@@ -119,9 +119,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) =>
-            GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -136,17 +133,6 @@ namespace UnityEngine
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform)
                 Collect(child.gameObject, includeInactive, found);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            return default;
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null);
@@ -186,8 +172,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.Tagged(tag).Where(go => go.activeInHierarchy).ToArray();

@@ -37,7 +37,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width => 1920;
-        public static int height => 1080;
     }
 
     public static class GUI

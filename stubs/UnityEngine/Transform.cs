@@ -118,8 +118,6 @@ namespace UnityEngine
 
         public void LookAt(Transform target) => LookAt(target.position);
 
-        public void Translate(Vector3 translation) => position += TransformDirection(translation);
-
         /// <summary>Finds a descendant by a path of child names ("Arm/Hand"), inactive ones included.</summary>
         public Transform Find(string path)
         {
