@@ -40,6 +40,17 @@ public abstract class MeleeTest : SceneTest
 
     protected static BoxCollider Box(GameObject enemy, string tail) => Bone(enemy, tail).GetComponent<BoxCollider>();
 
+    /// <summary>A weapon box starts closed, and its on and off animation events open and close it.</summary>
+    protected static void AssertBoxFollowsEvents(GameObject enemy, string bone, string on, string off)
+    {
+        Host.Run(1);
+        Assert.False(Box(enemy, bone).enabled);
+        enemy.SendMessage(on);
+        Assert.True(Box(enemy, bone).enabled);
+        enemy.SendMessage(off);
+        Assert.False(Box(enemy, bone).enabled);
+    }
+
     private static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
     /// <summary>A tagged object with a trigger box: a weapon, mine or body that reaches the enemy.</summary>
@@ -120,16 +131,8 @@ public class EnemyA2Tests : MeleeTest
     [InlineData("Juggernaut", "Juggernaut_Club2/Cube", "BoxOn", "BoxOff")]
     [InlineData("Boss", "Crassorrid_ R Hand/Cube", "BoxOn", "BoxOff")]
     [InlineData("Boss", "Crassorrid_ L Hand/Cube", "BoxOn2", "BoxOff2")]
-    public void WeaponBoxesStartClosedAndFollowTheirAnimationEvents(string name, string bone, string on, string off)
-    {
-        GameObject enemy = Spawn(MeleeEnemies.A2(name), new Vector3(0f, 0f, 40f));
-        Host.Run(1);
-        Assert.False(Box(enemy, bone).enabled);
-        enemy.SendMessage(on);
-        Assert.True(Box(enemy, bone).enabled);
-        enemy.SendMessage(off);
-        Assert.False(Box(enemy, bone).enabled);
-    }
+    public void WeaponBoxesStartClosedAndFollowTheirAnimationEvents(string name, string bone, string on, string off) =>
+        AssertBoxFollowsEvents(Spawn(MeleeEnemies.A2(name), new Vector3(0f, 0f, 40f)), bone, on, off);
 
     [Theory]
     [InlineData("Idle", 80f, "Damage")]

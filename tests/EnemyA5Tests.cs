@@ -71,16 +71,8 @@ public class EnemyA5Tests : MeleeTest
     [InlineData("Boss", "Gorhorrid_Tongue_8/Cube", "UBoxOn", "UBoxOff")]
     [InlineData("OrcEnemy", "ORK_LeftHand/Shield", "SBoxOn", "SBoxOff")]
     [InlineData("Juggernaut", "Juggernaut_Club2/Cube", "BoxOn", "BoxOff")]
-    public void WeaponBoxesStartClosedAndFollowTheirAnimationEvents(string name, string bone, string on, string off)
-    {
-        GameObject enemy = Spawn(MeleeEnemies.A5(name), new Vector3(0f, 0f, 40f));
-        Host.Run(1);
-        Assert.False(Box(enemy, bone).enabled);
-        enemy.SendMessage(on);
-        Assert.True(Box(enemy, bone).enabled);
-        enemy.SendMessage(off);
-        Assert.False(Box(enemy, bone).enabled);
-    }
+    public void WeaponBoxesStartClosedAndFollowTheirAnimationEvents(string name, string bone, string on, string off) =>
+        AssertBoxFollowsEvents(Spawn(MeleeEnemies.A5(name), new Vector3(0f, 0f, 40f)), bone, on, off);
 
     [Theory]
     [InlineData("BSword", 70f)]

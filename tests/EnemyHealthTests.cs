@@ -9,7 +9,7 @@ public class EnemyHealthTests : SceneTest
 
     public EnemyHealthTests() => manager = Manager();
 
-    private static RectTransform Bar(EnemyHealth enemy) => (RectTransform)enemy.transform.Find("healthHUD(Clone)/Bar");
+    private static RectTransform Bar(EnemyHealth enemy) => (RectTransform)enemy.transform.Find("HealthHUD(Clone)/Bar");
 
     private static void Hit(EnemyHealth enemy, float damage, int kind = 1)
     {

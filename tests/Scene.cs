@@ -48,11 +48,6 @@ public abstract class SceneTest
         Add<Animator>(go);
         Add<AudioSource>(go);
         Make("Canvas", go.transform);
-        GameObject hud = Host.Prefab("healthHUD");
-        hud.AddComponent<HealthBillboardManager>();
-        var bar = new GameObject("Bar", typeof(RectTransform));
-        bar.transform.SetParent(hud.transform, false);
-        ((RectTransform)bar.transform).sizeDelta = new Vector2(200f, 20f);
         GameObject Body(string body)
         {
             GameObject b = Make(body, go.transform);
@@ -61,7 +56,7 @@ public abstract class SceneTest
         }
         EnemyHealth health = Add<EnemyHealth>(go, h =>
         {
-            h.healthHUD = hud;
+            h.healthHUD = EnemyParts.HUD();
             h.enemyBody = new[] { Body("Body") };
             h.enemyBody2 = new[] { Body("Body2") };
             h.enemyMat = new Material[1];
