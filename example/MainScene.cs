@@ -45,6 +45,8 @@ public static class MainScene
     public static bool Run()
     {
         Host.Reset();
+        // The engine seeds its random numbers anew each run; this seed puts a knight among the bosses.
+        Random.InitState(5);
         Program.Say("main scene");
         GameObject managerObject = Object("GameManager");
         GameManager1 manager = managerObject.AddComponent<GameManager1>();
