@@ -82,7 +82,9 @@ public static class MainScene
 
         PlayerScene.Camera(Vector3.zero);
         GameObject player = PlayerScene.Player(Vector3.zero);
-        GameObject ally = UnityEngine.Object.Instantiate(Robots.Ally(), new Vector3(3f, 0f, 0f), Quaternion.identity);
+        GameObject allyPrefab = Robots.Ally();
+        allyPrefab.AddComponent<EnemyShow>();
+        GameObject ally = UnityEngine.Object.Instantiate(allyPrefab, new Vector3(3f, 0f, 0f), Quaternion.identity);
 
         while (!manager.GameStart())
             Host.Run(1);
@@ -94,7 +96,7 @@ public static class MainScene
             Program.Say($"{name} spawned {kinds}");
         }
 
-        var play = new Play(player, manager);
+        var play = new Play(player, manager, ally.GetComponent<DogController>());
         play.Walk(new Vector3(0f, 0f, 1f), 0.5f);
         // A heal box or battery at the same spot would be picked up first and hold the gem off.
         GameObject[] others = GameObject.FindGameObjectsWithTag("Heal").Concat(GameObject.FindGameObjectsWithTag("Bat")).ToArray();
@@ -111,6 +113,8 @@ public static class MainScene
         foreach (string master in new[] { "EnemyMaster", "BossMaster" })
             play.Fight(GameObject.Find(master).GetComponentsInChildren<EnemyAI.EnemyHealth>().Where(Play.Hittable)
                 .OrderBy(e => Vector3.Distance(e.transform.position, player.transform.position)).First(), 25f);
+        // The robot ally fights on until its claws hurt the enemy it goes after.
+        play.Run(20f, () => play.AllyHits > 0);
         Transform allyTarget = ally.GetComponent<DogController>().Enemytarget();
         Program.Say($"the robot ally is at {ally.transform.position}, after {(allyTarget != null ? allyTarget.name : "nothing")}");
         return Masters.All(name => GameObject.Find(name)?.transform.childCount != 0) && manager.gems > 0;

@@ -1,6 +1,7 @@
 // The melee enemies (EnemyA2 to EnemyA5), as prefabs for the main scene's masters: the enemy base
 // with a Rigidbody to fall by, the script, and the weapons that the script finds, by the clone's
-// name, at the bone paths of that prefab's rig.
+// name, at the bone paths of that prefab's rig. An enemy's weapons are tagged GSword and its shields
+// EShield, as the player takes them; a friend's weapons SwordF, as the enemies take them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,16 +55,16 @@ public static class MeleeEnemies
     public static GameObject A2(string name, string tag = "Enemy") =>
         Enemy<EnemyA2>(name, tag, name == "Boss" ? Claws("Crassorrid") : Rigs[name], (a, t) =>
         {
-            a.clawL = Part(t, "ClawL");
-            a.clawR = Part(t, "ClawR");
+            a.clawL = Part(t, "ClawL", Weapon(tag));
+            a.clawR = Part(t, "ClawR", Weapon(tag));
         });
 
     /// <summary>EnemyA3 on OrcEnemy or Juggernaut, or on Boss with its claw fields.</summary>
     public static GameObject A3(string name, string tag = "Enemy") =>
         Enemy<EnemyA3>(name, tag, name == "Boss" ? new string[0] : Rigs[name], (a, t) =>
         {
-            a.leftClaw = Part(t, "ClawL");
-            a.rightClaw = Part(t, "ClawR");
+            a.leftClaw = Part(t, "ClawL", Weapon(tag));
+            a.rightClaw = Part(t, "ClawR", Weapon(tag));
         });
 
     /// <summary>EnemyA4 on one of its named rigs; tagged Friend, on the friend's rig.</summary>
@@ -87,9 +88,12 @@ public static class MeleeEnemies
                 t.gameObject.AddComponent<CapsuleCollider>();
         });
 
-    private static GameObject Part(Transform parent, string path)
+    private static string Weapon(string tag) => tag == "Friend" ? "SwordF" : "GSword";
+
+    private static GameObject Part(Transform parent, string path, string tag)
     {
         GameObject part = Placeholders.Path(parent, path);
+        part.tag = tag;
         part.AddComponent<BoxCollider>().isTrigger = true;
         return part;
     }
@@ -103,8 +107,10 @@ public static class MeleeEnemies
             string path = part.TrimStart('#', '~');
             if (part[0] == '~')
                 Placeholders.Path(prefab.transform, path).AddComponent<Trail>();
+            else if (path.EndsWith("Shield"))
+                Part(prefab.transform, path, tag == "Friend" ? "Untagged" : "EShield");
             else
-                Part(prefab.transform, path);
+                Part(prefab.transform, path, Weapon(tag));
             if (part[0] == '#')
                 foreach (string marker in new[] { "P1", "P2", "P3", "P4" })
                     Placeholders.Path(prefab.transform, path + "/" + marker);

@@ -1,6 +1,7 @@
-// The scripted input of the main scene, with the host's part: trigger contacts by nearness, the
-// sword trail's hits on the enemy fought, animation events, and a line for each change in the player's state and in
-// the health of the enemy it fights.
+// The scripted input of the main scene, with the host's part: trigger contacts by nearness (with the
+// player, and of the ally's claws with the enemy it targets), the sword trail's hits on the enemy
+// fought, animation events, and a line for each hit on the player or by the ally, each change in
+// the player's state and in the health of the enemy it fights.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,32 +14,43 @@ public class Play
     private readonly SimplePlayerHealth health;
     private readonly Transform trail;
     private readonly HashSet<Collider> touching = new HashSet<Collider>();
+    private readonly HashSet<GameObject> clawing = new HashSet<GameObject>();
+    private readonly DogController ally;
+
+    /// <summary>How many of the ally's claw contacts have hurt the enemy it targets.</summary>
+    public int AllyHits { get; private set; }
     private string last;
     private EnemyAI.EnemyHealth foe;
     private float foeHealth;
 
-    public Play(GameObject player, GameManager1 manager)
+    public Play(GameObject player, GameManager1 manager, DogController ally = null)
     {
         this.player = player;
         this.manager = manager;
+        this.ally = ally;
         health = player.GetComponent<SimplePlayerHealth>();
         trail = player.transform.Find("SwordTrail");
     }
 
-    /// <summary>Runs a frame, delivers new trigger contacts with the player, and reports changes.</summary>
+    /// <summary>Runs a frame, delivers new trigger contacts, and reports changes.</summary>
     public void Frame()
     {
         Host.Run(1);
+        if (ally != null)
+            AllyHits += Claws(ally, clawing);
         if (player == null || !player.activeInHierarchy)
             return;
         foreach (Collider c in UnityEngine.Object.FindObjectsByType<Collider>(FindObjectsSortMode.None))
         {
             bool near = c.enabled && c.transform.root != player.transform &&
                         Vector3.Distance(c.transform.position, player.transform.position + Vector3.up) < 1.5f;
+            float before = health.PHealth();
             if (near && touching.Add(c))
                 player.SendMessage("OnTriggerEnter", c);
             else if (!near)
                 touching.Remove(c);
+            if (health.PHealth() < before)
+                Program.Say($"{Owner(c.transform).name}'s {c.name} hits the player");
         }
         // The swinging sword's trail hits the enemy the player fights when it is near.
         EnemyAI.EnemyHealth hit = foe;
@@ -50,6 +62,37 @@ public class Play
         string now = $"health {health.PHealth():F0}, level {GameManager1.m_level} exp {manager.exp:F1}, gems {manager.gems}, kills {manager.kills.Sum()}";
         if (now != last)
             Program.Say(last = now);
+    }
+
+    /// <summary>The character that a part belongs to: its nearest parent with health, or its root.</summary>
+    private static Transform Owner(Transform part) =>
+        part.GetComponent<EnemyAI.EnemyHealth>() != null || part.parent == null ? part : Owner(part.parent);
+
+    /// <summary>
+    /// Delivers the contact of each of the ally's switched-on claws with the body of the enemy it
+    /// targets, once a touch, when the claw is near; touching keeps the claws that touch. Returns
+    /// how many of them hurt it.
+    /// </summary>
+    public static int Claws(DogController ally, HashSet<GameObject> touching)
+    {
+        int hits = 0;
+        Transform target = ally.Enemytarget();
+        foreach (GameObject claw in new[] { ally.clawL, ally.clawR, ally.clawU })
+        {
+            bool near = target != null && claw.GetComponent<Collider>().enabled &&
+                        Vector3.Distance(claw.transform.position, target.position + Vector3.up) < 1.5f;
+            if (!near)
+                touching.Remove(claw);
+            else if (touching.Add(claw))
+            {
+                EnemyAI.EnemyHealth body = target.GetComponent<EnemyAI.EnemyHealth>();
+                float before = body.ReturnHealth();
+                target.SendMessage("OnTriggerEnter", claw.GetComponent<Collider>());
+                if (body.ReturnHealth() != before && ++hits > 0)
+                    Program.Say($"the robot ally's {claw.name} hits {target.name}: health {body.ReturnHealth():F1}");
+            }
+        }
+        return hits;
     }
 
     public void Run(float seconds, Func<bool> until = null)
@@ -87,6 +130,8 @@ public class Play
     /// <summary>Walks at an enemy and swings until it dies, the player dies or time runs out.</summary>
     public void Fight(EnemyAI.EnemyHealth enemy, float seconds)
     {
+        if (health.PHealth() <= 0f)
+            return;
         foe = enemy;
         foeHealth = enemy.ReturnHealth();
         Program.Say($"the player fights {enemy.name} at {enemy.transform.position}, health {foeHealth:F1}");
