@@ -407,6 +407,7 @@ public class DogController : MonoBehaviour
     }
     IEnumerator SearchEnemy()
     {
+        nearDis = 0f;
         GameObject[] monster2 = GameObject.FindGameObjectsWithTag("Dummy");
         monstLen = monster2.Length;
         if (monstLen != 0)
@@ -417,8 +418,6 @@ public class DogController : MonoBehaviour
 
                 tmpDis = Vector3.Distance(foundmon.transform.position, transform.position);
 
-                // nearDis is a field that is never reset, so a later search only takes objects
-                // closer than the best distance seen before.
                 if (nearDis == 0f || nearDis > tmpDis)
 
                 {
@@ -445,6 +444,7 @@ public class DogController : MonoBehaviour
     /// </summary>
     IEnumerator SearchEnemy2()
     {
+        nearDis = 0f;
         GameObject[] monster2 = GameObject.FindGameObjectsWithTag("Enemy");
         monstLen = monster2.Length;
         if (monstLen != 0)
@@ -464,7 +464,6 @@ public class DogController : MonoBehaviour
                     targetObj = foundmon2;//가장 거리상 ㄱ까운 포지션을 가져옴
                 }
             }
-            // When no object beats the stored nearDis, targetObj from an earlier search is kept.
             enemyTarget = targetObj.transform;
 
         }

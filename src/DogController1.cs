@@ -497,6 +497,7 @@ public class DogController1 : MonoBehaviour
 
     private IEnumerator SearchEnemy()
     {
+        nearDis = 0;
         //ダミーロボ
         GameObject[] array = GameObject.FindGameObjectsWithTag("Dummy");
         monstLen = array.Length;
@@ -507,8 +508,6 @@ public class DogController1 : MonoBehaviour
             {
                 var pos = t.transform.position;
                 tmpDis = Vector3.Distance(pos, transform.position);
-                // nearDis is a field and is never reset, so a later search only changes target
-                // when something is closer than the best distance found in an earlier search.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
@@ -526,6 +525,7 @@ public class DogController1 : MonoBehaviour
 
     private IEnumerator SearchEnemy2()
     {
+        nearDis = 0;
         //敵キャラ
         GameObject[] array2 = GameObject.FindGameObjectsWithTag("Enemy");
         monstLen = array2.Length;

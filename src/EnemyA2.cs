@@ -354,6 +354,7 @@ public class EnemyA2 : MonoBehaviour {
 		}
 		
 		playerAP = GameManager1.currentAttackPoint;
+		friendAP = GameManager1.currentAttackPoint;
 		master = GameObject.FindGameObjectWithTag("Player");
 		if(gameObject.tag == "Enemy")
 		{
@@ -906,11 +907,11 @@ public class EnemyA2 : MonoBehaviour {
 
 	/// <summary>
 	/// With a 29 in 30 chance, this picks the nearest Dummy, holds it for 5 seconds, then clears it
-	/// so another search can start. nearDis is a field that is never reset, so later searches only
-	/// replace the target with one closer than the best distance seen so far.
+	/// so another search can start.
 	/// </summary>
 	IEnumerator SearchEnemy()
 	{
+		nearDis = 0;
 		if(Random.Range(0,30) != 0)
 		{
 		
@@ -962,11 +963,11 @@ public class EnemyA2 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Picks the nearest Enemy-tagged object as the target. This shares the same unreset nearDis as
-	/// the other searches.
+	/// Picks the nearest Enemy-tagged object as the target.
 	/// </summary>
 	IEnumerator SearchEnemy3()
 	{
+		nearDis = 0;
 		int find = GameObject.FindGameObjectsWithTag("Enemy").Length;
 		
 		if(Random.Range(0,0) == 0 && find != 0)
@@ -995,6 +996,7 @@ public class EnemyA2 : MonoBehaviour {
 	/// </summary>
 	IEnumerator SearchEnemy4()
 	{
+		nearDis = 0;
 		int find = GameObject.FindGameObjectsWithTag("Friend").Length;
 		
 		
@@ -1391,8 +1393,7 @@ public class EnemyA2 : MonoBehaviour {
 				GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 				Destroy(blade, 0.8f);
 				
-				// A blocked hit takes half damage. With friendAP 20 and enemyDP 8, that is 6 when
-				// blocked and 12 when not.
+				// A blocked hit takes half of friendAP - enemyDP.
 				GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (friendAP-enemyDP)/2, other, null);
 				anim.SetTrigger("SDamage");
 				

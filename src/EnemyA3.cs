@@ -280,6 +280,7 @@ public class EnemyA3 : MonoBehaviour {
 			enemyTarget = null;
 		}
 		playerAP = GameManager1.currentAttackPoint;
+		friendAP = GameManager1.currentAttackPoint;
 		// The master is looked up again each step, because the Player object can be replaced.
 		master = GameObject.FindGameObjectWithTag("Player");
 		// Friends copy their target's attack and block state, so they react only when that target
@@ -781,9 +782,9 @@ public class EnemyA3 : MonoBehaviour {
 	/// </summary>
 	IEnumerator SearchEnemy()
 	{
-		// Roughly 29 in 30 calls pick the nearest Dummy. nearDis is never reset, so later searches
-		// only accept a Dummy closer than the best one found so far. The choice clears after 10
-		// seconds and enemyS is released.
+		nearDis = 0;
+		// Roughly 29 in 30 calls pick the nearest Dummy. The choice clears after 10 seconds and
+		// enemyS is released.
 		if (UnityEngine.Random.Range(0, 30) != 0 && GameObject.FindGameObjectsWithTag("Dummy").Length != 0)
 		{
 			foreach (GameObject target in GameObject.FindGameObjectsWithTag("Dummy"))
@@ -833,8 +834,8 @@ public class EnemyA3 : MonoBehaviour {
 
 	IEnumerator SearchEnemy3()
 	{
-		// Random.Range(0, 0) returns 0, so this branch runs whenever any Enemy exists. It shares
-		// nearDis with the Dummy search.
+		nearDis = 0;
+		// Random.Range(0, 0) returns 0, so this branch runs whenever any Enemy exists.
 		int enemyLength = GameObject.FindGameObjectsWithTag("Enemy").Length;
 		if (UnityEngine.Random.Range(0, 0) == 0 && enemyLength != 0)
 		{
@@ -858,6 +859,7 @@ public class EnemyA3 : MonoBehaviour {
 
 	IEnumerator SearchEnemy4()
 	{
+		nearDis = 0;
 		int enemyLength = GameObject.FindGameObjectsWithTag("Friend").Length;
 		// A 4-in-10 chance to remember the nearest Friend as a secondary target.
 		if (UnityEngine.Random.Range(0, 10) < 4 && enemyLength != 0)
@@ -1336,8 +1338,8 @@ public class EnemyA3 : MonoBehaviour {
         {
 			if (gameObject.tag == "Enemy")
             {
-				// Hit by a friend's sword while blocking takes half damage. With friendAP 20 and
-				// enemyDP 6 that is (20 - 6) / 2 = 7. The attacker becomes this enemy's target.
+				// Hit by a friend's sword while blocking takes half of friendAP - enemyDP. The
+				// attacker becomes this enemy's target.
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK)
 				{
 					damageOnce = true;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using EnemyAI;
 using UnityEngine;
@@ -50,6 +51,30 @@ public class DogControllerTests : SceneTest
         Assert.Equal(near.transform, dog.Enemytarget());
         Assert.InRange(Vector3.Distance(dog.transform.position, near.transform.position), 0f, 7f);
         Assert.Single(Attacks(dog));
+    }
+
+    [Fact]
+    public void AfterKillingACreatureItGoesAfterTheNextOneAndHurtsIt()
+    {
+        GameManager1.enemyHPMax = 10f;
+        GameObject creature = Robots.Creature();
+        EnemyHealth first = Object.Instantiate(creature, new Vector3(0f, 0f, 4f), Quaternion.identity).GetComponent<EnemyHealth>();
+        EnemyHealth second = Object.Instantiate(creature, new Vector3(8f, 0f, 4f), Quaternion.identity).GetComponent<EnemyHealth>();
+        DogController dog = Ally(new Vector3(0f, 0f, 3f), 0);
+        dog.gameObject.AddComponent<EnemyShow>();
+        var touching = new HashSet<GameObject>();
+        bool Fight(System.Func<bool> until)
+        {
+            for (int i = 0; i < 2000 && !until(); i++)
+            {
+                Host.Run(1);
+                Play.Claws(dog, touching);
+            }
+            return until();
+        }
+
+        Assert.True(Fight(first.KillOnce));
+        Assert.True(Fight(() => second.ReturnHealth() < 10f));
     }
 
     [Fact]

@@ -171,6 +171,19 @@ public class EnemyA2Tests : MeleeTest
     }
 
     [Fact]
+    public void ATaggedFriendsSwordHurtsEnemyA2AndEnemyA3ByTheAttackPoint()
+    {
+        GameObject friend = Spawn(MeleeEnemies.A2("OrcEnemy", "Friend"), new Vector3(0f, 0f, 40f));
+        GameObject[] enemies = { Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 42f)), Spawn(MeleeEnemies.A3("OrcEnemy"), new Vector3(100f, 0f, 100f)) };
+        Host.Run(1);
+
+        foreach (GameObject enemy in enemies)
+            enemy.SendMessage("OnTriggerEnter", Box(friend, "ORK_RightHand/Sword/Sword"));
+
+        Assert.All(enemies, enemy => Assert.Equal(100f - GameManager1.currentAttackPoint, Health(enemy)));
+    }
+
+    [Fact]
     public void TaggedFriendItTurnsOnTheNearestEnemy()
     {
         GameObject friend = Spawn(MeleeEnemies.A2("OrcEnemy", "Friend"), new Vector3(0f, 0f, 20f));
