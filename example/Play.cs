@@ -44,13 +44,15 @@ public class Play
         {
             bool near = c.enabled && c.transform.root != player.transform &&
                         Vector3.Distance(c.transform.position, player.transform.position + Vector3.up) < 1.5f;
-            float before = health.PHealth();
             if (near && touching.Add(c))
+            {
+                float before = health.PHealth();
                 player.SendMessage("OnTriggerEnter", c);
+                if (health.PHealth() < before)
+                    Program.Say($"{Owner(c.transform).name}'s {c.name} hits the player");
+            }
             else if (!near)
                 touching.Remove(c);
-            if (health.PHealth() < before)
-                Program.Say($"{Owner(c.transform).name}'s {c.name} hits the player");
         }
         // The swinging sword's trail hits the enemy the player fights when it is near.
         EnemyAI.EnemyHealth hit = foe;
@@ -88,8 +90,11 @@ public class Play
                 EnemyAI.EnemyHealth body = target.GetComponent<EnemyAI.EnemyHealth>();
                 float before = body.ReturnHealth();
                 target.SendMessage("OnTriggerEnter", claw.GetComponent<Collider>());
-                if (body.ReturnHealth() != before && ++hits > 0)
+                if (body.ReturnHealth() != before)
+                {
+                    hits++;
                     Program.Say($"the robot ally's {claw.name} hits {target.name}: health {body.ReturnHealth():F1}");
+                }
             }
         }
         return hits;
