@@ -390,10 +390,10 @@ public class EnemyA4 : MonoBehaviour
         if ( chara.isGrounded)
         {
             // fallTime counts only grounded time and is clamped at 6. After 6 grounded seconds,
-            // this block runs on every grounded frame: it keeps the Rigidbody kinematic and turns
-            // the agent back on.
+            // this block runs on every grounded frame outside a TSword freeze: it keeps the
+            // Rigidbody kinematic and turns the agent back on.
             fallTime += Time.deltaTime;
-            if( fallTime > 6)
+            if( fallTime > 6 && !stop)
             {
                 fallTime = 6;
                 // A Rigidbody component is required on this object, or this line throws once

@@ -120,6 +120,18 @@ public class EnemyA4Tests : MeleeTest
         Assert.False(Bone(warrior, "StopEffect").activeSelf);
     }
 
+    [Fact]
+    public void ATSwordHoldsAChasingWarriorWhereItStands()
+    {
+        GameObject warrior = Spawn(MeleeEnemies.A4("Enemy1B"), new Vector3(0f, 0f, 12f));
+        Host.RunSeconds(6.5f);
+        Vector3 at = warrior.transform.position;
+        warrior.SendMessage("OnTriggerEnter", Thing("TSword"));
+        Host.RunSeconds(2f);
+        Assert.False(Agent(warrior).enabled);
+        Assert.Equal(at, warrior.transform.position);
+    }
+
     [Theory]
     [InlineData("Enemy", "body", true)]
     [InlineData("Enemy", "Untagged", false)]
