@@ -1290,6 +1290,7 @@ public class EnemyA4 : MonoBehaviour
 
     void SearchEnemy()
     {
+        nearDis = 0;
         // Random.Range(0, 30) is non-zero 29 times in 30, so the search usually runs.
         if ( Random.Range(0, 30) != 0)
         {
@@ -1305,9 +1306,7 @@ public class EnemyA4 : MonoBehaviour
                         tmpDis = Vector3.Distance(go.transform.position, transform.position);
                     }
 
-                    // nearDis starts at 0 and works as "no candidate yet". It is never reset in
-                    // these methods, so later calls keep comparing against the nearest distance
-                    // from earlier calls.
+                    // nearDis starts each search at 0, which works as "no candidate yet".
                     if (nearDis == 0 || nearDis > tmpDis)
                     {
                         nearDis = tmpDis;
@@ -1322,6 +1321,7 @@ public class EnemyA4 : MonoBehaviour
 
     void SearchHouse()
     {
+        nearDis = 0;
         if ( Random.Range(0, 30) != 0)
         {
             GameObject[] array = GameObject.FindGameObjectsWithTag("House");
@@ -1384,6 +1384,7 @@ public class EnemyA4 : MonoBehaviour
 
     void SearchEnemy3()
     {
+        nearDis = 0;
         int a = GameObject.FindGameObjectsWithTag("Enemy").Length;
 
         // Random.Range(0, 10) < 7 gives a 7-in-10 chance of choosing the nearest enemy. Otherwise
@@ -2022,9 +2023,7 @@ public class EnemyA4 : MonoBehaviour
             // The extra roll c (0 to 149) can add a forward lunge toward the player (20 in 150) or
             // a back step. FowardDelay clears foward after 0.4 s.
             int c = Random.Range(0, 150);
-            // player.tag is read without a null check. This requires player to be set whenever a
-            // target exists.
-            if ( c < 20 && !foward && !fireOK && !shieldOK   && enemyPos3 > 1.5f && enemyPos3 < 6 && player.tag == "Player" && !leftWalk && !rightWalk && !backWalk && !backWalkL && !backWalkR)
+            if ( c < 20 && !foward && !fireOK && !shieldOK   && enemyPos3 > 1.5f && enemyPos3 < 6 && player != null && player.tag == "Player" && !leftWalk && !rightWalk && !backWalk && !backWalkL && !backWalkR)
             {
                 foward = true;
                 anim.SetTrigger("Foward");
@@ -2044,9 +2043,7 @@ public class EnemyA4 : MonoBehaviour
                 walkOK = false;
                 backWalkL = true;
             }
-            // This uses the same c range as the block above, so a right back step is considered
-            // only when the left one did not start.
-            if (c >= 30 && c < 40 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !backWalk && enemyPos < 2.5f && !backWalkL && !backWalkR && !foward)
+            if (c >= 40 && c < 50 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !backWalk && enemyPos < 2.5f && !backWalkL && !backWalkR && !foward)
             {
                 backPosR = transform.position - transform.forward * Random.Range(2, 4) + transform.right * Random.Range(2, 4);
                 anim.SetBool("Walk", false);
