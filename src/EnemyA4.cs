@@ -832,6 +832,7 @@ public class EnemyA4 : MonoBehaviour
                         else if (enemyPos2 > 15)
                         {
                             walkOK = true;
+                            navMeshAgent.isStopped = false;
                             anim.SetBool("Walk", true);
                             navMeshAgent.SetDestination(actor.transform.position);
                         }

@@ -159,6 +159,16 @@ public class EnemyA4Tests : MeleeTest
     }
 
     [Fact]
+    public void TaggedFriendThatStoppedByThePlayerWalksBackWhenThePlayerIsFarAway()
+    {
+        GameObject friend = Spawn(MeleeEnemies.A4("Warrior", "Friend"), new Vector3(0f, 1f, 20f));
+        Host.RunSeconds(12f);
+        player.transform.position = new Vector3(0f, 0f, -20f);
+        Host.RunSeconds(3f);
+        Assert.True(friend.transform.position.z < 3f);
+    }
+
+    [Fact]
     public void OnceItsHealthIsDeadItStopsAndPlaysDeath()
     {
         GameObject warrior = Spawn(MeleeEnemies.A4("Enemy1B"), new Vector3(0f, 0f, 12f));
