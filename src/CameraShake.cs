@@ -7,6 +7,9 @@ using System.Collections;
 /// </summary>
 public class CameraShake : MonoBehaviour
 {
+    private Vector3 originalPos;
+    private int shakes;
+
     public void Shake(float duration, float magnitude)
     {
         StartCoroutine(DoShake(duration, magnitude));
@@ -14,9 +17,12 @@ public class CameraShake : MonoBehaviour
 
     private IEnumerator DoShake(float duration, float magnitude)
     {
-        // The start offset is captured once, so each frame's jitter is relative to it and never
-        // accumulates; overlapping Shake calls each capture a shaken position.
-        Vector3 originalPos = transform.localPosition;
+        // The start offset is captured by the first of overlapping shakes only, so each frame's
+        // jitter is relative to it and never accumulates.
+        if (shakes++ == 0)
+        {
+            originalPos = transform.localPosition;
+        }
 
         float elapsed = 0.0f;
 
@@ -29,8 +35,11 @@ public class CameraShake : MonoBehaviour
             yield return null;
         }
 
-        // Restoring the captured offset leaves the transform where it started after the last
-        // frame.
-        transform.localPosition = originalPos;
+        // The last shake to end restores the captured offset, so the transform is left where it
+        // started.
+        if (--shakes == 0)
+        {
+            transform.localPosition = originalPos;
+        }
     }
 }

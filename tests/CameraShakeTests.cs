@@ -30,4 +30,19 @@ public class CameraShakeTests : SceneTest
         Host.Run(2);
         Assert.Equal(new Vector3(1f, 2f, 3f), cam.transform.localPosition);
     }
+
+    [Fact]
+    public void AShakeStartedDuringAnotherStillRestoresTheStart()
+    {
+        GameObject cam = Make("Camera");
+        cam.transform.localPosition = new Vector3(1f, 2f, 3f);
+        CameraShake shake = Add<CameraShake>(Live(cam));
+        Host.Run(1);
+
+        shake.Shake(0.2f, 0.5f);
+        Host.Run(3);
+        shake.Shake(0.2f, 0.5f);
+        Host.Run(15);
+        Assert.Equal(new Vector3(1f, 2f, 3f), cam.transform.localPosition);
+    }
 }
