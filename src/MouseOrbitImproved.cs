@@ -51,11 +51,11 @@ public class MouseOrbitImproved : MonoBehaviour {
 			distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
 			
 			RaycastHit hit;
-			// If geometry sits between target and camera, the hit length is subtracted and the
-			// camera moves in front of it. This change persists into the next frame's distance.
+			// If geometry sits between target and camera, the distance becomes the hit length and
+			// the camera moves in front of it. This change persists into the next frame's distance.
 			if (Physics.Linecast (target.position, transform.position, out hit)) 
 			{
-				distance -=  hit.distance;
+				distance =  hit.distance;
 			}
 			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
 			Vector3 position = rotation * negDistance + target.position;

@@ -42,17 +42,19 @@ public class MouseOrbitImprovedTests : SceneTest
         Assert.Equal(0.5f, orbit.distance, 3);
     }
 
-    [Fact]
-    public void ComesInFrontOfAColliderBetweenTargetAndCamera()
+    [Theory]
+    [InlineData(-3f)]
+    [InlineData(-1f)]
+    public void ComesInFrontOfAColliderBetweenTargetAndCamera(float z)
     {
         GameObject wall = Make("Wall");
-        wall.transform.position = new Vector3(0f, 0f, -3f);
+        wall.transform.position = new Vector3(0f, 0f, z);
         Add<BoxCollider>(wall, b => b.size = new Vector3(4f, 4f, 0.2f));
         Live(wall);
 
         Host.Run(1);
 
-        Assert.Equal(2.1f, orbit.distance, 3);
-        Assert.Equal(-2.1f, cam.transform.position.z, 3);
+        Assert.Equal(-z - 0.1f, orbit.distance, 3);
+        Assert.Equal(z + 0.1f, cam.transform.position.z, 3);
     }
 }
