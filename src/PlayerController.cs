@@ -138,9 +138,8 @@ public class PlayerController : MonoBehaviour
             camPos = freeCam1.transform;
             Vector3 vec = ido2;
         }
-        // Velocity is cleared only with no input in the Behind camera state. In other states the
-        // last velocity stays in place.
-        if (hh == 0 && vv == 0 && camstate == ThirdPersonCameraWithLockOn.ThirdPersonCamera.CamStates.Behind)
+        // Velocity is cleared with no input, in every camera state.
+        if (hh == 0 && vv == 0)
         {
             Zero2();
         }

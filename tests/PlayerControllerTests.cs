@@ -54,12 +54,13 @@ public class PlayerControllerTests : SceneTest
     }
 
     [Fact]
-    public void LockedOnItKeepsItsVelocityWithoutInput()
+    public void LockedOnItStopsWithoutInputToo()
     {
         Live(Make("Enemy", tag: "Enemy")).transform.position = new Vector3(0f, 0f, 14f);
         Walk(0f, 1f, 5);
         Assert.Equal(ThirdPersonCamera.CamStates.LockOn, cam.Camstate);
-        Assert.Equal(6f, Walk(0f, 0f, 5).z, 3);
+        Vector3 stop = Walk(0f, 0f, 1);
+        Assert.Equal(stop, Walk(0f, 0f, 5));
     }
 
     [Fact]
