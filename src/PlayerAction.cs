@@ -421,10 +421,10 @@ public class PlayerAction : MonoBehaviour
             Invoke("DodgeDelay3", 0.3f);
         }
 
-        // The back dodge needs no vertical input and no side dodge in progress. It is tested after
+        // The back dodge needs no forward input and no side dodge in progress. It is tested after
         // the side dodges, so a press with x ≠ 0 has already set dodgeROK or dodgeLOK and skips
         // this one.
-        if (Input.GetKeyDown(KeyCode.Joystick1Button3) && !dodgeBOK && !dodgeROK && !dodgeLOK && z == 0)
+        if (Input.GetKeyDown(KeyCode.Joystick1Button3) && !dodgeBOK && !dodgeROK && !dodgeLOK && z <= 0)
         {
             dodgeBOK = true;
             anim.SetTrigger("DodgeB");
