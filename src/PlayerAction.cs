@@ -537,13 +537,16 @@ bool IsPlayerIdle()
         
        
         // lockOnTarget is read again after the wait. If the target is cleared during those 0.2 s,
-        // the access throws and the player stays hidden with the controller off.
+        // the player still lands at the position taken before the wait, without turning.
         if(lockOnTarget.name != "Enemy6(Clone)") {
         Vector3 targetPosition = lockOnTarget.transform.position - lockOnTarget.transform.forward * 0.7f;  // ターゲットの少し後ろにワープ
         yield return new WaitForSeconds(0.2f);
         audioSource.PlayOneShot(warpSound);
         transform.position = targetPosition;  // ワープ！
-        transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        if (lockOnTarget != null)
+        {
+            transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        }
 
         warpOK = false;
         for (int i = 0; i < playerObject.Length; i++)
@@ -556,7 +559,10 @@ bool IsPlayerIdle()
         yield return new WaitForSeconds(0.2f);
         audioSource.PlayOneShot(warpSound);
         transform.position = targetPosition;  // ワープ！
-        transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        if (lockOnTarget != null)
+        {
+            transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        }
 
         warpOK = false;
         for (int i = 0; i < playerObject.Length; i++)
@@ -613,6 +619,7 @@ bool IsPlayerIdle()
 
     public void StaminaMinus()
     {
+        stamina -= 5;
         staminaBar.UpdateBar(stamina, staminaMax);
 
         if (stamina <= 0)

@@ -120,6 +120,24 @@ public class PlayerActionTests : SceneTest
     }
 
     [Fact]
+    public void AWarpWhoseTargetDiesOnTheWayStillLands()
+    {
+        GameObject enemy = Enemy("Enemy1(Clone)", new Vector3(0f, 0f, 5f));
+        Press(KeyCode.Joystick1Button0);
+        Object.Destroy(enemy);
+        Host.RunSeconds(0.3f);
+        Assert.Equal(4.3f, player.transform.position.z, 3);
+        Assert.All(action.playerObject, o => Assert.True(o.activeSelf));
+    }
+
+    [Fact]
+    public void TheAttackEventSpendsStamina()
+    {
+        player.SendMessage("StaminaMinus");
+        Assert.Equal(0.95f, action.staminaBar.fill, 3);
+    }
+
+    [Fact]
     public void FacesTheLockedOnTarget()
     {
         Enemy("Enemy1(Clone)", new Vector3(5f, 0f, 5f));
