@@ -987,9 +987,8 @@ bool IsPlayerIdle()
         if (!gameStart)
         {
             // Before the game starts, anything touching the player is destroyed except ground,
-            // head and GSword objects. That makes the Heal branch below reachable only for those
-            // tags.
-            if (other.gameObject.tag != "Ground" && other.gameObject.tag != "head" && other.gameObject.tag != "GSword")
+            // head and GSword objects; a heal item goes with its parent.
+            if (other.gameObject.tag != "Ground" && other.gameObject.tag != "head" && other.gameObject.tag != "GSword" && other.gameObject.tag != "Heal")
             {
                 Destroy(other.gameObject);
                 return;
@@ -997,6 +996,7 @@ bool IsPlayerIdle()
             else if (other.gameObject.tag == "Heal")
             {
                 Destroy(other.gameObject.transform.parent.gameObject);
+                return;
             }
         }
 
