@@ -16,8 +16,7 @@ public class DestroyChildColliders : MonoBehaviour
     {
         foreach (Transform child in parent)
         {
-            Collider collider = child.GetComponent<Collider>();
-            if (collider != null)
+            foreach (Collider collider in child.GetComponents<Collider>())
             {
                 // Destroy is deferred to the end of the frame, so the traversal is not affected by
                 // the removal.
