@@ -421,10 +421,10 @@ public class PlayerAction : MonoBehaviour
             Invoke("DodgeDelay3", 0.3f);
         }
 
-        // The back dodge needs no vertical input and no side dodge in progress. It is tested after
+        // The back dodge needs no forward input and no side dodge in progress. It is tested after
         // the side dodges, so a press with x ≠ 0 has already set dodgeROK or dodgeLOK and skips
         // this one.
-        if (Input.GetKeyDown(KeyCode.Joystick1Button3) && !dodgeBOK && !dodgeROK && !dodgeLOK && z == 0)
+        if (Input.GetKeyDown(KeyCode.Joystick1Button3) && !dodgeBOK && !dodgeROK && !dodgeLOK && z <= 0)
         {
             dodgeBOK = true;
             anim.SetTrigger("DodgeB");
@@ -537,13 +537,16 @@ bool IsPlayerIdle()
         
        
         // lockOnTarget is read again after the wait. If the target is cleared during those 0.2 s,
-        // the access throws and the player stays hidden with the controller off.
+        // the player still lands at the position taken before the wait, without turning.
         if(lockOnTarget.name != "Enemy6(Clone)") {
         Vector3 targetPosition = lockOnTarget.transform.position - lockOnTarget.transform.forward * 0.7f;  // ターゲットの少し後ろにワープ
         yield return new WaitForSeconds(0.2f);
         audioSource.PlayOneShot(warpSound);
         transform.position = targetPosition;  // ワープ！
-        transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        if (lockOnTarget != null)
+        {
+            transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        }
 
         warpOK = false;
         for (int i = 0; i < playerObject.Length; i++)
@@ -556,7 +559,10 @@ bool IsPlayerIdle()
         yield return new WaitForSeconds(0.2f);
         audioSource.PlayOneShot(warpSound);
         transform.position = targetPosition;  // ワープ！
-        transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        if (lockOnTarget != null)
+        {
+            transform.LookAt(lockOnTarget.transform.position);  // ターゲットの方向を見る
+        }
 
         warpOK = false;
         for (int i = 0; i < playerObject.Length; i++)
@@ -613,6 +619,7 @@ bool IsPlayerIdle()
 
     public void StaminaMinus()
     {
+        stamina -= 5;
         staminaBar.UpdateBar(stamina, staminaMax);
 
         if (stamina <= 0)
@@ -980,9 +987,8 @@ bool IsPlayerIdle()
         if (!gameStart)
         {
             // Before the game starts, anything touching the player is destroyed except ground,
-            // head and GSword objects. That makes the Heal branch below reachable only for those
-            // tags.
-            if (other.gameObject.tag != "Ground" && other.gameObject.tag != "head" && other.gameObject.tag != "GSword")
+            // head and GSword objects; a heal item goes with its parent.
+            if (other.gameObject.tag != "Ground" && other.gameObject.tag != "head" && other.gameObject.tag != "GSword" && other.gameObject.tag != "Heal")
             {
                 Destroy(other.gameObject);
                 return;
@@ -990,6 +996,7 @@ bool IsPlayerIdle()
             else if (other.gameObject.tag == "Heal")
             {
                 Destroy(other.gameObject.transform.parent.gameObject);
+                return;
             }
         }
 
