@@ -248,9 +248,9 @@ public class DogController : MonoBehaviour
 
         }
         
-        // Engages only when the enemy is within detectionRange and closer than the player;
-        // playerPos is the distance measured in an earlier frame.
-        if (distanceToPlayer < detectionRange && distanceToPlayer < playerPos)
+        // Engages only a target within detectionRange and closer than the player; playerPos is
+        // the distance measured in an earlier frame.
+        if (enemyTarget != null && distanceToPlayer < detectionRange && distanceToPlayer < playerPos)
         {
             if (distanceToPlayer < attackRange)
             {
@@ -274,9 +274,8 @@ public class DogController : MonoBehaviour
                 MoveTowardsPlayer();
             }
         }
-        else
+        else if (player != null)
         {
-            // Needs a Player-tagged object, otherwise player is null here.
             dia2 = player.transform.position - transform.position;
             diz2 = Vector3.SqrMagnitude(dia2);
             playerPos = Mathf.Sqrt(diz2);

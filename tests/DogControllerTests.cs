@@ -89,6 +89,29 @@ public class DogControllerTests : SceneTest
         Assert.InRange(Vector3.Distance(dog.transform.position, player.transform.position), 1f, 6f);
     }
 
+    [Fact]
+    public void WhenItsTargetDiesMidChaseItWandersNearThePlayerAgain()
+    {
+        GameObject enemy = Enemy(6f);
+        DogController dog = Ally(new Vector3(0f, 0f, 3f), 0);
+        Object.Destroy(enemy);
+
+        Host.RunSeconds(8f);
+
+        Assert.InRange(Vector3.Distance(dog.transform.position, player.transform.position), 0f, 6f);
+    }
+
+    [Fact]
+    public void AfterThePlayerDiesItStillTakesTheNearestEnemy()
+    {
+        player.SendMessage("RealDeath");
+        GameObject enemy = Enemy(5f);
+
+        DogController dog = Ally(new Vector3(0f, 0f, 3f));
+
+        Assert.Equal(enemy.transform, dog.Enemytarget());
+    }
+
     [Theory]
     [InlineData(0, true, 0.4f)]
     [InlineData(1, false, 7f)]
