@@ -388,10 +388,8 @@ public class DogController1 : MonoBehaviour
             // The agent is disabled before the transform is moved directly, so the agent does not
             // pull the position back. RandomMovement turns it on again.
             navMeshAgent.enabled = false;
-            // speed is never assigned here, so it stays at its default of 0 and this step does not
-            // move the creature unless something else sets it.
             transform.position = Vector3.MoveTowards(transform.position,
-                enemyTarget.transform.position, speed * Time.deltaTime);
+                enemyTarget.transform.position, walkSpeed * Time.deltaTime);
         }
     }
 

@@ -57,6 +57,17 @@ public class DogController1Tests : SceneTest
     }
 
     [Fact]
+    public void InAttackRangeItClosesOnThePlayer()
+    {
+        GameObject player = Player(new Vector3(5f, 0f, 0f));
+        DogController1 dog = Creature();
+
+        Host.RunSeconds(2f);
+
+        Assert.InRange(Vector3.Distance(dog.transform.position, player.transform.position), 0f, 2f);
+    }
+
+    [Fact]
     public void WithoutAPlayerItTargetsTheNearestFriend()
     {
         Tagged("Friend", new Vector3(0f, 0f, 9f));
