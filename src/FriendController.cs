@@ -431,12 +431,9 @@ public class FriendController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// nearDis is a field that is never reset, so later searches only accept targets closer than
-    /// any found before.
-    /// </summary>
     IEnumerator SearchEnemy() // 적 검색
     {
+        nearDis = 0;
         GameObject[] monsters3 = GameObject.FindGameObjectsWithTag("Dummy");
         monstLen = monsters3.Length;
         if (monstLen != 0)
@@ -459,11 +456,11 @@ public class FriendController : MonoBehaviour
         enemyTarget2 = null;
     }
     /// <summary>
-    /// Same nearest search over Player-tagged objects, sharing nearDis and targetObj with
-    /// SearchEnemy.
+    /// Same nearest search over Player-tagged objects.
     /// </summary>
     IEnumerator SearchEnemy2()
     {
+        nearDis = 0;
         GameObject[] monsters3 = GameObject.FindGameObjectsWithTag("Player");
         monstLen = monsters3.Length;
         if (monstLen != 0)

@@ -427,6 +427,7 @@ public class FriendController1 : MonoBehaviour
 
     private System.Collections.IEnumerator SearchEnemy()
     {
+        nearDis = 0;
 
 
         GameObject[] monsters = UnityEngine.GameObject.FindGameObjectsWithTag("Dummy");
@@ -441,8 +442,7 @@ public class FriendController1 : MonoBehaviour
                 tmpDis = UnityEngine.Vector3.Distance(d.transform.position, transform.position);
 
                 // A nearDis of 0 counts as "no nearest yet", so the first object found is always
-                // taken. nearDis is never reset, so later searches only replace the target with
-                // something closer than any earlier find.
+                // taken.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
@@ -463,6 +463,7 @@ public class FriendController1 : MonoBehaviour
 
     private System.Collections.IEnumerator SearchEnemy2()
     {
+        nearDis = 0;
 
 
         GameObject[] monsters = UnityEngine.GameObject.FindGameObjectsWithTag("Player");

@@ -370,6 +370,7 @@ public class FriendController2 : MonoBehaviour
 
     IEnumerator SearchEnemy()
     {
+        nearDis = 0;
         GameObject[] monster = GameObject.FindGameObjectsWithTag("SpawnP");
         monstLen = monster.Length;
         if(monstLen == 0)
@@ -381,16 +382,12 @@ public class FriendController2 : MonoBehaviour
        {
        tmpDis = Vector3.Distance(monst.transform.position, transform.position);
 
-       // nearDis is a field that is never reset, so a later search only replaces targetObj when it
-       // finds something closer than any earlier result.
        if(nearDis == 0||nearDis > tmpDis)
        {
            nearDis = tmpDis;
            targetObj = monst;
        }
        }
-        // If nothing was ever nearer than the stored nearDis, targetObj may be null here and this
-        // throws.
         enemyTarget2 = targetObj.transform;
         }
         yield return new WaitForSeconds(7);
@@ -399,6 +396,7 @@ public class FriendController2 : MonoBehaviour
     }
     IEnumerator SearchEnemy2()
     {
+        nearDis = 0;
         GameObject[] monster = GameObject.FindGameObjectsWithTag("Player");
         monstLen = monster.Length;
         if(monstLen == 0)

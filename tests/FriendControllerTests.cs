@@ -167,18 +167,23 @@ public class FriendControllerTests : CreatureTest
     }
 
     [Fact]
-    public void BeyondThirtyUnitsItHeadsForTheNearestDummy()
+    public void BeyondThirtyUnitsItHeadsForTheNearestDummyThenTheNextWhenItIsGone()
     {
+        GameObject near = null;
         foreach (float x in new[] { 20f, -30f })
         {
             GameObject dummy = Make("Dummy", tag: "Dummy");
             dummy.transform.position = new Vector3(x, 0f, 40f);
+            near ??= dummy;
             Live(dummy);
         }
         GameObject enemy = Spawn(Creatures.Enemy("Enemy5"), 40f);
         Host.RunSeconds(1f);
         Assert.Equal(new Vector3(20f, 0f, 40f), enemy.GetComponent<NavMeshAgent>().destination);
         Assert.InRange(enemy.transform.position.x, 3f, 4f);
+        Object.Destroy(near);
+        Host.Run(2);
+        Assert.Equal(new Vector3(-30f, 0f, 40f), enemy.GetComponent<NavMeshAgent>().destination);
     }
 
     [Theory]
