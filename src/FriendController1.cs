@@ -289,7 +289,7 @@ public class FriendController1 : MonoBehaviour
         }
 
         // Check if the player is within the detection range
-        if (distanceToPlayer < detectionRange)
+        if (player != null && distanceToPlayer < detectionRange)
         {
 
 
@@ -351,7 +351,10 @@ public class FriendController1 : MonoBehaviour
     {
         anim.SetBool("Walk", true);
 
-        navMeshAgent.SetDestination(enemyTarget.position);
+        if (navMeshAgent.isOnNavMesh)
+        {
+            navMeshAgent.SetDestination(enemyTarget.position);
+        }
     }
 
 

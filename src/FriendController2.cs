@@ -228,10 +228,9 @@ public class FriendController2 : MonoBehaviour
         dia = enemyTarget.position - transform.position;
         distanceToPlayer = Vector3.Distance(transform.position, enemyTarget.position);
         }
-        // distanceToPlayer keeps its last value when there is no target, and starts at zero, so
-        // with no target yet the code takes the attack branch; the null and tag checks in the
-        // attack condition keep it from acting on a missing target.
-        if(distanceToPlayer < detectionRange)
+        // distanceToPlayer keeps its last value when there is no target, so without one the
+        // character wanders.
+        if(enemyTarget != null && distanceToPlayer < detectionRange)
         {
             if(distanceToPlayer < attackRange)
             {
@@ -268,7 +267,10 @@ public class FriendController2 : MonoBehaviour
     void MoveTowardsPlayer()
     {
         anim.SetBool("Walk", true);
-        navMeshAgent.SetDestination(enemyTarget.transform.position);
+        if(navMeshAgent.isOnNavMesh)
+        {
+            navMeshAgent.SetDestination(enemyTarget.transform.position);
+        }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class FriendController1Tests : CreatureTest
@@ -9,6 +10,16 @@ public class FriendController1Tests : CreatureTest
     [InlineData(30f, false)]
     public void FallsThenMovesToThePlayerWithin17UnitsElseWanders(float z, bool toPlayer) =>
         AssertMovesOrWanders(Creatures.Creature("Creature1"), z, toPlayer);
+
+    [Fact]
+    public void WithNoPlayerItWanders()
+    {
+        Object.Destroy(player);
+        Host.Run(1);
+        GameObject creature = Spawn(Creatures.Creature("Creature1"), 10f);
+        Host.RunSeconds(0.5f);
+        Assert.NotEqual(Vector3.zero, creature.GetComponent<NavMeshAgent>().destination);
+    }
 
     [Fact]
     public void InRangeItCrossFadesToAttack1OrAttack2OncePerCooldown()

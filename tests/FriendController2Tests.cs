@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class FriendController2Tests : CreatureTest
@@ -9,6 +10,16 @@ public class FriendController2Tests : CreatureTest
     [InlineData(30f, false)]
     public void FallsThenMovesToThePlayerWithin17UnitsElseWanders(float z, bool toPlayer) =>
         AssertMovesOrWanders(Creatures.Boss("Boss"), z, toPlayer);
+
+    [Fact]
+    public void OnceThePlayerIsGoneItWanders()
+    {
+        GameObject boss = Spawn(Creatures.Boss("Boss"), 10f);
+        Host.RunSeconds(0.5f);
+        Object.Destroy(player);
+        Host.RunSeconds(5f);
+        Assert.NotEqual(Vector3.zero, boss.GetComponent<NavMeshAgent>().destination);
+    }
 
     [Theory]
     [InlineData("Boss", 4)]
