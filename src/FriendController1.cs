@@ -408,16 +408,17 @@ public class FriendController1 : MonoBehaviour
 
     /// <summary>
     /// A random point within a radius of 10 around the enemy is snapped to the nearest NavMesh
-    /// position within 10 units. The destination is set only when the agent is on the mesh, so
-    /// SetDestination is never called off-mesh.
+    /// position within 10 units. The destination is set only when the sample succeeds, the last
+    /// destination is reached, and the agent is on the mesh, so SetDestination is never called
+    /// off-mesh.
     /// </summary>
     private void RandomMovement()
     {
         UnityEngine.Vector3 randomDir = UnityEngine.Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
         UnityEngine.AI.NavMeshHit hit;
-        NavMesh.SamplePosition(randomDir, out hit, 10f, NavMesh.AllAreas);
-        if (navMeshAgent.isOnNavMesh)
+        bool found = NavMesh.SamplePosition(randomDir, out hit, 10f, NavMesh.AllAreas);
+        if (found && navMeshAgent.isOnNavMesh && !navMeshAgent.pathPending && navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
         {
             navMeshAgent.SetDestination(hit.position);
         }

@@ -350,12 +350,12 @@ public class FriendController2 : MonoBehaviour
 
     private void RandomMovement()
     {
-        // Picks a point within 10 units; SamplePosition snaps it onto the mesh, and its result is
-        // not checked, so a failed sample still sends the agent to whatever navMeshHit holds.
+        // Once the last destination is reached, picks a point within 10 units that SamplePosition
+        // snaps onto the mesh; a failed sample sends the agent nowhere.
         Vector3 randomPosition = Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
-        NavMesh.SamplePosition(randomPosition, out NavMeshHit navMeshHit, 10f, NavMesh.AllAreas);
-        if(navMeshAgent.isOnNavMesh)
+        bool found = NavMesh.SamplePosition(randomPosition, out NavMeshHit navMeshHit, 10f, NavMesh.AllAreas);
+        if(found && navMeshAgent.isOnNavMesh && !navMeshAgent.pathPending && navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
         {
             navMeshAgent.SetDestination(navMeshHit.position); 
         }

@@ -12,6 +12,9 @@ public class FriendController2Tests : CreatureTest
         AssertMovesOrWanders(Creatures.Boss("Boss"), z, toPlayer);
 
     [Fact]
+    public void OutOfRangeItWandersToOnePointAtATime() => FriendController1Tests.AssertWandersToOnePoint(Creatures.Boss("Boss"));
+
+    [Fact]
     public void OnceThePlayerIsGoneItWanders()
     {
         GameObject boss = Spawn(Creatures.Boss("Boss"), 10f);
