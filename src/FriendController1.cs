@@ -289,7 +289,7 @@ public class FriendController1 : MonoBehaviour
         }
 
         // Check if the player is within the detection range
-        if (distanceToPlayer < detectionRange)
+        if (player != null && distanceToPlayer < detectionRange)
         {
 
 
@@ -351,7 +351,10 @@ public class FriendController1 : MonoBehaviour
     {
         anim.SetBool("Walk", true);
 
-        navMeshAgent.SetDestination(enemyTarget.position);
+        if (navMeshAgent.isOnNavMesh)
+        {
+            navMeshAgent.SetDestination(enemyTarget.position);
+        }
     }
 
 
@@ -405,16 +408,17 @@ public class FriendController1 : MonoBehaviour
 
     /// <summary>
     /// A random point within a radius of 10 around the enemy is snapped to the nearest NavMesh
-    /// position within 10 units. The destination is set only when the agent is on the mesh, so
-    /// SetDestination is never called off-mesh.
+    /// position within 10 units. The destination is set only when the sample succeeds, the last
+    /// destination is reached, and the agent is on the mesh, so SetDestination is never called
+    /// off-mesh.
     /// </summary>
     private void RandomMovement()
     {
         UnityEngine.Vector3 randomDir = UnityEngine.Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
         UnityEngine.AI.NavMeshHit hit;
-        NavMesh.SamplePosition(randomDir, out hit, 10f, NavMesh.AllAreas);
-        if (navMeshAgent.isOnNavMesh)
+        bool found = NavMesh.SamplePosition(randomDir, out hit, 10f, NavMesh.AllAreas);
+        if (found && navMeshAgent.isOnNavMesh && !navMeshAgent.pathPending && navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
         {
             navMeshAgent.SetDestination(hit.position);
         }
@@ -427,6 +431,7 @@ public class FriendController1 : MonoBehaviour
 
     private System.Collections.IEnumerator SearchEnemy()
     {
+        nearDis = 0;
 
 
         GameObject[] monsters = UnityEngine.GameObject.FindGameObjectsWithTag("Dummy");
@@ -441,8 +446,7 @@ public class FriendController1 : MonoBehaviour
                 tmpDis = UnityEngine.Vector3.Distance(d.transform.position, transform.position);
 
                 // A nearDis of 0 counts as "no nearest yet", so the first object found is always
-                // taken. nearDis is never reset, so later searches only replace the target with
-                // something closer than any earlier find.
+                // taken.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
@@ -463,6 +467,7 @@ public class FriendController1 : MonoBehaviour
 
     private System.Collections.IEnumerator SearchEnemy2()
     {
+        nearDis = 0;
 
 
         GameObject[] monsters = UnityEngine.GameObject.FindGameObjectsWithTag("Player");

@@ -228,10 +228,9 @@ public class FriendController2 : MonoBehaviour
         dia = enemyTarget.position - transform.position;
         distanceToPlayer = Vector3.Distance(transform.position, enemyTarget.position);
         }
-        // distanceToPlayer keeps its last value when there is no target, and starts at zero, so
-        // with no target yet the code takes the attack branch; the null and tag checks in the
-        // attack condition keep it from acting on a missing target.
-        if(distanceToPlayer < detectionRange)
+        // distanceToPlayer keeps its last value when there is no target, so without one the
+        // character wanders.
+        if(enemyTarget != null && distanceToPlayer < detectionRange)
         {
             if(distanceToPlayer < attackRange)
             {
@@ -268,7 +267,10 @@ public class FriendController2 : MonoBehaviour
     void MoveTowardsPlayer()
     {
         anim.SetBool("Walk", true);
-        navMeshAgent.SetDestination(enemyTarget.transform.position);
+        if(navMeshAgent.isOnNavMesh)
+        {
+            navMeshAgent.SetDestination(enemyTarget.transform.position);
+        }
     }
 
     /// <summary>
@@ -348,12 +350,12 @@ public class FriendController2 : MonoBehaviour
 
     private void RandomMovement()
     {
-        // Picks a point within 10 units; SamplePosition snaps it onto the mesh, and its result is
-        // not checked, so a failed sample still sends the agent to whatever navMeshHit holds.
+        // Once the last destination is reached, picks a point within 10 units that SamplePosition
+        // snaps onto the mesh; a failed sample sends the agent nowhere.
         Vector3 randomPosition = Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
-        NavMesh.SamplePosition(randomPosition, out NavMeshHit navMeshHit, 10f, NavMesh.AllAreas);
-        if(navMeshAgent.isOnNavMesh)
+        bool found = NavMesh.SamplePosition(randomPosition, out NavMeshHit navMeshHit, 10f, NavMesh.AllAreas);
+        if(found && navMeshAgent.isOnNavMesh && !navMeshAgent.pathPending && navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
         {
             navMeshAgent.SetDestination(navMeshHit.position); 
         }
@@ -370,6 +372,7 @@ public class FriendController2 : MonoBehaviour
 
     IEnumerator SearchEnemy()
     {
+        nearDis = 0;
         GameObject[] monster = GameObject.FindGameObjectsWithTag("SpawnP");
         monstLen = monster.Length;
         if(monstLen == 0)
@@ -381,16 +384,12 @@ public class FriendController2 : MonoBehaviour
        {
        tmpDis = Vector3.Distance(monst.transform.position, transform.position);
 
-       // nearDis is a field that is never reset, so a later search only replaces targetObj when it
-       // finds something closer than any earlier result.
        if(nearDis == 0||nearDis > tmpDis)
        {
            nearDis = tmpDis;
            targetObj = monst;
        }
        }
-        // If nothing was ever nearer than the stored nearDis, targetObj may be null here and this
-        // throws.
         enemyTarget2 = targetObj.transform;
         }
         yield return new WaitForSeconds(7);
@@ -399,6 +398,7 @@ public class FriendController2 : MonoBehaviour
     }
     IEnumerator SearchEnemy2()
     {
+        nearDis = 0;
         GameObject[] monster = GameObject.FindGameObjectsWithTag("Player");
         monstLen = monster.Length;
         if(monstLen == 0)

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class FriendController1Tests : CreatureTest
@@ -9,6 +10,30 @@ public class FriendController1Tests : CreatureTest
     [InlineData(30f, false)]
     public void FallsThenMovesToThePlayerWithin17UnitsElseWanders(float z, bool toPlayer) =>
         AssertMovesOrWanders(Creatures.Creature("Creature1"), z, toPlayer);
+
+    [Fact]
+    public void WithNoPlayerItWanders()
+    {
+        Object.Destroy(player);
+        Host.Run(1);
+        GameObject creature = Spawn(Creatures.Creature("Creature1"), 10f);
+        Host.RunSeconds(0.5f);
+        Assert.NotEqual(Vector3.zero, creature.GetComponent<NavMeshAgent>().destination);
+    }
+
+    /// <summary>Out of range it keeps one wander point until it gets there.</summary>
+    internal static void AssertWandersToOnePoint(GameObject prefab)
+    {
+        NavMeshAgent agent = Spawn(prefab, 30f).GetComponent<NavMeshAgent>();
+        Host.Run(1);
+        Vector3 goal = agent.destination;
+        Host.Run(10);
+        Assert.Equal(goal, agent.destination);
+        Assert.True(agent.remainingDistance < Vector3.Distance(goal, new Vector3(0f, 0f, 30f)));
+    }
+
+    [Fact]
+    public void OutOfRangeItWandersToOnePointAtATime() => AssertWandersToOnePoint(Creatures.Creature("Creature1"));
 
     [Fact]
     public void InRangeItCrossFadesToAttack1OrAttack2OncePerCooldown()
