@@ -327,10 +327,11 @@ public class EnemyA2 : MonoBehaviour {
 		if(chara.isGrounded)
 		{
 			// Once grounded, the rigidbody is made kinematic so physics does not fight the agent,
-			// which takes over movement again.
+			// which takes over movement again, and the next fall starts from rest.
 			rigid.useGravity = false;
 		rigid.isKinematic = true;
 			navMeshAgent.enabled = true;
+			mov.y = 0;
 		}
 		
 		RaycastHit hit;

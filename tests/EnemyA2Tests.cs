@@ -108,6 +108,16 @@ public class EnemyA2Tests : MeleeTest
     }
 
     [Fact]
+    public void ALaterFallStartsFromRestAsTheFirstDid()
+    {
+        GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 3f, 40f));
+        Host.Run(2);
+        orc.GetComponent<CharacterController>().Move(Vector3.up * 3f);
+        Host.Run(1);
+        Assert.Equal(2f, orc.transform.position.y, 3);
+    }
+
+    [Fact]
     public void StepsRightLeftAndBackForTwoSecondsAtATime()
     {
         GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 6f));
