@@ -316,8 +316,9 @@ public class EnemyA2 : MonoBehaviour {
 	void FixedUpdate()
 	{
 		// While airborne, mov.y grows by 50 each step, so the fall speeds up until landing. The
-		// agent stays off meanwhile so it cannot pull the body back onto the NavMesh.
-		if(!chara.isGrounded)
+		// agent stays off meanwhile so it cannot pull the body back onto the NavMesh. A controller
+		// switched off in front of the player is not falling.
+		if(!chara.isGrounded && chara.enabled)
 		{
 			mov.y -= gravity;
 		chara.Move(mov*Time.deltaTime);
