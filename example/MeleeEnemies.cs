@@ -51,12 +51,13 @@ public static class MeleeEnemies
     public static GameObject[] Prefabs() =>
         new[] { A2("OrcEnemy"), A2("Boss"), A3("Juggernaut"), A4("Enemy1B"), A5("BossEnemy") };
 
-    /// <summary>EnemyA2 on OrcEnemy, Juggernaut or Boss, with the claws it switches while attacking.</summary>
+    /// <summary>EnemyA2 on OrcEnemy, Juggernaut or Boss, with the claws it switches while attacking and its fire.</summary>
     public static GameObject A2(string name, string tag = "Enemy") =>
         Enemy<EnemyA2>(name, tag, name == "Boss" ? Claws("Crassorrid") : Rigs[name], (a, t) =>
         {
             a.clawL = Part(t, "ClawL", Weapon(tag));
             a.clawR = Part(t, "ClawR", Weapon(tag));
+            Placeholders.Path(t, "firePoint").SetActive(false);
         });
 
     /// <summary>EnemyA3 on OrcEnemy or Juggernaut, or on Boss with its claw fields.</summary>

@@ -175,6 +175,7 @@ public class EnemyA2 : MonoBehaviour {
 		anim = GetComponent<Animator>();
 		navMeshAgent = GetComponent<NavMeshAgent>();
 		audioSource = GetComponent<AudioSource>();
+		firePoint = transform.Find("firePoint").gameObject;
 		
 		// Weapon colliders are found by the "(Clone)" name Unity gives an instantiated prefab, so
 		// only these three prefabs get them. Each bone path must match the model's hierarchy
@@ -1429,8 +1430,8 @@ public class EnemyA2 : MonoBehaviour {
 		{
 			EnemyA2 s2 = collision.gameObject.GetComponent<EnemyA2>();
 			
-			// A burning creature sets fire to any Enemy it touches.
-			if(flameEffect == true)
+			// A burning creature sets fire to any Enemy it touches that runs EnemyA2.
+			if(flameEffect == true && s2 != null)
 			{
 				s2.FlameOn();
 			}

@@ -163,6 +163,17 @@ public class EnemyA2Tests : MeleeTest
         Assert.Equal(2f * health - 100f, Health(orc));
     }
 
+    [Fact]
+    public void ABurningOneSetsTheEnemyA2ItTouchesAlightAndPassesOtherEnemies()
+    {
+        GameObject[] orcs = { Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 40f)), Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(2f, 0f, 40f)) };
+        Host.Run(1);
+        orcs[0].SendMessage("FlameOn");
+        orcs[0].SendMessage("OnCollisionEnter", new Collision(Thing("Enemy")));
+        orcs[0].SendMessage("OnCollisionEnter", new Collision(orcs[1].GetComponent<CharacterController>()));
+        Assert.All(orcs, orc => Assert.True(A2(orc).flameEffect && orc.transform.Find("firePoint").gameObject.activeSelf));
+    }
+
     [Theory]
     [InlineData("Enemy", true)]
     [InlineData("Friend", false)]
