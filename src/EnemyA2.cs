@@ -1444,7 +1444,7 @@ public class EnemyA2 : MonoBehaviour {
 			damageOnce = true;
 			
 			anim.SetTrigger("Damage");
-			GetComponent<EnemyHealth>();
+			GetComponent<EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP)*0.2f, null, null);
 			
 			// Further particle hits are accepted again after 0.2 seconds, unless the creature is
 			// dead.

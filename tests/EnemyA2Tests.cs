@@ -164,6 +164,16 @@ public class EnemyA2Tests : MeleeTest
     }
 
     [Fact]
+    public void AParticleSwordHurtsItByAFifthOfTheAttackPoint()
+    {
+        GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 40f));
+        Host.Run(1);
+        orc.SendMessage("OnParticleCollision", Thing("SwordP", Live(Make("Slash")).transform).gameObject);
+        Assert.Equal(100f - GameManager1.currentAttackPoint * 0.2f, Health(orc), 3);
+        Assert.True(Set(orc, "Damage"));
+    }
+
+    [Fact]
     public void ABurningOneSetsTheEnemyA2ItTouchesAlightAndPassesOtherEnemies()
     {
         GameObject[] orcs = { Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 40f)), Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(2f, 0f, 40f)) };
