@@ -227,6 +227,21 @@ public class EnemyA2Tests : MeleeTest
     }
 
     [Fact]
+    public void TaggedFriendTurnsOnAFartherEnemyOnceTheNearestIsGone()
+    {
+        GameObject friend = Spawn(MeleeEnemies.A2("OrcEnemy", "Friend"), new Vector3(0f, 0f, 20f));
+        GameObject near = Live(Make("Foe", tag: "Enemy"));
+        near.transform.position = new Vector3(4f, 0f, 20f);
+        Live(Make("Foe", tag: "Enemy")).transform.position = new Vector3(0f, 0f, 28f);
+        Host.RunSeconds(0.2f);
+        UnityEngine.Object.Destroy(near);
+
+        Host.RunSeconds(0.2f);
+
+        Assert.True(Vector3.Angle(friend.transform.forward, new Vector3(0f, 0f, 28f) - friend.transform.position) < 5f);
+    }
+
+    [Fact]
     public void OnceItsHealthIsDeadItStopsAndPlaysDeath()
     {
         GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 6f));
