@@ -175,6 +175,7 @@ public class EnemyA2 : MonoBehaviour {
 		anim = GetComponent<Animator>();
 		navMeshAgent = GetComponent<NavMeshAgent>();
 		audioSource = GetComponent<AudioSource>();
+		firePoint = transform.Find("firePoint").gameObject;
 		
 		// Weapon colliders are found by the "(Clone)" name Unity gives an instantiated prefab, so
 		// only these three prefabs get them. Each bone path must match the model's hierarchy
@@ -316,8 +317,9 @@ public class EnemyA2 : MonoBehaviour {
 	void FixedUpdate()
 	{
 		// While airborne, mov.y grows by 50 each step, so the fall speeds up until landing. The
-		// agent stays off meanwhile so it cannot pull the body back onto the NavMesh.
-		if(!chara.isGrounded)
+		// agent stays off meanwhile so it cannot pull the body back onto the NavMesh. A controller
+		// switched off in front of the player is not falling.
+		if(!chara.isGrounded && chara.enabled)
 		{
 			mov.y -= gravity;
 		chara.Move(mov*Time.deltaTime);
@@ -327,10 +329,11 @@ public class EnemyA2 : MonoBehaviour {
 		if(chara.isGrounded)
 		{
 			// Once grounded, the rigidbody is made kinematic so physics does not fight the agent,
-			// which takes over movement again.
+			// which takes over movement again, and the next fall starts from rest.
 			rigid.useGravity = false;
 		rigid.isKinematic = true;
 			navMeshAgent.enabled = true;
+			mov.y = 0;
 		}
 		
 		RaycastHit hit;
@@ -1427,8 +1430,8 @@ public class EnemyA2 : MonoBehaviour {
 		{
 			EnemyA2 s2 = collision.gameObject.GetComponent<EnemyA2>();
 			
-			// A burning creature sets fire to any Enemy it touches.
-			if(flameEffect == true)
+			// A burning creature sets fire to any Enemy it touches that runs EnemyA2.
+			if(flameEffect == true && s2 != null)
 			{
 				s2.FlameOn();
 			}
@@ -1441,7 +1444,7 @@ public class EnemyA2 : MonoBehaviour {
 			damageOnce = true;
 			
 			anim.SetTrigger("Damage");
-			GetComponent<EnemyHealth>();
+			GetComponent<EnemyHealth>().TakeDamage2(transform.position, transform.position, (playerAP - enemyDP)*0.2f, null, null);
 			
 			// Further particle hits are accepted again after 0.2 seconds, unless the creature is
 			// dead.

@@ -108,6 +108,16 @@ public class EnemyA2Tests : MeleeTest
     }
 
     [Fact]
+    public void ALaterFallStartsFromRestAsTheFirstDid()
+    {
+        GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 3f, 40f));
+        Host.Run(2);
+        orc.GetComponent<CharacterController>().Move(Vector3.up * 3f);
+        Host.Run(1);
+        Assert.Equal(2f, orc.transform.position.y, 3);
+    }
+
+    [Fact]
     public void StepsRightLeftAndBackForTwoSecondsAtATime()
     {
         GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 6f));
@@ -153,6 +163,27 @@ public class EnemyA2Tests : MeleeTest
         Assert.Equal(2f * health - 100f, Health(orc));
     }
 
+    [Fact]
+    public void AParticleSwordHurtsItByAFifthOfTheAttackPoint()
+    {
+        GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 40f));
+        Host.Run(1);
+        orc.SendMessage("OnParticleCollision", Thing("SwordP", Live(Make("Slash")).transform).gameObject);
+        Assert.Equal(100f - GameManager1.currentAttackPoint * 0.2f, Health(orc), 3);
+        Assert.True(Set(orc, "Damage"));
+    }
+
+    [Fact]
+    public void ABurningOneSetsTheEnemyA2ItTouchesAlightAndPassesOtherEnemies()
+    {
+        GameObject[] orcs = { Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 40f)), Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(2f, 0f, 40f)) };
+        Host.Run(1);
+        orcs[0].SendMessage("FlameOn");
+        orcs[0].SendMessage("OnCollisionEnter", new Collision(Thing("Enemy")));
+        orcs[0].SendMessage("OnCollisionEnter", new Collision(orcs[1].GetComponent<CharacterController>()));
+        Assert.All(orcs, orc => Assert.True(A2(orc).flameEffect && orc.transform.Find("firePoint").gameObject.activeSelf));
+    }
+
     [Theory]
     [InlineData("Enemy", true)]
     [InlineData("Friend", false)]
@@ -193,6 +224,21 @@ public class EnemyA2Tests : MeleeTest
         Host.RunSeconds(0.2f);
 
         Assert.True(Vector3.Angle(friend.transform.forward, Vector3.right) < 5f);
+    }
+
+    [Fact]
+    public void TaggedFriendTurnsOnAFartherEnemyOnceTheNearestIsGone()
+    {
+        GameObject friend = Spawn(MeleeEnemies.A2("OrcEnemy", "Friend"), new Vector3(0f, 0f, 20f));
+        GameObject near = Live(Make("Foe", tag: "Enemy"));
+        near.transform.position = new Vector3(4f, 0f, 20f);
+        Live(Make("Foe", tag: "Enemy")).transform.position = new Vector3(0f, 0f, 28f);
+        Host.RunSeconds(0.2f);
+        UnityEngine.Object.Destroy(near);
+
+        Host.RunSeconds(0.2f);
+
+        Assert.True(Vector3.Angle(friend.transform.forward, new Vector3(0f, 0f, 28f) - friend.transform.position) < 5f);
     }
 
     [Fact]
