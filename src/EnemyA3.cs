@@ -140,6 +140,7 @@ public class EnemyA3 : MonoBehaviour {
         if (gameObject.name == "Boss(Clone)") {
 			swordB = rightClaw.GetComponent<BoxCollider>();
 			swordB.enabled = false;
+			sword2 = leftClaw;
 			swordB2 = leftClaw.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 		}
@@ -244,8 +245,8 @@ public class EnemyA3 : MonoBehaviour {
 	void FixedUpdate()
 	{
 		// While airborne, gravity builds up in mov.y and the agent is turned off so it does not
-		// snap the body back to the mesh. Landing turns the agent back on and makes the rigidbody
-		// kinematic.
+		// snap the body back to the mesh. Landing turns the agent back on, makes the rigidbody
+		// kinematic and ends the fall speed.
 		if (!chara.isGrounded)
 		{
 			mov.y -= gravity;
@@ -257,6 +258,7 @@ public class EnemyA3 : MonoBehaviour {
 			rigid.useGravity = false;
 			rigid.isKinematic = true;
 			navMeshAgent.enabled = true;
+			mov.y = 0;
 		}
 
 		RaycastHit hit;
@@ -783,8 +785,8 @@ public class EnemyA3 : MonoBehaviour {
 	IEnumerator SearchEnemy()
 	{
 		nearDis = 0;
-		// Roughly 29 in 30 calls pick the nearest Dummy. The choice clears after 10 seconds and
-		// enemyS is released.
+		// Roughly 29 in 30 calls pick the nearest Dummy. The choice clears after 10 seconds, and
+		// enemyS is released then, or at once when no Dummy was picked.
 		if (UnityEngine.Random.Range(0, 30) != 0 && GameObject.FindGameObjectsWithTag("Dummy").Length != 0)
 		{
 			foreach (GameObject target in GameObject.FindGameObjectsWithTag("Dummy"))
@@ -803,9 +805,9 @@ public class EnemyA3 : MonoBehaviour {
 			yield return new WaitForSeconds(10.0f);
 			aimTarget2 = null;
 			enemyTarget2 = null;
-			enemyS = false;
 
 		}
+		enemyS = false;
 	}
 	IEnumerator SearchEnemy2() 
 	{
@@ -821,8 +823,11 @@ public class EnemyA3 : MonoBehaviour {
         else
         {
 			player = GameObject.FindGameObjectWithTag("SubPlayer");
-			aimTarget = player.transform;
-			enemyTarget = aimTarget;
+			if (player != null)
+			{
+				aimTarget = player.transform;
+				enemyTarget = aimTarget;
+			}
 
 		}
 		yield return new WaitForSeconds(10.0f);
@@ -1338,8 +1343,15 @@ public class EnemyA3 : MonoBehaviour {
         {
 			if (gameObject.tag == "Enemy")
             {
-				// Hit by a friend's sword while blocking takes half of friendAP - enemyDP. The
-				// attacker becomes this enemy's target.
+				// A friend's sword deals friendAP - enemyDP, with the same floor of 5 as in
+				// FixedUpdate when the defence meets or beats the attack.
+				float friendDamage = friendAP - enemyDP;
+				if (friendDamage <= 0)
+				{
+					friendDamage = 5;
+				}
+				// Hit by a friend's sword while blocking takes half of that. The attacker becomes
+				// this enemy's target.
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK)
 				{
 					damageOnce = true;
@@ -1356,12 +1368,11 @@ public class EnemyA3 : MonoBehaviour {
 					aimTarget = enemyTarget;
 					GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
 					Destroy(smoke, 0.8f);
-					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, (friendAP - enemyDP) / 2, other, null);
+					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage / 2, other, null);
 					anim.SetTrigger("SDamage");
 					audioSource.PlayOneShot(blockSound);
 				}
-				// Unblocked friend hit takes friendAP - enemyDP with no floor, so this value can
-				// be zero or negative.
+				// Unblocked friend hit takes all of it.
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK == false)
 				{
 					damageOnce = true;
@@ -1374,7 +1385,7 @@ public class EnemyA3 : MonoBehaviour {
 					enemyTarget = enemyA.transform;
 					aimTarget = enemyTarget;
 					anim.SetTrigger("Damage");
-					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendAP - enemyDP, other, null);
+					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage, other, null);
 				}
 			}
 		}

@@ -73,6 +73,28 @@ public class EnemyA3Tests : MeleeTest
     }
 
     [Fact]
+    public void FarFromThePlayerItRoamsToADummyThatCameAfterASearchFoundNone()
+    {
+        GameObject orc = Spawn(MeleeEnemies.A3("OrcEnemy"), Arena + new Vector3(0f, 0f, 40f));
+        Host.Run(5);
+        GameObject dummy = Live(Make("Dummy", tag: "Dummy"));
+        dummy.transform.position = Arena + new Vector3(0f, 0f, 52f);
+        Host.Run(5);
+        Assert.Equal(dummy.transform.position, Agent(orc).destination);
+    }
+
+    [Fact]
+    public void AFriendsSwordHurtsItFiveWhenItsDefenceBeatsTheAttack()
+    {
+        GameObject friend = Spawn(MeleeEnemies.A2("OrcEnemy", "Friend"), Arena + new Vector3(0f, 0f, 40f));
+        GameObject orc = Spawn(MeleeEnemies.A3("OrcEnemy"), Arena + new Vector3(10f, 0f, 40f));
+        Host.Run(1);
+        A3(orc).DefesenPointSet(GameManager1.currentAttackPoint + 10f);
+        orc.SendMessage("OnTriggerEnter", Box(friend, "ORK_RightHand/Sword/Sword"));
+        Assert.Equal(95f, Health(orc));
+    }
+
+    [Fact]
     public void OnceItsHealthIsDeadItStopsAndPlaysDeath()
     {
         GameObject orc = Spawn(MeleeEnemies.A3("OrcEnemy"), Arena + new Vector3(0f, 0f, 6f));
