@@ -561,9 +561,9 @@ groundImage.SetActive(false);
 
 	private void FixedUpdate()
 	{	UpdateTarget();
-		// The agent is only turned back on once the CharacterController reports ground, so it is
-		// never enabled while airborne.
-		if (chara.isGrounded){
+		// The agent is only turned back on once the CharacterController reports ground and no
+		// freeze is on, so it is never enabled while airborne or frozen.
+		if (chara.isGrounded && !stop){
 			
 			navMeshAgent.enabled = true;
 		}
@@ -615,8 +615,8 @@ groundImage.SetActive(false);
 		
 		}
 
-		// Nothing below runs until GameStart is true and the game is not over.
-		if (!gameBegin || gameOver)
+		// Nothing below runs until GameStart is true, the game is not over and no freeze is on.
+		if (!gameBegin || gameOver || stop)
 		{
 			return;
 		}
@@ -934,7 +934,8 @@ if ((enemyTarget == null && this.gameObject.tag == "Enemy") || (aimTarget == nul
 		// If the attack ends mid-air, one gravity step pulls the enemy down before the hitboxes
 		// close.
 		if (!chara.isGrounded)
-			{mov.y -= gravity;
+			{mov = Vector3.zero;
+				mov.y -= gravity;
 				chara.Move(mov * Time.deltaTime);}
 				
 		BoxOff();
@@ -1118,6 +1119,7 @@ private void SearchEnemy2()
 
 	private IEnumerator SearchEnemy3()
 	{
+		nearDis = 0f;
 		
 		int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
 		
@@ -1148,6 +1150,7 @@ private void SearchEnemy2()
 
 	private IEnumerator SearchEnemy4()
 	{
+		nearDis = 0f;
 
 		int friendCount = GameObject.FindGameObjectsWithTag("Friend").Length;
 
@@ -1165,8 +1168,6 @@ private void SearchEnemy2()
 					
 					tmpDis = Vector3.Distance(checkFriend.transform.position, transform.position);
 					playerDistance = Vector3.Distance(actor.transform.position, transform.position);
-					// nearDis is never reset, so a later search only replaces the target with
-					// something closer than the best distance found so far.
 					if (nearDis == 0f || nearDis > tmpDis)
 						{
 							nearDis = tmpDis;
@@ -1441,8 +1442,8 @@ private void SearchEnemy2()
 			}
 		}
 
-		// A TSword hit freezes the enemy for 5 s. The animator and agent are off and the stop
-		// effect shows until the Stop coroutine restores them.
+		// A TSword hit freezes the enemy for 5 s. The animator and agent are off, FixedUpdate
+		// holds still, and the stop effect shows until the Stop coroutine restores them.
 		if (other.gameObject.tag == "TSword" && !damageOnce)
 		{	
 			damageOnce = true;

@@ -111,6 +111,20 @@ public class EnemyA5Tests : MeleeTest
     }
 
     [Fact]
+    public void FrozenByATSwordItNeitherWalksNorTurns()
+    {
+        Host.RunSeconds(1.1f);
+        GameObject orc = Spawn(MeleeEnemies.A5("OrcEnemy"), new Vector3(6f, 0f, 12f));
+        Host.Run(1);
+        orc.SendMessage("OnTriggerEnter", Thing("TSword"));
+        Vector3 at = orc.transform.position;
+        Quaternion facing = orc.transform.rotation;
+        Host.RunSeconds(2f);
+        Assert.Equal(at, orc.transform.position);
+        Assert.Equal(facing, orc.transform.rotation);
+    }
+
+    [Fact]
     public void GHitShowsTheGroundEffectForSixTenthsOfASecond()
     {
         GameObject boss = Spawn(MeleeEnemies.A5("BossEnemy"), new Vector3(0f, 0f, 40f));
