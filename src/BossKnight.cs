@@ -380,7 +380,7 @@ public class BossKnight : MonoBehaviour {
 				}
 				anim.SetBool ("Right", true);
 				// Invoke is queued again on every fixed step while the flag stays set. The first
-				// call clears the flag and the later ones only clear the animator bools again.
+				// call clears the flag and cancels the later ones.
 				Invoke ("RightEnd", 2f);
 			}
 			if (leftWalk == true) {
@@ -647,6 +647,7 @@ public class BossKnight : MonoBehaviour {
 	/// animator returns to the follow state.
 	/// </summary>
 	private void RightEnd(){
+		CancelInvoke ("RightEnd");
 		anim.SetBool ("Right", false);
 		anim.SetBool ("Left", false);
 		anim.SetBool ("Back", false);
@@ -655,6 +656,7 @@ public class BossKnight : MonoBehaviour {
 		rightWalk = false;
 	}
 	private void LeftEnd(){
+		CancelInvoke ("LeftEnd");
 		anim.SetBool ("Right", false);
 		anim.SetBool ("Left", false);
 		anim.SetBool ("Back", false);
@@ -663,6 +665,7 @@ public class BossKnight : MonoBehaviour {
 		leftWalk = false;
 	}
 	private void BackEnd(){
+		CancelInvoke ("BackEnd");
 		anim.SetBool ("Right", false);
 		anim.SetBool ("Left", false);
 		anim.SetBool ("Back", false);
@@ -671,6 +674,7 @@ public class BossKnight : MonoBehaviour {
 		backWalk = false;
 	}
 	private void BackEndR(){
+		CancelInvoke ("BackEndR");
 		anim.SetBool ("Right", false);
 		anim.SetBool ("Left", false);
 		anim.SetBool ("Back", false);
@@ -679,6 +683,7 @@ public class BossKnight : MonoBehaviour {
 		backWalkR = false;
 	}
 	private void BackEndL(){
+		CancelInvoke ("BackEndL");
 		anim.SetBool ("Right", false);
 		anim.SetBool ("Left", false);
 		anim.SetBool ("Back", false);

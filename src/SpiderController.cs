@@ -381,9 +381,8 @@ public class SpiderController : MonoBehaviour
         {
             anim.SetBool("Run", true);
             transform.position = Vector3.MoveTowards(transform.position, enemyTarget.position, runSpeed * Time.deltaTime);
-            // Invoke is queued again on every frame of the dash, so frontDelay fires once for each
-            // queued call; the first of these calls, about 4 s after the dash starts, ends the
-            // dash and the later ones only reset flags that are already clear.
+            // Invoke is queued again on every frame of the dash; the first frontDelay, about 4 s
+            // after the dash starts, ends the dash and cancels the calls still queued.
             Invoke("frontDelay", 4);
         }
 
@@ -502,7 +501,7 @@ public class SpiderController : MonoBehaviour
             anim.SetBool("Walk", false);
             anim.SetBool("Right", true);
             // Queued on every sidestep frame, like frontDelay; the first RightEnd about 4 s after
-            // the step starts clears rightWalk, and the later calls repeat the same reset.
+            // the step starts clears rightWalk and cancels the later calls.
             Invoke("RightEnd", 4);
         }
 
@@ -600,7 +599,7 @@ public class SpiderController : MonoBehaviour
                 anim.SetBool("Back", true);
                 transform.LookAt(currentTarget);
                 // Queued on every backward-dash frame; the first BackDelay about 3 s later
-                // restores currentTarget and clears backMove.
+                // restores currentTarget, clears backMove and cancels the later calls.
                 Invoke("BackDelay", 3);
             }
         }
@@ -751,6 +750,7 @@ public class SpiderController : MonoBehaviour
     /// </summary>
     private void RightEnd()
     {
+        CancelInvoke("RightEnd");
         navMeshAgent.enabled = true;
         anim.SetBool("Right", false);
         anim.SetBool("Left", false);
@@ -763,6 +763,7 @@ public class SpiderController : MonoBehaviour
     /// </summary>
     private void LeftEnd()
     {
+        CancelInvoke("LeftEnd");
         navMeshAgent.enabled = true;
         anim.SetBool("Left", false);
         anim.SetBool("Right", false);
@@ -826,6 +827,7 @@ public class SpiderController : MonoBehaviour
     /// Front-dash completion callback: zeroes the dash flag and Run bool.
     /// </summary>
     private void frontDelay() {
+        CancelInvoke("frontDelay");
         frontDash = false;
         anim.SetBool("Run", false);
     }
@@ -889,6 +891,7 @@ public class SpiderController : MonoBehaviour
     /// disables the NavMeshAgent.
     /// </summary>
     private void BackDelay() {
+        CancelInvoke("BackDelay");
         anim.SetBool("Back", false);
         enemyTarget = currentTarget;
         navMeshAgent.enabled = false;

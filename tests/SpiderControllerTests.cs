@@ -148,6 +148,35 @@ public class SpiderControllerTests : BossTest
         Assert.Equal(way, System.Math.Sign(Vector3.Distance(mech.transform.position, player.transform.position) - from));
     }
 
+    /// <summary>No call left over from an earlier dash or step ends the next one at once.</summary>
+    [Theory]
+    [InlineData(40f, "Run")]
+    [InlineData(30f, "Right")]
+    [InlineData(20f, "Left")]
+    public void ADashOrStepCanStartAgainWithin2sOfTheLastOnesEnd(float z, string move)
+    {
+        Spider(new Vector3(0f, 0f, z));
+        int gap = 99;
+        bool was = false;
+        Assert.True(Fight(() =>
+        {
+            bool on = anim.GetBool(move), again = on && !was && gap < 100;
+            gap = on ? 0 : gap + 1;
+            was = on;
+            return again;
+        }));
+    }
+
+    [Fact]
+    public void AfterABackDashItsAgentWalksAgain()
+    {
+        Spider(new Vector3(0f, 0f, 45f));
+        NavMeshAgent agent = mech.GetComponent<NavMeshAgent>();
+        Assert.True(Fight(() => anim.GetBool("Back")));
+        Assert.True(Fight(() => !anim.GetBool("Back")));
+        Assert.True(Fight(() => agent.enabled, 1f));
+    }
+
     [Fact]
     public void SpendsFuelAndStopsToRegainItWhenEmpty()
     {

@@ -74,5 +74,7 @@ namespace UnityEngine
 
 
         public void Invoke(string methodName, float time) => Host.Invoke(this, methodName, time);
+
+        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
     }
 }
