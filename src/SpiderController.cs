@@ -271,6 +271,8 @@ public class SpiderController : MonoBehaviour
     private bool firstShot = false;
     /// <summary>Guards a single Jump2 invoke per jump.</summary>
     private bool jumpOnce;
+    /// <summary>Guards a single running Fire2 coroutine.</summary>
+    private bool fireOnce;
 
     #endregion
 
@@ -393,6 +395,7 @@ public class SpiderController : MonoBehaviour
             // Fire2 is stopped by name, which only stops coroutines that were started with the
             // string overload, as they are here.
             StopCoroutine("Fire2");
+            fireOnce = false;
         }
 
         // ---------------------------------------------------------------
@@ -416,9 +419,11 @@ public class SpiderController : MonoBehaviour
 
             // First sweep while firing
             if (ABool) {
-                // A new Fire2 starts on every frame of a sweep, and each one fires after its 1.3 s
-                // wait if whileShooting is still true, so many bursts overlap during a sweep.
-                StartCoroutine("Fire2");
+                // Only one Fire2 runs at a time; it fires after its 1.3 s wait and holds 2 s more,
+                // so a sweep fires a burst about every 3.3 s.
+                if (!fireOnce) {
+                    StartCoroutine("Fire2");
+                }
                 BBool = false;
                 // At 25 degrees per second the sweep goes from 0 to 35 in about 1.4 s, and then
                 // from 35 back to -35 in about 2.8 s.
@@ -438,7 +443,9 @@ public class SpiderController : MonoBehaviour
             // Return sweep while firing
             if (BBool) {
                 ABool = false;
-                StartCoroutine("Fire2");
+                if (!fireOnce) {
+                    StartCoroutine("Fire2");
+                }
                 rotate -= 25f * Time.deltaTime;
                 if (enemyTarget != null) {
                     Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
@@ -1305,6 +1312,7 @@ public class SpiderController : MonoBehaviour
     private IEnumerator Fire2()
     {
         if (whileShooting) {
+            fireOnce = true;
             // Exits without firing if whileShooting was false when the coroutine started; a sweep
             // that ends during the 1.3 s wait still fires.
             yield return new WaitForSeconds(1.3f);
@@ -1316,6 +1324,7 @@ public class SpiderController : MonoBehaviour
             Destroy(FireRocket2, 1.5f);
 
             yield return new WaitForSeconds(2f);
+            fireOnce = false;
         }
     }
 

@@ -103,7 +103,7 @@ public class SpiderControllerTests : BossTest
         Quaternion turned = spider.mechBody.transform.localRotation;
         Host.RunSeconds(1.4f);
 
-        Assert.True(Count("missile(Clone)") >= 2);
+        Assert.Equal(2, Count("missile(Clone)"));
         Assert.False(spider.mechBody.transform.localRotation == turned);
         Assert.True(RunUntil(() => anim.enabled, 5f));
     }
