@@ -1195,8 +1195,9 @@ public class SpiderController : MonoBehaviour
                 if (cacheChangePositionDelay <= 0 && navMeshAgent.isOnNavMesh) {
                     navMeshAgent.isStopped = false;
                     nextCrouch = (canCrouch && UnityEngine.Random.Range(0, 2) == 1);
-                    // chPosition is never assigned in this class, so the destination is its
-                    // default value.
+                    // The new reposition point is up to 10 units from the target, on its level.
+                    chPosition = enemyTarget.position + UnityEngine.Random.insideUnitSphere * 10f;
+                    chPosition.y = enemyTarget.position.y;
                     navMeshAgent.SetDestination(chPosition);
                     anim.SetBool("Walk", true);
                     cacheChangePositionDelay = changePositionDelay;

@@ -178,6 +178,17 @@ public class SpiderControllerTests : BossTest
     }
 
     [Fact]
+    public void WhenItsHuntTimerRunsOutItRepositionsNearItsTarget()
+    {
+        Spider(new Vector3(40f, 0f, 45f));
+        player.transform.position = new Vector3(40f, 0f, 0f);
+        SetStat("cacheChangePositionDelay", 0.01f);
+        Assert.True(Fight(() => Stat("cacheChangePositionDelay") > 1f));
+
+        Assert.InRange(Vector3.Distance(mech.GetComponent<NavMeshAgent>().destination, player.transform.position), 0f, 10f);
+    }
+
+    [Fact]
     public void SpendsFuelAndStopsToRegainItWhenEmpty()
     {
         Spider(new Vector3(0f, 0f, 90f));
