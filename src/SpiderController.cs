@@ -410,9 +410,8 @@ public class SpiderController : MonoBehaviour
 
             if (enemyTarget != null) {
                 Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                // Euler is given the raw quaternion x and z components, not angles, so only the
-                // yaw from rotate has a clear effect here.
-                mechBody.transform.localRotation = Quaternion.Euler(dosLook.x, rotate, dosLook.z);
+                // The body pitches toward the target while its yaw follows the sweep in rotate.
+                mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
             }
 
             navMeshAgent.enabled = false;
@@ -430,7 +429,7 @@ public class SpiderController : MonoBehaviour
                 rotate += 25f * Time.deltaTime;
                 if (enemyTarget != null) {
                     Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.x, rotate, dosLook.z);
+                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
                 }
                 // Once rotate reaches 35, BBool turns on; BBool also clears ABool, so from the
                 // next frame only the return sweep runs.
@@ -449,7 +448,7 @@ public class SpiderController : MonoBehaviour
                 rotate -= 25f * Time.deltaTime;
                 if (enemyTarget != null) {
                     Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.x, rotate, dosLook.z);
+                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
                 }
                 if (rotate <= -35f) {
                     // Ends the sweep and gives control back to the animator and the agent; rotate
@@ -937,6 +936,7 @@ public class SpiderController : MonoBehaviour
     /// </summary>
     private IEnumerator SearchEnemy2()
     {
+        nearDis = 0f;
         int number = UnityEngine.Random.Range(0, 10);
 
         // Primary: nearest-player sweep
@@ -946,8 +946,6 @@ public class SpiderController : MonoBehaviour
             if (temp.Length != 0) {
                 foreach (GameObject obj in temp) {
                     tmpDis = Vector3.Distance(obj.transform.position, transform.position);
-                    // nearDis is a field and is never reset, so later scans only switch to a
-                    // player closer than the closest one found in any earlier scan.
                     if (nearDis == 0 || nearDis > tmpDis) {
                         nearDis = tmpDis;
                         player = obj;
