@@ -1279,8 +1279,8 @@ public class BossKnight : MonoBehaviour {
 					PlayerAction pl = player.GetComponent<PlayerAction> ();
 				}
 				anim.SetTrigger ("Damage");
-				// Blood is shown at the spawn position plus 0.5 up, fixed in Start, wherever the
-				// boss has moved since.
+				// Blood is shown 0.5 above where the boss stands when hit.
+				bloodPos = transform.position+new Vector3 (0,0.5f,0);
 				eneHealth1.TakeDamage (bloodPos, bloodPos, playerAP, other.gameObject.GetComponent<BoxCollider> (), null);
 			}
 		}
