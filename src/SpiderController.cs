@@ -271,6 +271,8 @@ public class SpiderController : MonoBehaviour
     private bool firstShot = false;
     /// <summary>Guards a single Jump2 invoke per jump.</summary>
     private bool jumpOnce;
+    /// <summary>Guards a single running Fire2 coroutine.</summary>
+    private bool fireOnce;
 
     #endregion
 
@@ -381,9 +383,8 @@ public class SpiderController : MonoBehaviour
         {
             anim.SetBool("Run", true);
             transform.position = Vector3.MoveTowards(transform.position, enemyTarget.position, runSpeed * Time.deltaTime);
-            // Invoke is queued again on every frame of the dash, so frontDelay fires once for each
-            // queued call; the first of these calls, about 4 s after the dash starts, ends the
-            // dash and the later ones only reset flags that are already clear.
+            // Invoke is queued again on every frame of the dash; the first frontDelay, about 4 s
+            // after the dash starts, ends the dash and cancels the calls still queued.
             Invoke("frontDelay", 4);
         }
 
@@ -394,6 +395,7 @@ public class SpiderController : MonoBehaviour
             // Fire2 is stopped by name, which only stops coroutines that were started with the
             // string overload, as they are here.
             StopCoroutine("Fire2");
+            fireOnce = false;
         }
 
         // ---------------------------------------------------------------
@@ -408,25 +410,26 @@ public class SpiderController : MonoBehaviour
 
             if (enemyTarget != null) {
                 Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                // Euler is given the raw quaternion x and z components, not angles, so only the
-                // yaw from rotate has a clear effect here.
-                mechBody.transform.localRotation = Quaternion.Euler(dosLook.x, rotate, dosLook.z);
+                // The body pitches toward the target while its yaw follows the sweep in rotate.
+                mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
             }
 
             navMeshAgent.enabled = false;
 
             // First sweep while firing
             if (ABool) {
-                // A new Fire2 starts on every frame of a sweep, and each one fires after its 1.3 s
-                // wait if whileShooting is still true, so many bursts overlap during a sweep.
-                StartCoroutine("Fire2");
+                // Only one Fire2 runs at a time; it fires after its 1.3 s wait and holds 2 s more,
+                // so a sweep fires a burst about every 3.3 s.
+                if (!fireOnce) {
+                    StartCoroutine("Fire2");
+                }
                 BBool = false;
                 // At 25 degrees per second the sweep goes from 0 to 35 in about 1.4 s, and then
                 // from 35 back to -35 in about 2.8 s.
                 rotate += 25f * Time.deltaTime;
                 if (enemyTarget != null) {
                     Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.x, rotate, dosLook.z);
+                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
                 }
                 // Once rotate reaches 35, BBool turns on; BBool also clears ABool, so from the
                 // next frame only the return sweep runs.
@@ -439,11 +442,13 @@ public class SpiderController : MonoBehaviour
             // Return sweep while firing
             if (BBool) {
                 ABool = false;
-                StartCoroutine("Fire2");
+                if (!fireOnce) {
+                    StartCoroutine("Fire2");
+                }
                 rotate -= 25f * Time.deltaTime;
                 if (enemyTarget != null) {
                     Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.x, rotate, dosLook.z);
+                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
                 }
                 if (rotate <= -35f) {
                     // Ends the sweep and gives control back to the animator and the agent; rotate
@@ -502,7 +507,7 @@ public class SpiderController : MonoBehaviour
             anim.SetBool("Walk", false);
             anim.SetBool("Right", true);
             // Queued on every sidestep frame, like frontDelay; the first RightEnd about 4 s after
-            // the step starts clears rightWalk, and the later calls repeat the same reset.
+            // the step starts clears rightWalk and cancels the later calls.
             Invoke("RightEnd", 4);
         }
 
@@ -600,7 +605,7 @@ public class SpiderController : MonoBehaviour
                 anim.SetBool("Back", true);
                 transform.LookAt(currentTarget);
                 // Queued on every backward-dash frame; the first BackDelay about 3 s later
-                // restores currentTarget and clears backMove.
+                // restores currentTarget, clears backMove and cancels the later calls.
                 Invoke("BackDelay", 3);
             }
         }
@@ -751,6 +756,7 @@ public class SpiderController : MonoBehaviour
     /// </summary>
     private void RightEnd()
     {
+        CancelInvoke("RightEnd");
         navMeshAgent.enabled = true;
         anim.SetBool("Right", false);
         anim.SetBool("Left", false);
@@ -763,6 +769,7 @@ public class SpiderController : MonoBehaviour
     /// </summary>
     private void LeftEnd()
     {
+        CancelInvoke("LeftEnd");
         navMeshAgent.enabled = true;
         anim.SetBool("Left", false);
         anim.SetBool("Right", false);
@@ -826,6 +833,7 @@ public class SpiderController : MonoBehaviour
     /// Front-dash completion callback: zeroes the dash flag and Run bool.
     /// </summary>
     private void frontDelay() {
+        CancelInvoke("frontDelay");
         frontDash = false;
         anim.SetBool("Run", false);
     }
@@ -889,6 +897,7 @@ public class SpiderController : MonoBehaviour
     /// disables the NavMeshAgent.
     /// </summary>
     private void BackDelay() {
+        CancelInvoke("BackDelay");
         anim.SetBool("Back", false);
         enemyTarget = currentTarget;
         navMeshAgent.enabled = false;
@@ -927,6 +936,7 @@ public class SpiderController : MonoBehaviour
     /// </summary>
     private IEnumerator SearchEnemy2()
     {
+        nearDis = 0f;
         int number = UnityEngine.Random.Range(0, 10);
 
         // Primary: nearest-player sweep
@@ -936,8 +946,6 @@ public class SpiderController : MonoBehaviour
             if (temp.Length != 0) {
                 foreach (GameObject obj in temp) {
                     tmpDis = Vector3.Distance(obj.transform.position, transform.position);
-                    // nearDis is a field and is never reset, so later scans only switch to a
-                    // player closer than the closest one found in any earlier scan.
                     if (nearDis == 0 || nearDis > tmpDis) {
                         nearDis = tmpDis;
                         player = obj;
@@ -1185,8 +1193,9 @@ public class SpiderController : MonoBehaviour
                 if (cacheChangePositionDelay <= 0 && navMeshAgent.isOnNavMesh) {
                     navMeshAgent.isStopped = false;
                     nextCrouch = (canCrouch && UnityEngine.Random.Range(0, 2) == 1);
-                    // chPosition is never assigned in this class, so the destination is its
-                    // default value.
+                    // The new reposition point is up to 10 units from the target, on its level.
+                    chPosition = enemyTarget.position + UnityEngine.Random.insideUnitSphere * 10f;
+                    chPosition.y = enemyTarget.position.y;
                     navMeshAgent.SetDestination(chPosition);
                     anim.SetBool("Walk", true);
                     cacheChangePositionDelay = changePositionDelay;
@@ -1302,6 +1311,7 @@ public class SpiderController : MonoBehaviour
     private IEnumerator Fire2()
     {
         if (whileShooting) {
+            fireOnce = true;
             // Exits without firing if whileShooting was false when the coroutine started; a sweep
             // that ends during the 1.3 s wait still fires.
             yield return new WaitForSeconds(1.3f);
@@ -1313,6 +1323,7 @@ public class SpiderController : MonoBehaviour
             Destroy(FireRocket2, 1.5f);
 
             yield return new WaitForSeconds(2f);
+            fireOnce = false;
         }
     }
 

@@ -103,7 +103,7 @@ public class SpiderControllerTests : BossTest
         Quaternion turned = spider.mechBody.transform.localRotation;
         Host.RunSeconds(1.4f);
 
-        Assert.True(Count("missile(Clone)") >= 2);
+        Assert.Equal(2, Count("missile(Clone)"));
         Assert.False(spider.mechBody.transform.localRotation == turned);
         Assert.True(RunUntil(() => anim.enabled, 5f));
     }
@@ -146,6 +146,46 @@ public class SpiderControllerTests : BossTest
         Host.RunSeconds(0.5f);
 
         Assert.Equal(way, System.Math.Sign(Vector3.Distance(mech.transform.position, player.transform.position) - from));
+    }
+
+    /// <summary>No call left over from an earlier dash or step ends the next one at once.</summary>
+    [Theory]
+    [InlineData(40f, "Run")]
+    [InlineData(30f, "Right")]
+    [InlineData(20f, "Left")]
+    public void ADashOrStepCanStartAgainWithin2sOfTheLastOnesEnd(float z, string move)
+    {
+        Spider(new Vector3(0f, 0f, z));
+        int gap = 99;
+        bool was = false;
+        Assert.True(Fight(() =>
+        {
+            bool on = anim.GetBool(move), again = on && !was && gap < 100;
+            gap = on ? 0 : gap + 1;
+            was = on;
+            return again;
+        }));
+    }
+
+    [Fact]
+    public void AfterABackDashItsAgentWalksAgain()
+    {
+        Spider(new Vector3(0f, 0f, 45f));
+        NavMeshAgent agent = mech.GetComponent<NavMeshAgent>();
+        Assert.True(Fight(() => anim.GetBool("Back")));
+        Assert.True(Fight(() => !anim.GetBool("Back")));
+        Assert.True(Fight(() => agent.enabled, 1f));
+    }
+
+    [Fact]
+    public void WhenItsHuntTimerRunsOutItRepositionsNearItsTarget()
+    {
+        Spider(new Vector3(40f, 0f, 45f));
+        player.transform.position = new Vector3(40f, 0f, 0f);
+        SetStat("cacheChangePositionDelay", 0.01f);
+        Assert.True(Fight(() => Stat("cacheChangePositionDelay") > 1f));
+
+        Assert.InRange(Vector3.Distance(mech.GetComponent<NavMeshAgent>().destination, player.transform.position), 0f, 10f);
     }
 
     [Fact]
