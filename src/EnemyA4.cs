@@ -2044,7 +2044,9 @@ public class EnemyA4 : MonoBehaviour
                 walkOK = false;
                 backWalkL = true;
             }
-            if (c >= 40 && c < 50 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !backWalk && enemyPos < 2.5f && !backWalkL && !backWalkR && !foward)
+            // This uses the same c range as the block above, so a right back step is considered
+            // only when the left one did not start.
+            if (c >= 30 && c < 40 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !backWalk && enemyPos < 2.5f && !backWalkL && !backWalkR && !foward)
             {
                 backPosR = transform.position - transform.forward * Random.Range(2, 4) + transform.right * Random.Range(2, 4);
                 anim.SetBool("Walk", false);
