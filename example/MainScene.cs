@@ -46,7 +46,7 @@ public static class MainScene
     {
         Host.Reset();
         // The engine seeds its random numbers anew each run; this seed puts a knight among the bosses.
-        Random.InitState(5);
+        Random.InitState(1);
         Program.Say("main scene");
         GameObject managerObject = Object("GameManager");
         GameManager1 manager = managerObject.AddComponent<GameManager1>();
