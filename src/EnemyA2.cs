@@ -944,8 +944,8 @@ public class EnemyA2 : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Targets the Player, or a "Body" object if there is no Player. After 5 seconds the target is
-	/// cleared, which makes FixedUpdate search again.
+	/// Targets the Player, or a "Body" object if there is no Player, or nothing with neither. After
+	/// 5 seconds the target is cleared, which makes FixedUpdate search again.
 	/// </summary>
 	IEnumerator SearchEnemy2()
 	{		
@@ -955,8 +955,11 @@ public class EnemyA2 : MonoBehaviour {
 		if(player == null)
 		player = GameObject.FindGameObjectWithTag("Body");
 			
+		if(player != null)
+		{
 			aimTarget = player.transform;
 			enemyTarget  = aimTarget;
+		}
 						
 		yield return new WaitForSeconds(5);	
 		

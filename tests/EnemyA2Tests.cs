@@ -118,6 +118,16 @@ public class EnemyA2Tests : MeleeTest
     }
 
     [Fact]
+    public void OnceThePlayerIsGoneItGoesOnWithoutATarget()
+    {
+        GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 40f));
+        Host.Run(2);
+        player.SendMessage("RealDeath");
+        Host.RunSeconds(6f);
+        Assert.True(Agent(orc).enabled);
+    }
+
+    [Fact]
     public void StepsRightLeftAndBackForTwoSecondsAtATime()
     {
         GameObject orc = Spawn(MeleeEnemies.A2("OrcEnemy"), new Vector3(0f, 0f, 6f));
