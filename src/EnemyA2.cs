@@ -441,8 +441,8 @@ public class EnemyA2 : MonoBehaviour {
 		
 			
 			// While a side step is active, the destination is set again every step and another End
-			// call is scheduled each time. The first scheduled call to fire clears the flag, so a
-			// step lasts about 2 seconds.
+			// call is scheduled each time. The first scheduled call to fire clears the flag and
+			// cancels the rest, so a step lasts about 2 seconds.
 			if(rightWalk == true)
 			{
 				navMeshAgent.SetDestination(rightPos);
@@ -789,6 +789,7 @@ public class EnemyA2 : MonoBehaviour {
 	
 	private void RightEnd()
 	{
+		CancelInvoke("RightEnd");
 		anim.SetBool("Back", false);
 		anim.SetBool("Right", false);
 		anim.SetBool("Left", false);
@@ -798,6 +799,7 @@ public class EnemyA2 : MonoBehaviour {
 	
 	private void LeftEnd()
 	{
+		CancelInvoke("LeftEnd");
 		anim.SetBool("Back", false);
 		anim.SetBool("Left", false);
 		anim.SetBool("Right", false);
@@ -807,6 +809,7 @@ public class EnemyA2 : MonoBehaviour {
 	
 	private void BackEnd()
 	{
+		CancelInvoke("BackEnd");
 		anim.SetBool("Back", false);
 		anim.SetBool("Right", false);
 		anim.SetBool("Left", false);
