@@ -21,17 +21,6 @@ public class FriendController1Tests : CreatureTest
         Assert.NotEqual(Vector3.zero, creature.GetComponent<NavMeshAgent>().destination);
     }
 
-    /// <summary>Out of range it keeps one wander point until it gets there.</summary>
-    internal static void AssertWandersToOnePoint(GameObject prefab)
-    {
-        NavMeshAgent agent = Spawn(prefab, 30f).GetComponent<NavMeshAgent>();
-        Host.Run(1);
-        Vector3 goal = agent.destination;
-        Host.Run(10);
-        Assert.Equal(goal, agent.destination);
-        Assert.True(agent.remainingDistance < Vector3.Distance(goal, new Vector3(0f, 0f, 30f)));
-    }
-
     [Fact]
     public void OutOfRangeItWandersToOnePointAtATime() => AssertWandersToOnePoint(Creatures.Creature("Creature1"));
 

@@ -12,7 +12,7 @@ public class FriendController2Tests : CreatureTest
         AssertMovesOrWanders(Creatures.Boss("Boss"), z, toPlayer);
 
     [Fact]
-    public void OutOfRangeItWandersToOnePointAtATime() => FriendController1Tests.AssertWandersToOnePoint(Creatures.Boss("Boss"));
+    public void OutOfRangeItWandersToOnePointAtATime() => AssertWandersToOnePoint(Creatures.Boss("Boss"));
 
     [Fact]
     public void OnceThePlayerIsGoneItWanders()

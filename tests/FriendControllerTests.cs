@@ -108,6 +108,17 @@ public abstract class CreatureTest : SceneTest
         Assert.Equal(toPlayer, enemy.transform.position.z < z - 1.5f);
     }
 
+    /// <summary>Out of range it keeps one wander point until it gets there.</summary>
+    protected static void AssertWandersToOnePoint(GameObject prefab)
+    {
+        NavMeshAgent agent = Spawn(prefab, 30f).GetComponent<NavMeshAgent>();
+        Host.Run(1);
+        Vector3 goal = agent.destination;
+        Host.Run(10);
+        Assert.Equal(goal, agent.destination);
+        Assert.True(agent.remainingDistance < Vector3.Distance(goal, new Vector3(0f, 0f, 30f)));
+    }
+
     /// <summary>Runs frame by frame, noting each attack (a trigger set, or a state played) with its
     /// time, and clearing it.</summary>
     protected static List<(float time, string attack)> Attacks(GameObject enemy, float seconds)
