@@ -45,7 +45,7 @@ namespace UnityEngine
         private static Vector2? clickPending;
         internal static double now;
 
-        /// <summary>Every clip played, by AudioSource.PlayOneShot, Play and PlayClipAtPoint, in order.</summary>
+        /// <summary>Every clip played, by AudioSource.PlayOneShot and PlayClipAtPoint, in order.</summary>
         public static readonly List<AudioClip> Sounds = new List<AudioClip>();
 
         /// <summary>The scene that SceneManager.LoadScene last asked for.</summary>
