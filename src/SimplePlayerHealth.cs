@@ -28,13 +28,13 @@ public class SimplePlayerHealth : HealthManager
 		audioSource.PlayOneShot(damageSound);
 		// The int overload excludes the upper bound, so the index stays in range; an empty
 		// damageVoice array makes the next line throw.
-		int num = UnityEngine.Random.Range(0, damageVoice.Length);
-		voiceSound.PlayOneShot(damageVoice[num]);
+		int voiceIndex = UnityEngine.Random.Range(0, damageVoice.Length);
+		voiceSound.PlayOneShot(damageVoice[voiceIndex]);
 		UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(damageEffect, location, base.transform.rotation), 0.6f);
 		health -= damage;
 		// Experience is m_levelE scaled by 0.5 to 1.5, e.g. 10 gives 5 to 15.
-		float d = GameManager1.m_levelE * UnityEngine.Random.Range(0.5f, 1.5f);
-		manager.AddExpEnemy(d);
+		float experience = GameManager1.m_levelE * UnityEngine.Random.Range(0.5f, 1.5f);
+		manager.AddExpEnemy(experience);
 		hpBar.UpdateBar(health, HPMax);
 	}
 
