@@ -18,7 +18,7 @@ public class SimplePlayerHealth : HealthManager
 		anim = GetComponent<Animator>();
 		// AudioListener.pause is global, so this resumes all audio in the scene.
 		AudioListener.pause = false;
-		hurtUI = base.gameObject.AddComponent<HurtHUD>();
+		hurtUI = gameObject.AddComponent<HurtHUD>();
 		hurtUI.Setup(canvas, hurtPrefab, decayFactor, transform);
 		audioSource = GetComponent<AudioSource>();
 	}
@@ -30,7 +30,7 @@ public class SimplePlayerHealth : HealthManager
 		// damageVoice array makes the next line throw.
 		int voiceIndex = UnityEngine.Random.Range(0, damageVoice.Length);
 		voiceSound.PlayOneShot(damageVoice[voiceIndex]);
-		UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(damageEffect, location, base.transform.rotation), 0.6f);
+		Destroy(Instantiate(damageEffect, location, transform.rotation), 0.6f);
 		health -= damage;
 		// Experience is m_levelE scaled by 0.5 to 1.5, e.g. 10 gives 5 to 15.
 		float experience = GameManager1.m_levelE * UnityEngine.Random.Range(0.5f, 1.5f);
@@ -40,7 +40,7 @@ public class SimplePlayerHealth : HealthManager
 
 	public override void TakeDamage2(Vector3 location, Vector3 direction, float damage, Collider bodyPart, GameObject origin)
 	{
-		UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(damageEffect, location, base.transform.rotation), 0.6f);
+		Destroy(Instantiate(damageEffect, location, transform.rotation), 0.6f);
 		health -= damage;
 		hpBar.UpdateBar(health, HPMax);
 	}
@@ -111,8 +111,8 @@ public class SimplePlayerHealth : HealthManager
 
 	private void RealDeath()
 	{
-		base.gameObject.tag = "Finish";
-		base.gameObject.SetActive(false);
+		gameObject.tag = "Finish";
+		gameObject.SetActive(false);
 	}
 
 	public void HPMaxSet(float hp)
