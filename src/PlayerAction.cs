@@ -1057,7 +1057,7 @@ bool IsPlayerIdle()
             itemGet = true;
 
             GameObject otherChildCamera;
-            otherChildCamera = other.gameObject.transform.parent.gameObject.transform.Find("WaveMiniGame/Main Camera").gameObject;
+            otherChildCamera = other.gameObject.transform.parent.Find("WaveMiniGame/Main Camera").gameObject;
             spi = other.gameObject.GetComponent<SphereCollider>();
             manager.InPuzzle(otherChildCamera, spi, other.gameObject.transform.parent.gameObject);
             Invoke("ItemDelay", 1.2f);
