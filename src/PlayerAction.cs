@@ -207,8 +207,7 @@ public class PlayerAction : MonoBehaviour
         inQuitGame = manager.QuitOn();
 
         bloodPos = transform.position + new Vector3(0, 1f, 0);
-        GameObject[] mObject = GameObject.FindGameObjectsWithTag("Enemy");
-        enemyLength = mObject.Length;
+        enemyLength = GameObject.FindGameObjectsWithTag("Enemy").Length;
         lockOnTarget = thirdC.LockTarget();
         camstate = thirdC.Camstate;
         staminaMax = GameManager1.staminaMax;
@@ -794,8 +793,7 @@ bool IsPlayerIdle()
 
     IEnumerator SearchEnemy()
     {
-        GameObject[] ene = GameObject.FindGameObjectsWithTag("Enemy");
-        monstLen = ene.Length;
+        monstLen = GameObject.FindGameObjectsWithTag("Enemy").Length;
         if (monstLen != 0)
         {
             foreach (GameObject monster in GameObject.FindGameObjectsWithTag("Enemy"))
