@@ -8,8 +8,7 @@ public class DestroyChildColliders : MonoBehaviour
 {
     void Start()
     {
-        Transform parent = transform;
-        DestroyChildCollidersRecursive(parent);
+        DestroyChildCollidersRecursive(transform);
     }
 
     void DestroyChildCollidersRecursive(Transform parent)
