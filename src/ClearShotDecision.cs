@@ -12,22 +12,22 @@ public class ClearShotDecision : Decision
 	private bool HaveClearShot(StateController controller)
 	{
 		// The origin is raised above cover height so that low cover does not block the check.
-		Vector3 current = controller.transform.position + Vector3.up * (controller.generalStats.aboveCoverHeight + controller.nav.radius);
-		Vector3 vector = controller.personalTarget - current;
+		Vector3 origin = controller.transform.position + Vector3.up * (controller.generalStats.aboveCoverHeight + controller.nav.radius);
+		Vector3 direction = controller.personalTarget - origin;
 		// The short sphere cast catches close blockers first; otherwise a ray runs the full
 		// distance to the target.
-		bool flag = Physics.SphereCast(current, controller.nav.radius, vector, out RaycastHit raycastHit, controller.nearRadius, controller.generalStats.coverMask | controller.generalStats.obstacleMask);
-		if (!flag)
+		bool blocked = Physics.SphereCast(origin, controller.nav.radius, direction, out RaycastHit raycastHit, controller.nearRadius, controller.generalStats.coverMask | controller.generalStats.obstacleMask);
+		if (!blocked)
 		{
-			flag = Physics.Raycast(current, vector, out raycastHit, vector.magnitude, controller.generalStats.coverMask | controller.generalStats.obstacleMask);
-			if (flag && controller.aimTarget != null)
+			blocked = Physics.Raycast(origin, direction, out raycastHit, direction.magnitude, controller.generalStats.coverMask | controller.generalStats.obstacleMask);
+			if (blocked && controller.aimTarget != null)
 			{
 				// A hit under the same parent as aimTarget is the target itself, not a blocker.
-				flag = (raycastHit.transform.parent != controller.aimTarget.parent);
+				blocked = (raycastHit.transform.parent != controller.aimTarget.parent);
 			}
 		}
 
-		return !flag;
+		return !blocked;
 	}
 
 	[Header("Extra Decisions")] [Tooltip("The NPC near sense decision.")]
