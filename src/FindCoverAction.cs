@@ -17,9 +17,9 @@ public class FindCoverAction : Action
 		controller.enemyAnimation.anim.SetBool("Crouch", false);
 		// The list holds the cover hash at index 0 and the position at index 1.
 		ArrayList bestCoverSpot = controller.coverLookup.GetBestCoverSpot(controller);
-		Vector3 vector = (Vector3)bestCoverSpot[1];
+		Vector3 spot = (Vector3)bestCoverSpot[1];
 		// positiveInfinity means no spot was found, so the agent holds its current position.
-		if (object.Equals(vector, Vector3.positiveInfinity))
+		if (object.Equals(spot, Vector3.positiveInfinity))
 		{
 			controller.nav.destination = controller.transform.position;
 			return;
@@ -27,10 +27,10 @@ public class FindCoverAction : Action
 
 		// The spot is taken only if it is nearer the target than the current cover and not within
 		// nearRadius of another spot.
-		if ((controller.personalTarget - vector).sqrMagnitude < (controller.personalTarget - controller.CoverSpot).sqrMagnitude && !controller.IsNearOtherSpot(vector, controller.nearRadius))
+		if ((controller.personalTarget - spot).sqrMagnitude < (controller.personalTarget - controller.CoverSpot).sqrMagnitude && !controller.IsNearOtherSpot(spot, controller.nearRadius))
 		{
 			controller.coverHash = (int)bestCoverSpot[0];
-			controller.CoverSpot = vector;
+			controller.CoverSpot = spot;
 		}
 
 		controller.nav.destination = controller.CoverSpot;
