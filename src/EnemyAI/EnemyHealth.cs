@@ -348,7 +348,7 @@ namespace EnemyAI
             Destroy(Instantiate(damageEffect, location, transform.rotation), 0.6f);
 
             // Instantiate the blood/damage particles at the hit location.
-            var blood = (GameObject)Instantiate(bloodSample, location, Quaternion.LookRotation(-direction), transform);
+            var blood = Instantiate(bloodSample, location, Quaternion.LookRotation(-direction), transform);
                            
          
             // Subtract the damage value from the health value.
@@ -395,7 +395,7 @@ namespace EnemyAI
             Destroy(Instantiate(damageEffect2, location, transform.rotation), 0.6f);
 
             // Instantiate the blood/damage particles at the hit location.
-            var blood = (GameObject)Instantiate(bloodSample, location, Quaternion.LookRotation(-direction), transform);
+            var blood = Instantiate(bloodSample, location, Quaternion.LookRotation(-direction), transform);
 
             
             // Subtract the damage value from the health value.
@@ -440,7 +440,7 @@ namespace EnemyAI
             Destroy(Instantiate(damageEffect2, location, transform.rotation), 0.6f);
 
             // Instantiate the blood/damage particles at the hit location.
-            var blood = (GameObject)Instantiate(bloodSample, location, Quaternion.LookRotation(-direction), transform);
+            var blood = Instantiate(bloodSample, location, Quaternion.LookRotation(-direction), transform);
 
             
             // Subtract the damage value from the health value.
@@ -619,7 +619,7 @@ namespace EnemyAI
             // Health can drop below zero on the killing hit, so the ratio can go negative.
             // Example: health 30 of totalHealth 120 gives 0.25, and a 200-wide bar becomes 50
             // wide.
-            float barScale = (float)health / (float)totalHealth;
+            float barScale = health / totalHealth;
             healthBar.sizeDelta = new Vector2(barScale * originalBarScale, healthBar.sizeDelta.y);
         }
 
