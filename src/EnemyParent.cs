@@ -13,7 +13,7 @@ public class EnemyParent : MonoBehaviour
     GameObject player;
     EnemyAI.StateController stateE;
     EnemyA4 enemyA;
-    BossKnight enemyA2;
+    BossKnight bossKnight;
     public RuntimeAnimatorController animator1;
     public RuntimeAnimatorController animator2;
     Animator anim;
@@ -27,9 +27,9 @@ public class EnemyParent : MonoBehaviour
         stateE = GetComponent<EnemyAI.StateController>();
         enemyA = GetComponent<EnemyA4>();
         // BossKnight is looked up only on an object with this exact clone name; on any other
-        // object enemyA2 stays null.
+        // object bossKnight stays null.
         if (gameObject.name == "BossA(Clone)")
-            enemyA2 = GetComponent<BossKnight>();
+            bossKnight = GetComponent<BossKnight>();
     }
 
     void Update()
