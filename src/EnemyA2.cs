@@ -714,7 +714,7 @@ public class EnemyA2 : MonoBehaviour {
 		maxShoothingDistance = 3f;
 		minShoothingDistance = 0;
 		
-		if(enemyTarget == transform.gameObject.transform)
+		if(enemyTarget == transform)
 		{
 		enemyTarget = null;
 		}
@@ -1390,7 +1390,7 @@ public class EnemyA2 : MonoBehaviour {
 			{
 				damageOnce = true;
 				
-				GameObject useTarget = other.gameObject.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.gameObject;
+				GameObject useTarget = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 				player = null;
 				enemyTarget = null;
 				aimTarget = null;
@@ -1414,7 +1414,7 @@ public class EnemyA2 : MonoBehaviour {
 			{
 				damageOnce = true;
 				
-				GameObject useTarget = other.gameObject.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.gameObject;
+				GameObject useTarget = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 				player = null;
 				enemyTarget = null;
 				aimTarget = null;

@@ -1359,7 +1359,7 @@ public class EnemyA3 : MonoBehaviour {
 					// Climbs a fixed chain of parents from the weapon collider to the attacking
 					// character's root. This depends on the exact depth of the weapon in the
 					// attacker's rig.
-					enemyA = other.gameObject.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.gameObject;
+					enemyA = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 					player = null;
 					enemyTarget = null;
 					aimTarget = null;
@@ -1377,7 +1377,7 @@ public class EnemyA3 : MonoBehaviour {
 				{
 					damageOnce = true;
 					GameObject enemyA;
-					enemyA = other.gameObject.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.gameObject;
+					enemyA = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 					player = null;
 					enemyTarget = null;
 					aimTarget = null;
