@@ -1270,8 +1270,8 @@ public class EnemyA2 : MonoBehaviour {
 		if(shieldOK == false && fireOK == false && dodgeOK == false)
 		{
 		anim.SetBool("Walk", true);
-		Vector3 backMove = transform.position - transform.forward*2 ;
-		navMeshAgent.SetDestination(backMove);
+		Vector3 backPoint = transform.position - transform.forward*2 ;
+		navMeshAgent.SetDestination(backPoint);
 		
 		navMeshAgent.speed = runSpeed;
 		
