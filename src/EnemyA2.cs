@@ -375,12 +375,12 @@ public class EnemyA2 : MonoBehaviour {
 		{
 			// An ally copies the attack and shield state of its current target, but only when that
 			// target also runs EnemyA2.
-			EnemyA2 s2 = player.GetComponent<EnemyA2>();
-			if(s2 != null)
+			EnemyA2 target = player.GetComponent<EnemyA2>();
+			if(target != null)
 			{
-				attackOK = s2.FireOK();
+				attackOK = target.FireOK();
 				
-				shieldState = s2.ShieldOK();
+				shieldState = target.ShieldOK();
 			}
 		}
 			
@@ -1434,12 +1434,12 @@ public class EnemyA2 : MonoBehaviour {
 	{
 		if(collision.gameObject.tag == "Enemy")
 		{
-			EnemyA2 s2 = collision.gameObject.GetComponent<EnemyA2>();
+			EnemyA2 touched = collision.gameObject.GetComponent<EnemyA2>();
 			
 			// A burning creature sets fire to any Enemy it touches that runs EnemyA2.
-			if(flameEffect == true && s2 != null)
+			if(flameEffect == true && touched != null)
 			{
-				s2.FlameOn();
+				touched.FlameOn();
 			}
 		}
 	}
