@@ -1355,16 +1355,16 @@ public class EnemyA3 : MonoBehaviour {
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK)
 				{
 					damageOnce = true;
-					GameObject enemyA;
+					GameObject attacker;
 					// Climbs a fixed chain of parents from the weapon collider to the attacking
 					// character's root. This depends on the exact depth of the weapon in the
 					// attacker's rig.
-					enemyA = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
+					attacker = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 					player = null;
 					enemyTarget = null;
 					aimTarget = null;
-					player = enemyA;
-					enemyTarget = enemyA.transform;
+					player = attacker;
+					enemyTarget = attacker.transform;
 					aimTarget = enemyTarget;
 					GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
 					Destroy(smoke, 0.8f);
@@ -1376,13 +1376,13 @@ public class EnemyA3 : MonoBehaviour {
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK == false)
 				{
 					damageOnce = true;
-					GameObject enemyA;
-					enemyA = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
+					GameObject attacker;
+					attacker = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 					player = null;
 					enemyTarget = null;
 					aimTarget = null;
-					player = enemyA;
-					enemyTarget = enemyA.transform;
+					player = attacker;
+					enemyTarget = attacker.transform;
 					aimTarget = enemyTarget;
 					anim.SetTrigger("Damage");
 					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage, other, null);
