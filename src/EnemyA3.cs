@@ -1366,7 +1366,7 @@ public class EnemyA3 : MonoBehaviour {
 					player = attacker;
 					enemyTarget = attacker.transform;
 					aimTarget = enemyTarget;
-					GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+					GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 					Destroy(smoke, 0.8f);
 					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage / 2, other, null);
 					anim.SetTrigger("SDamage");
@@ -1453,7 +1453,7 @@ public class EnemyA3 : MonoBehaviour {
 			player = null;
 			enemyTarget = null;
 			enemyTarget = useTarget.transform;
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP/2, other.gameObject.GetComponent<MeshCollider>(), null);
 			Destroy(smoke, 0.8f);
 
@@ -1469,7 +1469,7 @@ public class EnemyA3 : MonoBehaviour {
 			player = null;
 			enemyTarget = null;
 			enemyTarget = useTarget.transform;
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP / 2, other.gameObject.GetComponent<MeshCollider>(), null);
 			Destroy(smoke, 0.8f);
 
@@ -1511,7 +1511,7 @@ public class EnemyA3 : MonoBehaviour {
 				}
 			}
 
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP, other.gameObject.GetComponent<MeshCollider>(), null);
 			Destroy(smoke, 0.8f);
 			anim.SetTrigger("Damage");
