@@ -1366,8 +1366,8 @@ public class EnemyA3 : MonoBehaviour {
 					player = attacker;
 					enemyTarget = attacker.transform;
 					aimTarget = enemyTarget;
-					GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
-					Destroy(smoke, 0.8f);
+					GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
+					Destroy(blade, 0.8f);
 					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage / 2, other, null);
 					anim.SetTrigger("SDamage");
 					audioSource.PlayOneShot(blockSound);
@@ -1453,9 +1453,9 @@ public class EnemyA3 : MonoBehaviour {
 			player = null;
 			enemyTarget = null;
 			enemyTarget = useTarget.transform;
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
+			GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP/2, other.gameObject.GetComponent<MeshCollider>(), null);
-			Destroy(smoke, 0.8f);
+			Destroy(blade, 0.8f);
 
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
@@ -1469,9 +1469,9 @@ public class EnemyA3 : MonoBehaviour {
 			player = null;
 			enemyTarget = null;
 			enemyTarget = useTarget.transform;
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
+			GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP / 2, other.gameObject.GetComponent<MeshCollider>(), null);
-			Destroy(smoke, 0.8f);
+			Destroy(blade, 0.8f);
 
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
@@ -1511,9 +1511,9 @@ public class EnemyA3 : MonoBehaviour {
 				}
 			}
 
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
+			GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP, other.gameObject.GetComponent<MeshCollider>(), null);
-			Destroy(smoke, 0.8f);
+			Destroy(blade, 0.8f);
 			anim.SetTrigger("Damage");
 		}
 	}
