@@ -324,8 +324,8 @@ public class EnemyA3 : MonoBehaviour {
 
 		// EnemyHealth must be on the same object, because it is read every step without a null
 		// check.
-		EnemyAI.EnemyHealth enemy = GetComponent<EnemyAI.EnemyHealth>();
-		killOnce = enemy.KillOnce();
+		EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
+		killOnce = health.KillOnce();
 		if (killOnce)
 		{
 			swordB.enabled = false;
@@ -336,7 +336,7 @@ public class EnemyA3 : MonoBehaviour {
 		}
 
 		master = GameObject.FindGameObjectWithTag("Player");
-		killOnce = enemy.KillOnce();
+		killOnce = health.KillOnce();
 		// Keeps the character inside the playable rectangle, x 45..455 and z 65..450, every
 		// physics step.
 		Vector3 clampPos = transform.position;
