@@ -841,8 +841,8 @@ public class EnemyA3 : MonoBehaviour {
 	{
 		nearDis = 0;
 		// Random.Range(0, 0) returns 0, so this branch runs whenever any Enemy exists.
-		int enemyLength = GameObject.FindGameObjectsWithTag("Enemy").Length;
-		if (UnityEngine.Random.Range(0, 0) == 0 && enemyLength != 0)
+		int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
+		if (UnityEngine.Random.Range(0, 0) == 0 && enemyCount != 0)
 		{
 			foreach (GameObject target in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
@@ -865,9 +865,9 @@ public class EnemyA3 : MonoBehaviour {
 	IEnumerator SearchEnemy4()
 	{
 		nearDis = 0;
-		int enemyLength = GameObject.FindGameObjectsWithTag("Friend").Length;
+		int friendCount = GameObject.FindGameObjectsWithTag("Friend").Length;
 		// A 4-in-10 chance to remember the nearest Friend as a secondary target.
-		if (UnityEngine.Random.Range(0, 10) < 4 && enemyLength != 0)
+		if (UnityEngine.Random.Range(0, 10) < 4 && friendCount != 0)
 		{
 			foreach (GameObject target in GameObject.FindGameObjectsWithTag("Friend"))
 			{
