@@ -214,7 +214,7 @@ public class EnemyA5 : MonoBehaviour
 
 	private bool enemyS;
 
-	private EnemyAI.EnemyHealth ene;
+	private EnemyAI.EnemyHealth enemyHealth;
 
 	private float goblinDP;
 
@@ -321,7 +321,7 @@ public class EnemyA5 : MonoBehaviour
 		stopEffect.SetActive(false);
 		spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
 		bloodPos = this.transform.position + new Vector3(0f, 1f, 0f);
-		ene = GetComponent<EnemyAI.EnemyHealth>();
+		enemyHealth = GetComponent<EnemyAI.EnemyHealth>();
 		rigid = GetComponent<Rigidbody>();
 		chara = GetComponent<CharacterController>();
 		gameManager = GameObject.Find("GameManager");
@@ -589,7 +589,7 @@ groundImage.SetActive(false);
 			}
 		}
 
-		killOnce = ene.KillOnce();
+		killOnce = enemyHealth.KillOnce();
 
 		if (killOnce)
 		{
@@ -1530,7 +1530,7 @@ private void SearchEnemy2()
 	public void EnemyHit2(Vector3 other2, GameObject other)
 	{	
 		Debug.Log("HITHIT");
-		killOnce = ene.KillOnce();
+		killOnce = enemyHealth.KillOnce();
 		if (killOnce)
 			{	
 				
