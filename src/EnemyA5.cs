@@ -818,12 +818,12 @@ if ((enemyTarget == null && this.gameObject.tag == "Enemy") || (aimTarget == nul
 		if (enemyTarget != null && enemyPos > 3f)
 		{
 		
-					AnimatorClipInfo[] animator = anim.GetCurrentAnimatorClipInfo(0);
+					AnimatorClipInfo[] clipInfo = anim.GetCurrentAnimatorClipInfo(0);
 
-					if (animator.Length > 0)
+					if (clipInfo.Length > 0)
 
 						{	
-							string currentClipName = animator[0].clip.name;
+							string currentClipName = clipInfo[0].clip.name;
 							
 							if (currentClipName != "Run_RM" &&
 								currentClipName != "IdleSniffleAround" &&
@@ -838,7 +838,7 @@ if ((enemyTarget == null && this.gameObject.tag == "Enemy") || (aimTarget == nul
 							// held off until that clip ends plus 0.5 s. For example, a 1.2 s clip
 							// seen at t = 10 keeps the facing fixed until t = 11.7. Clip names
 							// must match the Animator exactly.
-							lastNoRotationTime = Time.time + animator[0].clip.length + 0.5f;
+							lastNoRotationTime = Time.time + clipInfo[0].clip.length + 0.5f;
 							
 							}
 						}
