@@ -1432,12 +1432,12 @@ private void SearchEnemy2()
 				damageOnce = true;
 				anim.SetTrigger("Damage");
 
-				EnemyAI.EnemyHealth script = GetComponent<EnemyAI.EnemyHealth>();
+				EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
 				// Destroy is deferred to the end of the frame, so other.transform is still
 				// readable on the next line. Mines deal half of (attack − defence). For example,
 				// with attack 30 and defence 10, the damage is 10.
 				Destroy(other.gameObject);
-				script.TakeDamage2(other.transform.position, other.transform.position, (playerAP-enemyDP)*0.5f, other, null);
+				health.TakeDamage2(other.transform.position, other.transform.position, (playerAP-enemyDP)*0.5f, other, null);
 				Invoke("DamageDelay", 0.4f);
 			}
 		}
