@@ -1545,13 +1545,13 @@ private void SearchEnemy2()
 
 				damageOnce = true;
 
-				TrailCollider tc = other.gameObject.GetComponent<TrailCollider>();
+				TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
 
 				// Rooter must return a live object, since its transform is read right after.
-				player = tc.Rooter();
+				player = trail.Rooter();
 				
 
-				tc.Off();
+				trail.Off();
 				
 
 				enemyTarget = player.transform;
