@@ -351,10 +351,10 @@ public class EnemyA5 : MonoBehaviour
 			// Only the three boss types get a random level; the others keep 0.
 			enemyLevel = UnityEngine.Random.Range(0, levelLimit);
 			
-			sword = base.transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ R Clavicle/Gasterobrach_ R UpperArm/Gasterobrach_ R Forearm/Gasterobrach_ R Hand/Cube").gameObject;
+			sword = transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ R Clavicle/Gasterobrach_ R UpperArm/Gasterobrach_ R Forearm/Gasterobrach_ R Hand/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			sword2 = base.transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ L Clavicle/Gasterobrach_ L UpperArm/Gasterobrach_ L Forearm/Gasterobrach_ L Hand/Cube").gameObject;
+			sword2 = transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ L Clavicle/Gasterobrach_ L UpperArm/Gasterobrach_ L Forearm/Gasterobrach_ L Hand/Cube").gameObject;
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 			bodyCol2 = GetComponent<CapsuleCollider>();
@@ -366,13 +366,13 @@ public class EnemyA5 : MonoBehaviour
 		
 			enemyLevel = UnityEngine.Random.Range(0, levelLimit);
 
-			sword = base.transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontRight1/Onyscidus_LegFontRight2/Onyscidus_LegFontRight3/Cube").gameObject;
+			sword = transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontRight1/Onyscidus_LegFontRight2/Onyscidus_LegFontRight3/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			sword2 = base.transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontLeft1/Onyscidus_LegFontLeft2/Onyscidus_LegFontLeft3/Cube").gameObject;
+			sword2 = transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontLeft1/Onyscidus_LegFontLeft2/Onyscidus_LegFontLeft3/Cube").gameObject;
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
-			bodyCol = base.transform.Find("root/Onyscidus_Pelvis/Cube").gameObject;
+			bodyCol = transform.Find("root/Onyscidus_Pelvis/Cube").gameObject;
 			bodyCollider = bodyCol.GetComponent<BoxCollider>();
 			bodyCollider.enabled = false;
 			bodyCol1 = GetComponent<BoxCollider>();
@@ -384,13 +384,13 @@ public class EnemyA5 : MonoBehaviour
 		{	
 			enemyLevel = UnityEngine.Random.Range(0, levelLimit);
 
-			sword = base.transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ R Clavicle/Gorhorrid_ R UpperArm/Gorhorrid_ R Forearm/Gorhorrid_ R Hand/Cube").gameObject;
+			sword = transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ R Clavicle/Gorhorrid_ R UpperArm/Gorhorrid_ R Forearm/Gorhorrid_ R Hand/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			sword2 = base.transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ L Clavicle/Gorhorrid_ L UpperArm/Gorhorrid_ L Forearm/Gorhorrid_ L Hand/Cube").gameObject;
+			sword2 = transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ L Clavicle/Gorhorrid_ L UpperArm/Gorhorrid_ L Forearm/Gorhorrid_ L Hand/Cube").gameObject;
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
-			sword3 = base.transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ Neck/Gorhorrid_ Neck1/Gorhorrid_ Neck2/Gorhorrid_ Head/Gorhorrid_Tongue_1/Gorhorrid_Tongue_2/Gorhorrid_Tongue_3/Gorhorrid_Tongue_4/Gorhorrid_Tongue_5/Gorhorrid_Tongue_6/Gorhorrid_Tongue_7/Gorhorrid_Tongue_8/Cube").gameObject;
+			sword3 = transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ Neck/Gorhorrid_ Neck1/Gorhorrid_ Neck2/Gorhorrid_ Head/Gorhorrid_Tongue_1/Gorhorrid_Tongue_2/Gorhorrid_Tongue_3/Gorhorrid_Tongue_4/Gorhorrid_Tongue_5/Gorhorrid_Tongue_6/Gorhorrid_Tongue_7/Gorhorrid_Tongue_8/Cube").gameObject;
 			swordB3 = sword3.GetComponent<BoxCollider>();
 			swordB3.enabled = false;
 			bodyCol2 = GetComponent<CapsuleCollider>();
@@ -402,10 +402,10 @@ public class EnemyA5 : MonoBehaviour
 		{
 			
 
-			sword = base.transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_RightShoulder/ORK_RightArm/ORK_RightForeArm/ORK_RightHand/Sword/Sword").gameObject;
+			sword = transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_RightShoulder/ORK_RightArm/ORK_RightForeArm/ORK_RightHand/Sword/Sword").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			shield = base.transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_LeftShoulder/ORK_LeftArm/ORK_LeftForeArm/ORK_LeftHand/Shield").gameObject;
+			shield = transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_LeftShoulder/ORK_LeftArm/ORK_LeftForeArm/ORK_LeftHand/Shield").gameObject;
 			shieldB = shield.GetComponent<BoxCollider>();
 			shieldB.enabled = false;
 
@@ -421,7 +421,7 @@ public class EnemyA5 : MonoBehaviour
 		{
 			
 
-			sword = base.transform.Find("Juggernaut_Reference/Juggernaut_Hips/Juggernaut_Spine/Juggernaut_Spine1/Juggernaut_Spine2/Juggernaut_RightShoulder/Juggernaut_RightArm/Juggernaut_RightForeArm/Juggernaut_RightHand/transform1/Juggernaut_Club1/Juggernaut_Club2/Cube").gameObject;
+			sword = transform.Find("Juggernaut_Reference/Juggernaut_Hips/Juggernaut_Spine/Juggernaut_Spine1/Juggernaut_Spine2/Juggernaut_RightShoulder/Juggernaut_RightArm/Juggernaut_RightForeArm/Juggernaut_RightHand/transform1/Juggernaut_Club1/Juggernaut_Club2/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
 
