@@ -289,11 +289,11 @@ public class EnemyA3 : MonoBehaviour {
 		// carries EnemyA2.
 		if (gameObject.tag == "Friend" && player != null)
 		{
-			EnemyA2 friendT = player.GetComponent<EnemyA2>();
-			if (friendT != null)
+			EnemyA2 target = player.GetComponent<EnemyA2>();
+			if (target != null)
 			{
-				attackOK = friendT.FireOK();
-				shieldState = friendT.ShieldOK();
+				attackOK = target.FireOK();
+				shieldState = target.ShieldOK();
 			}
 		}
 
