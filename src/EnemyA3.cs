@@ -289,11 +289,11 @@ public class EnemyA3 : MonoBehaviour {
 		// carries EnemyA2.
 		if (gameObject.tag == "Friend" && player != null)
 		{
-			EnemyA2 friendT = player.GetComponent<EnemyA2>();
-			if (friendT != null)
+			EnemyA2 target = player.GetComponent<EnemyA2>();
+			if (target != null)
 			{
-				attackOK = friendT.FireOK();
-				shieldState = friendT.ShieldOK();
+				attackOK = target.FireOK();
+				shieldState = target.ShieldOK();
 			}
 		}
 
@@ -324,8 +324,8 @@ public class EnemyA3 : MonoBehaviour {
 
 		// EnemyHealth must be on the same object, because it is read every step without a null
 		// check.
-		EnemyAI.EnemyHealth enemy = GetComponent<EnemyAI.EnemyHealth>();
-		killOnce = enemy.KillOnce();
+		EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
+		killOnce = health.KillOnce();
 		if (killOnce)
 		{
 			swordB.enabled = false;
@@ -336,7 +336,7 @@ public class EnemyA3 : MonoBehaviour {
 		}
 
 		master = GameObject.FindGameObjectWithTag("Player");
-		killOnce = enemy.KillOnce();
+		killOnce = health.KillOnce();
 		// Keeps the character inside the playable rectangle, x 45..455 and z 65..450, every
 		// physics step.
 		Vector3 clampPos = transform.position;
@@ -841,8 +841,8 @@ public class EnemyA3 : MonoBehaviour {
 	{
 		nearDis = 0;
 		// Random.Range(0, 0) returns 0, so this branch runs whenever any Enemy exists.
-		int enemyLength = GameObject.FindGameObjectsWithTag("Enemy").Length;
-		if (UnityEngine.Random.Range(0, 0) == 0 && enemyLength != 0)
+		int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
+		if (UnityEngine.Random.Range(0, 0) == 0 && enemyCount != 0)
 		{
 			foreach (GameObject target in GameObject.FindGameObjectsWithTag("Enemy"))
 			{
@@ -865,9 +865,9 @@ public class EnemyA3 : MonoBehaviour {
 	IEnumerator SearchEnemy4()
 	{
 		nearDis = 0;
-		int enemyLength = GameObject.FindGameObjectsWithTag("Friend").Length;
+		int friendCount = GameObject.FindGameObjectsWithTag("Friend").Length;
 		// A 4-in-10 chance to remember the nearest Friend as a secondary target.
-		if (UnityEngine.Random.Range(0, 10) < 4 && enemyLength != 0)
+		if (UnityEngine.Random.Range(0, 10) < 4 && friendCount != 0)
 		{
 			foreach (GameObject target in GameObject.FindGameObjectsWithTag("Friend"))
 			{
@@ -1355,19 +1355,19 @@ public class EnemyA3 : MonoBehaviour {
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK)
 				{
 					damageOnce = true;
-					GameObject enemyA;
+					GameObject attacker;
 					// Climbs a fixed chain of parents from the weapon collider to the attacking
 					// character's root. This depends on the exact depth of the weapon in the
 					// attacker's rig.
-					enemyA = other.gameObject.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.gameObject;
+					attacker = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 					player = null;
 					enemyTarget = null;
 					aimTarget = null;
-					player = enemyA;
-					enemyTarget = enemyA.transform;
+					player = attacker;
+					enemyTarget = attacker.transform;
 					aimTarget = enemyTarget;
-					GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
-					Destroy(smoke, 0.8f);
+					GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
+					Destroy(blade, 0.8f);
 					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage / 2, other, null);
 					anim.SetTrigger("SDamage");
 					audioSource.PlayOneShot(blockSound);
@@ -1376,13 +1376,13 @@ public class EnemyA3 : MonoBehaviour {
 				if (other.gameObject.tag == "SwordF" && damageOnce == false && shieldOK == false)
 				{
 					damageOnce = true;
-					GameObject enemyA;
-					enemyA = other.gameObject.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.transform.parent.gameObject;
+					GameObject attacker;
+					attacker = other.transform.parent.parent.parent.parent.parent.parent.parent.parent.parent.parent.gameObject;
 					player = null;
 					enemyTarget = null;
 					aimTarget = null;
-					player = enemyA;
-					enemyTarget = enemyA.transform;
+					player = attacker;
+					enemyTarget = attacker.transform;
 					aimTarget = enemyTarget;
 					anim.SetTrigger("Damage");
 					GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(transform.position, transform.position, friendDamage, other, null);
@@ -1453,9 +1453,9 @@ public class EnemyA3 : MonoBehaviour {
 			player = null;
 			enemyTarget = null;
 			enemyTarget = useTarget.transform;
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+			GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP/2, other.gameObject.GetComponent<MeshCollider>(), null);
-			Destroy(smoke, 0.8f);
+			Destroy(blade, 0.8f);
 
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
@@ -1469,9 +1469,9 @@ public class EnemyA3 : MonoBehaviour {
 			player = null;
 			enemyTarget = null;
 			enemyTarget = useTarget.transform;
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+			GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP / 2, other.gameObject.GetComponent<MeshCollider>(), null);
-			Destroy(smoke, 0.8f);
+			Destroy(blade, 0.8f);
 
 			anim.SetTrigger("SDamage");
 			audioSource.PlayOneShot(blockSound);
@@ -1511,9 +1511,9 @@ public class EnemyA3 : MonoBehaviour {
 				}
 			}
 
-			GameObject smoke = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+			GameObject blade = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
 			GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other.gameObject.transform.position, bloodPos, playerAP, other.gameObject.GetComponent<MeshCollider>(), null);
-			Destroy(smoke, 0.8f);
+			Destroy(blade, 0.8f);
 			anim.SetTrigger("Damage");
 		}
 	}

@@ -214,7 +214,7 @@ public class EnemyA5 : MonoBehaviour
 
 	private bool enemyS;
 
-	private EnemyAI.EnemyHealth ene;
+	private EnemyAI.EnemyHealth enemyHealth;
 
 	private float goblinDP;
 
@@ -321,7 +321,7 @@ public class EnemyA5 : MonoBehaviour
 		stopEffect.SetActive(false);
 		spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
 		bloodPos = this.transform.position + new Vector3(0f, 1f, 0f);
-		ene = GetComponent<EnemyAI.EnemyHealth>();
+		enemyHealth = GetComponent<EnemyAI.EnemyHealth>();
 		rigid = GetComponent<Rigidbody>();
 		chara = GetComponent<CharacterController>();
 		gameManager = GameObject.Find("GameManager");
@@ -351,10 +351,10 @@ public class EnemyA5 : MonoBehaviour
 			// Only the three boss types get a random level; the others keep 0.
 			enemyLevel = UnityEngine.Random.Range(0, levelLimit);
 			
-			sword = base.transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ R Clavicle/Gasterobrach_ R UpperArm/Gasterobrach_ R Forearm/Gasterobrach_ R Hand/Cube").gameObject;
+			sword = transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ R Clavicle/Gasterobrach_ R UpperArm/Gasterobrach_ R Forearm/Gasterobrach_ R Hand/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			sword2 = base.transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ L Clavicle/Gasterobrach_ L UpperArm/Gasterobrach_ L Forearm/Gasterobrach_ L Hand/Cube").gameObject;
+			sword2 = transform.Find("root/Gasterobrach_/Gasterobrach_ Pelvis/Gasterobrach_ Spine/Gasterobrach_ Spine1/Gasterobrach_ Spine2/Gasterobrach_ L Clavicle/Gasterobrach_ L UpperArm/Gasterobrach_ L Forearm/Gasterobrach_ L Hand/Cube").gameObject;
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
 			bodyCol2 = GetComponent<CapsuleCollider>();
@@ -366,13 +366,13 @@ public class EnemyA5 : MonoBehaviour
 		
 			enemyLevel = UnityEngine.Random.Range(0, levelLimit);
 
-			sword = base.transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontRight1/Onyscidus_LegFontRight2/Onyscidus_LegFontRight3/Cube").gameObject;
+			sword = transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontRight1/Onyscidus_LegFontRight2/Onyscidus_LegFontRight3/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			sword2 = base.transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontLeft1/Onyscidus_LegFontLeft2/Onyscidus_LegFontLeft3/Cube").gameObject;
+			sword2 = transform.Find("root/Onyscidus_Pelvis/Onyscidus_Pelvis2/Onyscidus_UpperSpine1/Onyscidus_LegFontLeft1/Onyscidus_LegFontLeft2/Onyscidus_LegFontLeft3/Cube").gameObject;
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
-			bodyCol = base.transform.Find("root/Onyscidus_Pelvis/Cube").gameObject;
+			bodyCol = transform.Find("root/Onyscidus_Pelvis/Cube").gameObject;
 			bodyCollider = bodyCol.GetComponent<BoxCollider>();
 			bodyCollider.enabled = false;
 			bodyCol1 = GetComponent<BoxCollider>();
@@ -384,13 +384,13 @@ public class EnemyA5 : MonoBehaviour
 		{	
 			enemyLevel = UnityEngine.Random.Range(0, levelLimit);
 
-			sword = base.transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ R Clavicle/Gorhorrid_ R UpperArm/Gorhorrid_ R Forearm/Gorhorrid_ R Hand/Cube").gameObject;
+			sword = transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ R Clavicle/Gorhorrid_ R UpperArm/Gorhorrid_ R Forearm/Gorhorrid_ R Hand/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			sword2 = base.transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ L Clavicle/Gorhorrid_ L UpperArm/Gorhorrid_ L Forearm/Gorhorrid_ L Hand/Cube").gameObject;
+			sword2 = transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ L Clavicle/Gorhorrid_ L UpperArm/Gorhorrid_ L Forearm/Gorhorrid_ L Hand/Cube").gameObject;
 			swordB2 = sword2.GetComponent<BoxCollider>();
 			swordB2.enabled = false;
-			sword3 = base.transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ Neck/Gorhorrid_ Neck1/Gorhorrid_ Neck2/Gorhorrid_ Head/Gorhorrid_Tongue_1/Gorhorrid_Tongue_2/Gorhorrid_Tongue_3/Gorhorrid_Tongue_4/Gorhorrid_Tongue_5/Gorhorrid_Tongue_6/Gorhorrid_Tongue_7/Gorhorrid_Tongue_8/Cube").gameObject;
+			sword3 = transform.Find("root/Gorhorrid_/Gorhorrid_ Pelvis/Gorhorrid_ Spine/Gorhorrid_ Spine1/Gorhorrid_ Spine2/Gorhorrid_ Neck/Gorhorrid_ Neck1/Gorhorrid_ Neck2/Gorhorrid_ Head/Gorhorrid_Tongue_1/Gorhorrid_Tongue_2/Gorhorrid_Tongue_3/Gorhorrid_Tongue_4/Gorhorrid_Tongue_5/Gorhorrid_Tongue_6/Gorhorrid_Tongue_7/Gorhorrid_Tongue_8/Cube").gameObject;
 			swordB3 = sword3.GetComponent<BoxCollider>();
 			swordB3.enabled = false;
 			bodyCol2 = GetComponent<CapsuleCollider>();
@@ -402,10 +402,10 @@ public class EnemyA5 : MonoBehaviour
 		{
 			
 
-			sword = base.transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_RightShoulder/ORK_RightArm/ORK_RightForeArm/ORK_RightHand/Sword/Sword").gameObject;
+			sword = transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_RightShoulder/ORK_RightArm/ORK_RightForeArm/ORK_RightHand/Sword/Sword").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
-			shield = base.transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_LeftShoulder/ORK_LeftArm/ORK_LeftForeArm/ORK_LeftHand/Shield").gameObject;
+			shield = transform.Find("ORK_Reference/ORK_Hips/ORK_Spine/ORK_Spine1/ORK_Spine2/ORK_LeftShoulder/ORK_LeftArm/ORK_LeftForeArm/ORK_LeftHand/Shield").gameObject;
 			shieldB = shield.GetComponent<BoxCollider>();
 			shieldB.enabled = false;
 
@@ -421,7 +421,7 @@ public class EnemyA5 : MonoBehaviour
 		{
 			
 
-			sword = base.transform.Find("Juggernaut_Reference/Juggernaut_Hips/Juggernaut_Spine/Juggernaut_Spine1/Juggernaut_Spine2/Juggernaut_RightShoulder/Juggernaut_RightArm/Juggernaut_RightForeArm/Juggernaut_RightHand/transform1/Juggernaut_Club1/Juggernaut_Club2/Cube").gameObject;
+			sword = transform.Find("Juggernaut_Reference/Juggernaut_Hips/Juggernaut_Spine/Juggernaut_Spine1/Juggernaut_Spine2/Juggernaut_RightShoulder/Juggernaut_RightArm/Juggernaut_RightForeArm/Juggernaut_RightHand/transform1/Juggernaut_Club1/Juggernaut_Club2/Cube").gameObject;
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled = false;
 
@@ -589,7 +589,7 @@ groundImage.SetActive(false);
 			}
 		}
 
-		killOnce = ene.KillOnce();
+		killOnce = enemyHealth.KillOnce();
 
 		if (killOnce)
 		{
@@ -818,12 +818,12 @@ if ((enemyTarget == null && this.gameObject.tag == "Enemy") || (aimTarget == nul
 		if (enemyTarget != null && enemyPos > 3f)
 		{
 		
-					AnimatorClipInfo[] animator = anim.GetCurrentAnimatorClipInfo(0);
+					AnimatorClipInfo[] clipInfo = anim.GetCurrentAnimatorClipInfo(0);
 
-					if (animator.Length > 0)
+					if (clipInfo.Length > 0)
 
 						{	
-							string currentClipName = animator[0].clip.name;
+							string currentClipName = clipInfo[0].clip.name;
 							
 							if (currentClipName != "Run_RM" &&
 								currentClipName != "IdleSniffleAround" &&
@@ -838,7 +838,7 @@ if ((enemyTarget == null && this.gameObject.tag == "Enemy") || (aimTarget == nul
 							// held off until that clip ends plus 0.5 s. For example, a 1.2 s clip
 							// seen at t = 10 keeps the facing fixed until t = 11.7. Clip names
 							// must match the Animator exactly.
-							lastNoRotationTime = Time.time + animator[0].clip.length + 0.5f;
+							lastNoRotationTime = Time.time + clipInfo[0].clip.length + 0.5f;
 							
 							}
 						}
@@ -1432,12 +1432,12 @@ private void SearchEnemy2()
 				damageOnce = true;
 				anim.SetTrigger("Damage");
 
-				EnemyAI.EnemyHealth script = GetComponent<EnemyAI.EnemyHealth>();
+				EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
 				// Destroy is deferred to the end of the frame, so other.transform is still
 				// readable on the next line. Mines deal half of (attack − defence). For example,
 				// with attack 30 and defence 10, the damage is 10.
 				Destroy(other.gameObject);
-				script.TakeDamage2(other.transform.position, other.transform.position, (playerAP-enemyDP)*0.5f, other, null);
+				health.TakeDamage2(other.transform.position, other.transform.position, (playerAP-enemyDP)*0.5f, other, null);
 				Invoke("DamageDelay", 0.4f);
 			}
 		}
@@ -1530,7 +1530,7 @@ private void SearchEnemy2()
 	public void EnemyHit2(Vector3 other2, GameObject other)
 	{	
 		Debug.Log("HITHIT");
-		killOnce = ene.KillOnce();
+		killOnce = enemyHealth.KillOnce();
 		if (killOnce)
 			{	
 				
@@ -1545,13 +1545,13 @@ private void SearchEnemy2()
 
 				damageOnce = true;
 
-				TrailCollider tc = other.gameObject.GetComponent<TrailCollider>();
+				TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
 
 				// Rooter must return a live object, since its transform is read right after.
-				player = tc.Rooter();
+				player = trail.Rooter();
 				
 
-				tc.Off();
+				trail.Off();
 				
 
 				enemyTarget = player.transform;
