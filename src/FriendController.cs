@@ -171,8 +171,7 @@ public class FriendController : MonoBehaviour
         if (gameStart == false && player != null)
         {
             dia = player.transform.position - transform.position;
-            Vector3 normalAIToPlayer = dia;
-            diz = Vector3.SqrMagnitude(normalAIToPlayer);
+            diz = Vector3.SqrMagnitude(dia);
             enemyPos = Mathf.Sqrt(diz);
             if (enemyPos < 3)
             {
@@ -248,8 +247,7 @@ public class FriendController : MonoBehaviour
             if (player != null) // 타겟이 존재하면
             {
                 dia = player.transform.position - transform.position; // 플레이어와의 위치값
-                Vector3 normalAIToPlayer = dia;
-                diz = Vector3.SqrMagnitude(normalAIToPlayer);
+                diz = Vector3.SqrMagnitude(dia);
                 enemyPos = Mathf.Sqrt(diz);
 
                 // Chase only between 6 and 30 units; inside 6 the enemy stays put and attacks by
