@@ -594,10 +594,10 @@ public class DogController : MonoBehaviour
         {
             navMeshAgent.speed = sprintSpeed;
         }
-        GameObject tarNum = GameObject.FindGameObjectWithTag("Player");
+        GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
         if(gameObject.tag == "Friend")
         {
-            if (player ==  tarNum)
+            if (player ==  foundPlayer)
             {
                 return;
             }

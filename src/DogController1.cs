@@ -657,13 +657,13 @@ public class DogController1 : MonoBehaviour
             navMeshAgent.speed = sprintSpeed;
         }
 
-        var gameObject = GameObject.FindGameObjectWithTag("Player");
-        if (base.gameObject.tag == "Friend" && player == gameObject)
+        var foundPlayer = GameObject.FindGameObjectWithTag("Player");
+        if (gameObject.tag == "Friend" && player == foundPlayer)
         {
             return;
         }
 
-        if (base.gameObject.tag == "Enemy" && player.tag == "Dummy")
+        if (gameObject.tag == "Enemy" && player.tag == "Dummy")
         {
             return;
         }
@@ -674,7 +674,7 @@ public class DogController1 : MonoBehaviour
             return;
         }
 
-        if (base.gameObject.tag == "Friend")
+        if (gameObject.tag == "Friend")
         {
             StartCoroutine("SearchEnemy3");
         }

@@ -594,8 +594,8 @@ public class FriendController : MonoBehaviour
             navMeshAgent.speed = sprintSpeed;
         }
 
-        GameObject player2 = GameObject.FindGameObjectWithTag("Player");
-        if (gameObject.tag == "Friend" && player == player2) // 아군이 플레이어 위치
+        GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
+        if (gameObject.tag == "Friend" && player == foundPlayer) // 아군이 플레이어 위치
         {
             return;
         }

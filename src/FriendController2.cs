@@ -211,9 +211,9 @@ public class FriendController2 : MonoBehaviour
         }
         if(enemyTarget == null)
         {
-            GameObject tmp = GameObject.FindGameObjectWithTag("Player");
-            if(tmp != null)
-            enemyTarget = tmp.transform;
+            GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
+            if(foundPlayer != null)
+            enemyTarget = foundPlayer.transform;
         }
         // Any knock-back faster than 1 unit per second is cancelled outright rather than damped.
         if(rigid.linearVelocity.magnitude > 1)
@@ -528,8 +528,8 @@ public class FriendController2 : MonoBehaviour
         {
             navMeshAgent.speed = sprintSpeed;
         }
-        GameObject p2 = GameObject.FindGameObjectWithTag("Player");
-        if(gameObject.tag == "Friend" && player == p2)
+        GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
+        if(gameObject.tag == "Friend" && player == foundPlayer)
         {
           
             return;
