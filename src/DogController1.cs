@@ -278,8 +278,8 @@ public class DogController1 : MonoBehaviour
                 // near-zero vector.
                 if (distanceToPlayer > 1.5f)
                 {
-                    Quaternion quaternion = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * rotateSpeed);
+                    Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                 }
 
                 if (distanceToPlayer < attackRange)
@@ -287,9 +287,9 @@ public class DogController1 : MonoBehaviour
                     MoveTowardsPlayer();
                     if (distanceToPlayer > 1.5f)
                     {
-                        Quaternion quaternion2 = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                        Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
                         transform.rotation = Quaternion.Slerp(
-                            transform.rotation, quaternion2, Time.deltaTime * rotateSpeed);
+                            transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                     }
 
                     // Attacks are spaced by attackCooldown, 1.3 seconds by default, measured with
@@ -301,9 +301,9 @@ public class DogController1 : MonoBehaviour
                     }
                     else
                     {
-                        Quaternion quaternion3 = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                        Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
                         transform.rotation = Quaternion.Slerp(
-                            transform.rotation, quaternion3, Time.deltaTime * rotateSpeed);
+                            transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                         AttackPlayer();
                         // lastAttackTime is reset even when AttackPlayer returns early because an
                         // attack is still running, so the cooldown restarts from this frame.
@@ -640,8 +640,8 @@ public class DogController1 : MonoBehaviour
             return;
         }
 
-        var quaternion = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * rotateSpeed);
+        var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         distance = Vector3.Distance(transform.position, enemyTarget.position);
         navMeshAgent.stoppingDistance = stoppingFollowDistance;
         if (distance <= followWalkDistance)
@@ -749,8 +749,8 @@ public class DogController1 : MonoBehaviour
                 fireOK = true;
             }
 
-            var quaternion = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * rotateSpeed);
+            var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         }
         else
         {

@@ -309,8 +309,8 @@ public class FriendController1 : MonoBehaviour
                     {
                         // The enemy turns only part of the way toward the target each frame. With
                         // rotateSpeed 5 at 60 fps, Slerp covers about 8% of the remaining angle.
-                        UnityEngine.Quaternion rotation7 = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
-                        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, rotation7, Time.deltaTime * rotateSpeed);
+                        UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
+                        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 
                         AttackPlayer();
                         lastAttackTime = Time.time;
@@ -636,8 +636,8 @@ public class FriendController1 : MonoBehaviour
         }
 
 
-        UnityEngine.Quaternion rotation7 = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, rotation7, Time.deltaTime * rotateSpeed);
+        UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 
 
         distance = UnityEngine.Vector3.Distance(transform.position, enemyTarget.position);
@@ -794,8 +794,8 @@ public class FriendController1 : MonoBehaviour
 
             //사격 구현
 
-            UnityEngine.Quaternion rotation7 = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, rotation7, Time.deltaTime * rotateSpeed);
+            UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         }
         else
         {

@@ -241,8 +241,8 @@ public class FriendController2 : MonoBehaviour
                 {
                     // The Slerp runs only on the frame the attack fires, so this gives a partial
                     // turn toward the player, not a full facing.
-                    var t = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * rotateSpeed);
+                    var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                     AttackPlayer();
                     lastAttackTime = Time.time;
                 }
@@ -510,8 +510,8 @@ public class FriendController2 : MonoBehaviour
         {
             return;
         }
-        var t = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * rotateSpeed);
+        var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         distance = Vector3.Distance(this.transform.position, enemyTarget.position);
         navMeshAgent.stoppingDistance = stoppingFollowDistance;
         // With all three thresholds at 500 by default, any distance up to 500 uses walkSpeed and
@@ -622,8 +622,8 @@ public class FriendController2 : MonoBehaviour
             }
             fireOK = true;
             }
-            var t = Quaternion.LookRotation(enemyTarget.position - transform.position); 
-            transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * rotateSpeed); 
+            var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position); 
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed); 
 
            
 
