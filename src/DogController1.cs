@@ -427,15 +427,15 @@ public class DogController1 : MonoBehaviour
         // for Creature1(Clone) and 1.5 seconds later for everything else.
         if (attackOK) return;
         attackOK = true;
-        // Random.Range with int bounds excludes the upper bound, so num is 0 or 1 and one of the
-        // two attack clips always plays.
-        var num = Random.Range(0, 2);
-        if (num == 0)
+        // Random.Range with int bounds excludes the upper bound, so attackType is 0 or 1 and one of
+        // the two attack clips always plays.
+        var attackType = Random.Range(0, 2);
+        if (attackType == 0)
         {
             anim.CrossFade("Attack1", 0.2f);
         }
 
-        if (num == 1)
+        if (attackType == 1)
         {
             anim.CrossFade("Attack2", 0.2f);
         }

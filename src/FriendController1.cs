@@ -375,15 +375,15 @@ public class FriendController1 : MonoBehaviour
         {
             attackOK = true;
 
-            // The int overload of Random.Range excludes the upper bound, so i is 0 or 1 and
-            // exactly one of the two attacks plays.
-            int i = UnityEngine.Random.Range(0, 2);
+            // The int overload of Random.Range excludes the upper bound, so attackType is 0 or 1
+            // and exactly one of the two attacks plays.
+            int attackType = UnityEngine.Random.Range(0, 2);
 
-            if (i == 0 ){
+            if (attackType == 0 ){
                 anim.CrossFade("Attack1", 0.2f);
             }
 
-            if (i == 1)
+            if (attackType == 1)
             {
                 anim.CrossFade("Attack2", 0.2f);
             }

@@ -285,22 +285,22 @@ public class FriendController2 : MonoBehaviour
             attackOK = true;
         if(this.gameObject.name == "Boss(Clone)")
         {
-            // Random.Range with ints excludes the upper bound, so d is 0 to 3 and each of the four
-            // triggers has equal odds.
-            int d = UnityEngine.Random.Range(0, 4);
-            if(d == 0)
+            // Random.Range with ints excludes the upper bound, so attackType is 0 to 3 and each of
+            // the four triggers has equal odds.
+            int attackType = UnityEngine.Random.Range(0, 4);
+            if(attackType == 0)
             {
                 anim.SetTrigger("Attack1");
             }
-            if(d == 1)
+            if(attackType == 1)
             {
                 anim.SetTrigger("Attack2");
             }
-            if(d == 2)
+            if(attackType == 2)
             {
                 anim.SetTrigger("Attack3");
             }
-            if(d == 3)
+            if(attackType == 3)
             {
                 anim.SetTrigger("Attack4");
             }
