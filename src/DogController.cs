@@ -671,9 +671,9 @@ public class DogController : MonoBehaviour
         // or Fire2.
         if (Random.Range(0, 10) < 5 && distance > 0 && distance < maxShoothingDistance)
         {
-            int Oo = Random.Range(0, 70);
+            int nowSkill = Random.Range(0, 70);
             anim.SetBool("Walk", true);
-            if (Oo < 40 && fireOK == false)
+            if (nowSkill < 40 && fireOK == false)
             {
                 navMeshAgent.isStopped = true;
                 if(Random.Range(0, 2) == 0)

@@ -732,9 +732,9 @@ public class DogController1 : MonoBehaviour
         // attack. fireOK stays set until AttackDelay clears it.
         if (Random.Range(0, 10) < 5 && distance > 0f && distance < maxShoothingDistance)
         {
-            var num = Random.Range(0, 70);
+            var nowSkill = Random.Range(0, 70);
             anim.SetBool("Walk", true);
-            if (num < 40 && !fireOK)
+            if (nowSkill < 40 && !fireOK)
             {
                 navMeshAgent.isStopped = true;
                 if (Random.Range(0, 2) == 0)

@@ -759,19 +759,19 @@ public class FriendController1 : MonoBehaviour
 
 
 
-        // Random.Range(0, 10) < 5 gives a 50% roll. Either branch then fires on i < 40 out of 70,
-        // which is about 57%, and only if no fire is already pending.
+        // Random.Range(0, 10) < 5 gives a 50% roll. Either branch then fires on nowSkill < 40 out of
+        // 70, which is about 57%, and only if no fire is already pending.
         if (UnityEngine.Random.Range(0, 10) < 5 && distance > 0f && distance < maxShoothingDistance)
         {
 
 
 
-            int i = UnityEngine.Random.Range(0, 70);
+            int nowSkill = UnityEngine.Random.Range(0, 70);
 
             anim.SetBool("Walk", true);
 
 
-            if (i < 40 && fireOK == false)
+            if (nowSkill < 40 && fireOK == false)
             {
                 navMeshAgent.isStopped = true;
 
@@ -803,9 +803,9 @@ public class FriendController1 : MonoBehaviour
             {
                 anim.SetBool("Walk", true);
 
-                int i = UnityEngine.Random.Range(0, 70);
+                int nowSkill = UnityEngine.Random.Range(0, 70);
 
-                if (i < 40 && fireOK == false)
+                if (nowSkill < 40 && fireOK == false)
                 {
                     navMeshAgent.isStopped = true;
 

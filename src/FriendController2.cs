@@ -607,9 +607,9 @@ public class FriendController2 : MonoBehaviour
         if(a < 5 && distance > 0f && distance < maxShoothingDistance)
         {
             
-            int b = Random.Range(0, 70);
+            int nowSkill = Random.Range(0, 70);
             anim.SetBool("Walk", true);
-            if(b < 40 && !fireOK) { 
+            if(nowSkill < 40 && !fireOK) { 
             navMeshAgent.isStopped = true;
             
             if(Random.Range(0, 2) == 0)
@@ -633,9 +633,9 @@ public class FriendController2 : MonoBehaviour
             if(distance <= maxShoothingDistance)
             {
                 anim.SetBool("Walk", true);
-            int d = Random.Range(0, 70);
+            int nowSkill = Random.Range(0, 70);
          
-            if(d < 40 && !fireOK) { 
+            if(nowSkill < 40 && !fireOK) { 
             navMeshAgent.isStopped = true;
             
             if(Random.Range(0, 2) == 0)
