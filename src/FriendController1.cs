@@ -775,9 +775,7 @@ public class FriendController1 : MonoBehaviour
             {
                 navMeshAgent.isStopped = true;
 
-                int j = UnityEngine.Random.Range(0, 2);
-
-                if(j == 0)
+                if(UnityEngine.Random.Range(0, 2) == 0)
                 {
                     anim.SetTrigger("Fire");
                 }
@@ -809,9 +807,7 @@ public class FriendController1 : MonoBehaviour
                 {
                     navMeshAgent.isStopped = true;
 
-                    int j = UnityEngine.Random.Range(0, 2);
-
-                    if (j == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         anim.SetTrigger("Fire");
                     }

@@ -566,10 +566,8 @@ public class FriendController2 : MonoBehaviour
         
         distance = Vector3.Distance(this.transform.position, enemyTarget.position);
        
-        // Roughly one frame in fifty (c == 0) makes the character pause instead of chasing.
-        int c = Random.Range(0,50);
-         
-        if(c != 0)
+        // Roughly one frame in fifty makes the character pause instead of chasing.
+        if(Random.Range(0,50) != 0)
         {
       
            // Within 1.5 units it stops; at exactly 1.5 neither branch runs and the previous state
@@ -601,10 +599,9 @@ public class FriendController2 : MonoBehaviour
          }
 
 
-        int a = Random.Range(0, 10);
         // fireOK stays set until AttackDelay runs, so only one Fire or Fire2 trigger is issued per
         // attack window.
-        if(a < 5 && distance > 0f && distance < maxShoothingDistance)
+        if(Random.Range(0, 10) < 5 && distance > 0f && distance < maxShoothingDistance)
         {
             
             int nowSkill = Random.Range(0, 70);
