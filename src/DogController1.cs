@@ -227,24 +227,23 @@ public class DogController1 : MonoBehaviour
         {
             // With no object tagged Player, the nearest object tagged Friend becomes the target.
             // Squared distances are compared, which gives the same order without a square root.
-            GameObject[] array = GameObject.FindGameObjectsWithTag("Friend");
-            float num = float.PositiveInfinity;
-            GameObject gameObject = null;
+            GameObject[] friends = GameObject.FindGameObjectsWithTag("Friend");
+            float nearestSqrDistance = float.PositiveInfinity;
+            GameObject nearest = null;
             Vector3 position = transform.position;
-            GameObject[] array2 = array;
-            foreach (GameObject gameObject2 in array2)
+            foreach (GameObject friend in friends)
             {
-                float sqrMagnitude = (gameObject2.transform.position - position).sqrMagnitude;
-                if (sqrMagnitude < num)
+                float sqrDistance = (friend.transform.position - position).sqrMagnitude;
+                if (sqrDistance < nearestSqrDistance)
                 {
-                    num = sqrMagnitude;
-                    gameObject = gameObject2;
+                    nearestSqrDistance = sqrDistance;
+                    nearest = friend;
                 }
             }
 
-            if (gameObject != null)
+            if (nearest != null)
             {
-                player = gameObject;
+                player = nearest;
             }
         }
 
