@@ -496,19 +496,17 @@ public class DogController1 : MonoBehaviour
     {
         nearDis = 0;
         //ダミーロボ
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Dummy");
-        monstLen = array.Length;
+        GameObject[] dummies = GameObject.FindGameObjectsWithTag("Dummy");
+        monstLen = dummies.Length;
         if (monstLen != 0)
         {
-            GameObject[] obj = GameObject.FindGameObjectsWithTag("Dummy");
-            foreach (var t in obj)
+            foreach (var dummy in GameObject.FindGameObjectsWithTag("Dummy"))
             {
-                var pos = t.transform.position;
-                tmpDis = Vector3.Distance(pos, transform.position);
+                tmpDis = Vector3.Distance(dummy.transform.position, transform.position);
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = t;
+                    targetObj = dummy;
                 }
             }
 
@@ -524,19 +522,17 @@ public class DogController1 : MonoBehaviour
     {
         nearDis = 0;
         //敵キャラ
-        GameObject[] array2 = GameObject.FindGameObjectsWithTag("Enemy");
-        monstLen = array2.Length;
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        monstLen = enemies.Length;
         if (monstLen != 0)
         {
-            GameObject[] obj = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (var t in obj)
+            foreach (var enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
-                var pos = t.transform.position;
-                tmpDis = Vector3.Distance(pos, transform.position);
+                tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = t;
+                    targetObj = enemy;
                 }
             }
 
