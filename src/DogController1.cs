@@ -472,9 +472,9 @@ public class DogController1 : MonoBehaviour
         navMeshAgent.enabled = true;
         // Picks a point up to 10 units away in any direction. SamplePosition snaps it to the
         // nearest NavMesh point within 10 units across all areas (-1).
-        var vector = Random.insideUnitSphere * 10f + transform.position;
+        var randomPoint = Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
-        NavMesh.SamplePosition(vector, out var navMeshHit, 10f, -1);
+        NavMesh.SamplePosition(randomPoint, out var navMeshHit, 10f, -1);
         // SetDestination is only valid on an agent placed on the NavMesh. If sampling fails,
         // navMeshHit holds no valid position.
         if (navMeshAgent.isOnNavMesh)
