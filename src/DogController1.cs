@@ -474,7 +474,7 @@ public class DogController1 : MonoBehaviour
         // nearest NavMesh point within 10 units across all areas (-1).
         var randomPoint = Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
-        NavMesh.SamplePosition(randomPoint, out var navMeshHit, 10f, -1);
+        NavMesh.SamplePosition(randomPoint, out var navMeshHit, 10f, NavMesh.AllAreas);
         // SetDestination is only valid on an agent placed on the NavMesh. If sampling fails,
         // navMeshHit holds no valid position.
         if (navMeshAgent.isOnNavMesh)
