@@ -316,8 +316,8 @@ public class FriendController2 : MonoBehaviour
     public void Shoot()
     {
         audioSource.PlayOneShot(demonSound);
-        GameObject BA2 = Instantiate(demonAttack, firePos.position, firePos.rotation);
-        Destroy(BA2, 2f);
+        GameObject shot = Instantiate(demonAttack, firePos.position, firePos.rotation);
+        Destroy(shot, 2f);
     }   
 
     public void ShieldE()
