@@ -441,16 +441,16 @@ public class FriendController1 : MonoBehaviour
 
         if (monstLen != 0)
         {
-            foreach (UnityEngine.GameObject d in UnityEngine.GameObject.FindGameObjectsWithTag("Dummy"))
+            foreach (UnityEngine.GameObject dummy in UnityEngine.GameObject.FindGameObjectsWithTag("Dummy"))
             {
-                tmpDis = UnityEngine.Vector3.Distance(d.transform.position, transform.position);
+                tmpDis = UnityEngine.Vector3.Distance(dummy.transform.position, transform.position);
 
                 // A nearDis of 0 counts as "no nearest yet", so the first object found is always
                 // taken.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = d;
+                    targetObj = dummy;
                 }
 
             }
@@ -477,14 +477,14 @@ public class FriendController1 : MonoBehaviour
 
         if (monstLen != 0)
         {
-            foreach (UnityEngine.GameObject d in UnityEngine.GameObject.FindGameObjectsWithTag("Player"))
+            foreach (UnityEngine.GameObject foundPlayer in UnityEngine.GameObject.FindGameObjectsWithTag("Player"))
             {
-                tmpDis = UnityEngine.Vector3.Distance(d.transform.position, transform.position);
+                tmpDis = UnityEngine.Vector3.Distance(foundPlayer.transform.position, transform.position);
 
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = d;
+                    targetObj = foundPlayer;
 
                 }
 
