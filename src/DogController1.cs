@@ -227,24 +227,23 @@ public class DogController1 : MonoBehaviour
         {
             // With no object tagged Player, the nearest object tagged Friend becomes the target.
             // Squared distances are compared, which gives the same order without a square root.
-            GameObject[] array = GameObject.FindGameObjectsWithTag("Friend");
-            float num = float.PositiveInfinity;
-            GameObject gameObject = null;
+            GameObject[] friends = GameObject.FindGameObjectsWithTag("Friend");
+            float nearestSqrDistance = float.PositiveInfinity;
+            GameObject nearest = null;
             Vector3 position = transform.position;
-            GameObject[] array2 = array;
-            foreach (GameObject gameObject2 in array2)
+            foreach (GameObject friend in friends)
             {
-                float sqrMagnitude = (gameObject2.transform.position - position).sqrMagnitude;
-                if (sqrMagnitude < num)
+                float sqrDistance = (friend.transform.position - position).sqrMagnitude;
+                if (sqrDistance < nearestSqrDistance)
                 {
-                    num = sqrMagnitude;
-                    gameObject = gameObject2;
+                    nearestSqrDistance = sqrDistance;
+                    nearest = friend;
                 }
             }
 
-            if (gameObject != null)
+            if (nearest != null)
             {
-                player = gameObject;
+                player = nearest;
             }
         }
 
@@ -278,8 +277,8 @@ public class DogController1 : MonoBehaviour
                 // near-zero vector.
                 if (distanceToPlayer > 1.5f)
                 {
-                    Quaternion quaternion = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * rotateSpeed);
+                    Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                 }
 
                 if (distanceToPlayer < attackRange)
@@ -287,9 +286,9 @@ public class DogController1 : MonoBehaviour
                     MoveTowardsPlayer();
                     if (distanceToPlayer > 1.5f)
                     {
-                        Quaternion quaternion2 = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                        Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
                         transform.rotation = Quaternion.Slerp(
-                            transform.rotation, quaternion2, Time.deltaTime * rotateSpeed);
+                            transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                     }
 
                     // Attacks are spaced by attackCooldown, 1.3 seconds by default, measured with
@@ -301,9 +300,9 @@ public class DogController1 : MonoBehaviour
                     }
                     else
                     {
-                        Quaternion quaternion3 = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                        Quaternion targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
                         transform.rotation = Quaternion.Slerp(
-                            transform.rotation, quaternion3, Time.deltaTime * rotateSpeed);
+                            transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                         AttackPlayer();
                         // lastAttackTime is reset even when AttackPlayer returns early because an
                         // attack is still running, so the cooldown restarts from this frame.
@@ -427,15 +426,15 @@ public class DogController1 : MonoBehaviour
         // for Creature1(Clone) and 1.5 seconds later for everything else.
         if (attackOK) return;
         attackOK = true;
-        // Random.Range with int bounds excludes the upper bound, so num is 0 or 1 and one of the
-        // two attack clips always plays.
-        var num = Random.Range(0, 2);
-        if (num == 0)
+        // Random.Range with int bounds excludes the upper bound, so attackType is 0 or 1 and one of
+        // the two attack clips always plays.
+        var attackType = Random.Range(0, 2);
+        if (attackType == 0)
         {
             anim.CrossFade("Attack1", 0.2f);
         }
 
-        if (num == 1)
+        if (attackType == 1)
         {
             anim.CrossFade("Attack2", 0.2f);
         }
@@ -473,9 +472,9 @@ public class DogController1 : MonoBehaviour
         navMeshAgent.enabled = true;
         // Picks a point up to 10 units away in any direction. SamplePosition snaps it to the
         // nearest NavMesh point within 10 units across all areas (-1).
-        var vector = Random.insideUnitSphere * 10f + transform.position;
+        var randomPoint = Random.insideUnitSphere * 10f + transform.position;
         anim.SetBool("Walk", true);
-        NavMesh.SamplePosition(vector, out var navMeshHit, 10f, -1);
+        NavMesh.SamplePosition(randomPoint, out var navMeshHit, 10f, NavMesh.AllAreas);
         // SetDestination is only valid on an agent placed on the NavMesh. If sampling fails,
         // navMeshHit holds no valid position.
         if (navMeshAgent.isOnNavMesh)
@@ -497,19 +496,17 @@ public class DogController1 : MonoBehaviour
     {
         nearDis = 0;
         //ダミーロボ
-        GameObject[] array = GameObject.FindGameObjectsWithTag("Dummy");
-        monstLen = array.Length;
+        GameObject[] dummies = GameObject.FindGameObjectsWithTag("Dummy");
+        monstLen = dummies.Length;
         if (monstLen != 0)
         {
-            GameObject[] obj = GameObject.FindGameObjectsWithTag("Dummy");
-            foreach (var t in obj)
+            foreach (var dummy in GameObject.FindGameObjectsWithTag("Dummy"))
             {
-                var pos = t.transform.position;
-                tmpDis = Vector3.Distance(pos, transform.position);
+                tmpDis = Vector3.Distance(dummy.transform.position, transform.position);
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = t;
+                    targetObj = dummy;
                 }
             }
 
@@ -525,19 +522,17 @@ public class DogController1 : MonoBehaviour
     {
         nearDis = 0;
         //敵キャラ
-        GameObject[] array2 = GameObject.FindGameObjectsWithTag("Enemy");
-        monstLen = array2.Length;
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+        monstLen = enemies.Length;
         if (monstLen != 0)
         {
-            GameObject[] obj = GameObject.FindGameObjectsWithTag("Enemy");
-            foreach (var t in obj)
+            foreach (var enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
-                var pos = t.transform.position;
-                tmpDis = Vector3.Distance(pos, transform.position);
+                tmpDis = Vector3.Distance(enemy.transform.position, transform.position);
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = t;
+                    targetObj = enemy;
                 }
             }
 
@@ -640,8 +635,8 @@ public class DogController1 : MonoBehaviour
             return;
         }
 
-        var quaternion = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * rotateSpeed);
+        var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         distance = Vector3.Distance(transform.position, enemyTarget.position);
         navMeshAgent.stoppingDistance = stoppingFollowDistance;
         if (distance <= followWalkDistance)
@@ -657,13 +652,13 @@ public class DogController1 : MonoBehaviour
             navMeshAgent.speed = sprintSpeed;
         }
 
-        var gameObject = GameObject.FindGameObjectWithTag("Player");
-        if (base.gameObject.tag == "Friend" && player == gameObject)
+        var foundPlayer = GameObject.FindGameObjectWithTag("Player");
+        if (gameObject.tag == "Friend" && player == foundPlayer)
         {
             return;
         }
 
-        if (base.gameObject.tag == "Enemy" && player.tag == "Dummy")
+        if (gameObject.tag == "Enemy" && player.tag == "Dummy")
         {
             return;
         }
@@ -674,7 +669,7 @@ public class DogController1 : MonoBehaviour
             return;
         }
 
-        if (base.gameObject.tag == "Friend")
+        if (gameObject.tag == "Friend")
         {
             StartCoroutine("SearchEnemy3");
         }
@@ -732,9 +727,9 @@ public class DogController1 : MonoBehaviour
         // attack. fireOK stays set until AttackDelay clears it.
         if (Random.Range(0, 10) < 5 && distance > 0f && distance < maxShoothingDistance)
         {
-            var num = Random.Range(0, 70);
+            var nowSkill = Random.Range(0, 70);
             anim.SetBool("Walk", true);
-            if (num < 40 && !fireOK)
+            if (nowSkill < 40 && !fireOK)
             {
                 navMeshAgent.isStopped = true;
                 if (Random.Range(0, 2) == 0)
@@ -749,8 +744,8 @@ public class DogController1 : MonoBehaviour
                 fireOK = true;
             }
 
-            var quaternion = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.deltaTime * rotateSpeed);
+            var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         }
         else
         {

@@ -171,8 +171,7 @@ public class FriendController : MonoBehaviour
         if (gameStart == false && player != null)
         {
             dia = player.transform.position - transform.position;
-            Vector3 normalAIToPlayer = dia;
-            diz = Vector3.SqrMagnitude(normalAIToPlayer);
+            diz = Vector3.SqrMagnitude(dia);
             enemyPos = Mathf.Sqrt(diz);
             if (enemyPos < 3)
             {
@@ -248,8 +247,7 @@ public class FriendController : MonoBehaviour
             if (player != null) // 타겟이 존재하면
             {
                 dia = player.transform.position - transform.position; // 플레이어와의 위치값
-                Vector3 normalAIToPlayer = dia;
-                diz = Vector3.SqrMagnitude(normalAIToPlayer);
+                diz = Vector3.SqrMagnitude(dia);
                 enemyPos = Mathf.Sqrt(diz);
 
                 // Chase only between 6 and 30 units; inside 6 the enemy stays put and attacks by
@@ -596,8 +594,8 @@ public class FriendController : MonoBehaviour
             navMeshAgent.speed = sprintSpeed;
         }
 
-        GameObject player2 = GameObject.FindGameObjectWithTag("Player");
-        if (gameObject.tag == "Friend" && player == player2) // 아군이 플레이어 위치
+        GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
+        if (gameObject.tag == "Friend" && player == foundPlayer) // 아군이 플레이어 위치
         {
             return;
         }

@@ -309,8 +309,8 @@ public class FriendController1 : MonoBehaviour
                     {
                         // The enemy turns only part of the way toward the target each frame. With
                         // rotateSpeed 5 at 60 fps, Slerp covers about 8% of the remaining angle.
-                        UnityEngine.Quaternion rotation7 = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
-                        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, rotation7, Time.deltaTime * rotateSpeed);
+                        UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
+                        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 
                         AttackPlayer();
                         lastAttackTime = Time.time;
@@ -375,15 +375,15 @@ public class FriendController1 : MonoBehaviour
         {
             attackOK = true;
 
-            // The int overload of Random.Range excludes the upper bound, so i is 0 or 1 and
-            // exactly one of the two attacks plays.
-            int i = UnityEngine.Random.Range(0, 2);
+            // The int overload of Random.Range excludes the upper bound, so attackType is 0 or 1
+            // and exactly one of the two attacks plays.
+            int attackType = UnityEngine.Random.Range(0, 2);
 
-            if (i == 0 ){
+            if (attackType == 0 ){
                 anim.CrossFade("Attack1", 0.2f);
             }
 
-            if (i == 1)
+            if (attackType == 1)
             {
                 anim.CrossFade("Attack2", 0.2f);
             }
@@ -441,16 +441,16 @@ public class FriendController1 : MonoBehaviour
 
         if (monstLen != 0)
         {
-            foreach (UnityEngine.GameObject d in UnityEngine.GameObject.FindGameObjectsWithTag("Dummy"))
+            foreach (UnityEngine.GameObject dummy in UnityEngine.GameObject.FindGameObjectsWithTag("Dummy"))
             {
-                tmpDis = UnityEngine.Vector3.Distance(d.transform.position, transform.position);
+                tmpDis = UnityEngine.Vector3.Distance(dummy.transform.position, transform.position);
 
                 // A nearDis of 0 counts as "no nearest yet", so the first object found is always
                 // taken.
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = d;
+                    targetObj = dummy;
                 }
 
             }
@@ -477,14 +477,14 @@ public class FriendController1 : MonoBehaviour
 
         if (monstLen != 0)
         {
-            foreach (UnityEngine.GameObject d in UnityEngine.GameObject.FindGameObjectsWithTag("Player"))
+            foreach (UnityEngine.GameObject foundPlayer in UnityEngine.GameObject.FindGameObjectsWithTag("Player"))
             {
-                tmpDis = UnityEngine.Vector3.Distance(d.transform.position, transform.position);
+                tmpDis = UnityEngine.Vector3.Distance(foundPlayer.transform.position, transform.position);
 
                 if (nearDis == 0 || nearDis > tmpDis)
                 {
                     nearDis = tmpDis;
-                    targetObj = d;
+                    targetObj = foundPlayer;
 
                 }
 
@@ -636,8 +636,8 @@ public class FriendController1 : MonoBehaviour
         }
 
 
-        UnityEngine.Quaternion rotation7 = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, rotation7, Time.deltaTime * rotateSpeed);
+        UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
 
 
         distance = UnityEngine.Vector3.Distance(transform.position, enemyTarget.position);
@@ -759,25 +759,23 @@ public class FriendController1 : MonoBehaviour
 
 
 
-        // Random.Range(0, 10) < 5 gives a 50% roll. Either branch then fires on i < 40 out of 70,
-        // which is about 57%, and only if no fire is already pending.
+        // Random.Range(0, 10) < 5 gives a 50% roll. Either branch then fires on nowSkill < 40 out of
+        // 70, which is about 57%, and only if no fire is already pending.
         if (UnityEngine.Random.Range(0, 10) < 5 && distance > 0f && distance < maxShoothingDistance)
         {
 
 
 
-            int i = UnityEngine.Random.Range(0, 70);
+            int nowSkill = UnityEngine.Random.Range(0, 70);
 
             anim.SetBool("Walk", true);
 
 
-            if (i < 40 && fireOK == false)
+            if (nowSkill < 40 && fireOK == false)
             {
                 navMeshAgent.isStopped = true;
 
-                int j = UnityEngine.Random.Range(0, 2);
-
-                if(j == 0)
+                if(UnityEngine.Random.Range(0, 2) == 0)
                 {
                     anim.SetTrigger("Fire");
                 }
@@ -794,8 +792,8 @@ public class FriendController1 : MonoBehaviour
 
             //사격 구현
 
-            UnityEngine.Quaternion rotation7 = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, rotation7, Time.deltaTime * rotateSpeed);
+            UnityEngine.Quaternion targetRotation = UnityEngine.Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = UnityEngine.Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         }
         else
         {
@@ -803,15 +801,13 @@ public class FriendController1 : MonoBehaviour
             {
                 anim.SetBool("Walk", true);
 
-                int i = UnityEngine.Random.Range(0, 70);
+                int nowSkill = UnityEngine.Random.Range(0, 70);
 
-                if (i < 40 && fireOK == false)
+                if (nowSkill < 40 && fireOK == false)
                 {
                     navMeshAgent.isStopped = true;
 
-                    int j = UnityEngine.Random.Range(0, 2);
-
-                    if (j == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         anim.SetTrigger("Fire");
                     }

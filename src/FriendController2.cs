@@ -211,9 +211,9 @@ public class FriendController2 : MonoBehaviour
         }
         if(enemyTarget == null)
         {
-            GameObject tmp = GameObject.FindGameObjectWithTag("Player");
-            if(tmp != null)
-            enemyTarget = tmp.transform;
+            GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
+            if(foundPlayer != null)
+            enemyTarget = foundPlayer.transform;
         }
         // Any knock-back faster than 1 unit per second is cancelled outright rather than damped.
         if(rigid.linearVelocity.magnitude > 1)
@@ -241,8 +241,8 @@ public class FriendController2 : MonoBehaviour
                 {
                     // The Slerp runs only on the frame the attack fires, so this gives a partial
                     // turn toward the player, not a full facing.
-                    var t = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * rotateSpeed);
+                    var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
                     AttackPlayer();
                     lastAttackTime = Time.time;
                 }
@@ -285,22 +285,22 @@ public class FriendController2 : MonoBehaviour
             attackOK = true;
         if(this.gameObject.name == "Boss(Clone)")
         {
-            // Random.Range with ints excludes the upper bound, so d is 0 to 3 and each of the four
-            // triggers has equal odds.
-            int d = UnityEngine.Random.Range(0, 4);
-            if(d == 0)
+            // Random.Range with ints excludes the upper bound, so attackType is 0 to 3 and each of
+            // the four triggers has equal odds.
+            int attackType = UnityEngine.Random.Range(0, 4);
+            if(attackType == 0)
             {
                 anim.SetTrigger("Attack1");
             }
-            if(d == 1)
+            if(attackType == 1)
             {
                 anim.SetTrigger("Attack2");
             }
-            if(d == 2)
+            if(attackType == 2)
             {
                 anim.SetTrigger("Attack3");
             }
-            if(d == 3)
+            if(attackType == 3)
             {
                 anim.SetTrigger("Attack4");
             }
@@ -316,8 +316,8 @@ public class FriendController2 : MonoBehaviour
     public void Shoot()
     {
         audioSource.PlayOneShot(demonSound);
-        GameObject BA2 = Instantiate(demonAttack, firePos.position, firePos.rotation);
-        Destroy(BA2, 2f);
+        GameObject shot = Instantiate(demonAttack, firePos.position, firePos.rotation);
+        Destroy(shot, 2f);
     }   
 
     public void ShieldE()
@@ -510,8 +510,8 @@ public class FriendController2 : MonoBehaviour
         {
             return;
         }
-        var t = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * rotateSpeed);
+        var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed);
         distance = Vector3.Distance(this.transform.position, enemyTarget.position);
         navMeshAgent.stoppingDistance = stoppingFollowDistance;
         // With all three thresholds at 500 by default, any distance up to 500 uses walkSpeed and
@@ -528,8 +528,8 @@ public class FriendController2 : MonoBehaviour
         {
             navMeshAgent.speed = sprintSpeed;
         }
-        GameObject p2 = GameObject.FindGameObjectWithTag("Player");
-        if(gameObject.tag == "Friend" && player == p2)
+        GameObject foundPlayer = GameObject.FindGameObjectWithTag("Player");
+        if(gameObject.tag == "Friend" && player == foundPlayer)
         {
           
             return;
@@ -566,10 +566,8 @@ public class FriendController2 : MonoBehaviour
         
         distance = Vector3.Distance(this.transform.position, enemyTarget.position);
        
-        // Roughly one frame in fifty (c == 0) makes the character pause instead of chasing.
-        int c = Random.Range(0,50);
-         
-        if(c != 0)
+        // Roughly one frame in fifty makes the character pause instead of chasing.
+        if(Random.Range(0,50) != 0)
         {
       
            // Within 1.5 units it stops; at exactly 1.5 neither branch runs and the previous state
@@ -601,15 +599,14 @@ public class FriendController2 : MonoBehaviour
          }
 
 
-        int a = Random.Range(0, 10);
         // fireOK stays set until AttackDelay runs, so only one Fire or Fire2 trigger is issued per
         // attack window.
-        if(a < 5 && distance > 0f && distance < maxShoothingDistance)
+        if(Random.Range(0, 10) < 5 && distance > 0f && distance < maxShoothingDistance)
         {
             
-            int b = Random.Range(0, 70);
+            int nowSkill = Random.Range(0, 70);
             anim.SetBool("Walk", true);
-            if(b < 40 && !fireOK) { 
+            if(nowSkill < 40 && !fireOK) { 
             navMeshAgent.isStopped = true;
             
             if(Random.Range(0, 2) == 0)
@@ -622,8 +619,8 @@ public class FriendController2 : MonoBehaviour
             }
             fireOK = true;
             }
-            var t = Quaternion.LookRotation(enemyTarget.position - transform.position); 
-            transform.rotation = Quaternion.Slerp(transform.rotation, t, Time.deltaTime * rotateSpeed); 
+            var targetRotation = Quaternion.LookRotation(enemyTarget.position - transform.position); 
+            transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * rotateSpeed); 
 
            
 
@@ -633,9 +630,9 @@ public class FriendController2 : MonoBehaviour
             if(distance <= maxShoothingDistance)
             {
                 anim.SetBool("Walk", true);
-            int d = Random.Range(0, 70);
+            int nowSkill = Random.Range(0, 70);
          
-            if(d < 40 && !fireOK) { 
+            if(nowSkill < 40 && !fireOK) { 
             navMeshAgent.isStopped = true;
             
             if(Random.Range(0, 2) == 0)
