@@ -940,7 +940,7 @@ public class EnemyA4 : MonoBehaviour
         {
             return;
         }
-        GameObject fx2 = Instantiate(crackEffect, effectPoint.transform.position, effectPoint.transform.rotation) as GameObject;
+        GameObject fx2 = Instantiate(crackEffect, effectPoint.transform.position, effectPoint.transform.rotation);
         Destroy(fx2, 2);
         
     }
@@ -2088,7 +2088,7 @@ public class EnemyA4 : MonoBehaviour
                 // A guarded hit deals no damage. It plays the block effect, animation and sound.
                 damageOnce = true;
 
-                GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+                GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
                 Destroy(fx2, 0.8f);
 
 
@@ -2201,7 +2201,7 @@ public class EnemyA4 : MonoBehaviour
                 damageOnce = true;
                 shieldOK = false;
 
-                GameObject fx2 = Instantiate(bladeEffect, transform.position, transform.rotation) as GameObject;
+                GameObject fx2 = Instantiate(bladeEffect, transform.position, transform.rotation);
                 Destroy(fx2, 0.8f);
                 EnemyAI.EnemyHealth ene = GetComponent<EnemyAI.EnemyHealth>();
                 // transform.parent is used without a check, so BSword particle systems must have a
@@ -2365,7 +2365,7 @@ public class EnemyA4 : MonoBehaviour
             player = other.gameObject.transform.root.gameObject;
             enemyTarget = player.transform;
 
-            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
             Destroy(fx2, 0.8f);
             // A guarded hit takes half damage. For example, 20 / 2 * 1 gives 10.
             eneHealth1.TakeDamage(bloodPos, bloodPos, playerAP / 2 * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
@@ -2422,7 +2422,7 @@ public class EnemyA4 : MonoBehaviour
             player = other.gameObject.transform.root.gameObject;
             enemyTarget = player.transform;
 
-            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
             Destroy(fx2, 0.8f);
             
             anim.SetTrigger("SDamage");
