@@ -1306,7 +1306,7 @@ public class BossKnight : MonoBehaviour {
 	/// Hits from a TrailCollider. The hit switches that collider off and records its owner as the
 	/// new target.
 	/// </summary>
-	public void EnemyHit2(Vector3 other2, GameObject other){
+	public void EnemyHit2(Vector3 hitPoint, GameObject other){
 		if (killOnce == true) {
 			anim.SetTrigger("Death");
 			return;
@@ -1325,7 +1325,7 @@ public class BossKnight : MonoBehaviour {
 				anim.SetTrigger("Damage");
 				// Damage is the player's attack minus this boss's defense. For example, 40 - 0.5
 				// gives 39.5.
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other2+new Vector3(0f, 0.5f, 0f), other2, playerAP-enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(hitPoint+new Vector3(0f, 0.5f, 0f), hitPoint, playerAP-enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
 				// Unlike EnemyHit, the hit latch reopens after 0.25 seconds.
 				Invoke("DamageDelay", 0.25f);
 			}

@@ -2382,7 +2382,7 @@ public class EnemyA4 : MonoBehaviour
     /// A trail-collider hit. The attacker comes from the TrailCollider's Rooter, and Off is called
     /// on the trail collider. The other object needs a TrailCollider component.
     /// </summary>
-    public void EnemyHit2(Vector3 other2,GameObject other)
+    public void EnemyHit2(Vector3 hitPoint,GameObject other)
     {
         if (killOnce)
         {
@@ -2403,7 +2403,7 @@ public class EnemyA4 : MonoBehaviour
             EnemyAI.EnemyHealth ene = GetComponent<EnemyAI.EnemyHealth>();
             // Blood spawns 0.5 units above the hit point. Damage is the current attack point minus
             // the enemy defense point.
-            ene.TakeDamage(other2 + new Vector3(0,0.5f,0), other2, playerAP1 - enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
+            ene.TakeDamage(hitPoint + new Vector3(0,0.5f,0), hitPoint, playerAP1 - enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
             way2 = false;
             Invoke("DamageDelay", 0.25f);
 

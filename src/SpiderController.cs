@@ -1458,9 +1458,9 @@ public class SpiderController : MonoBehaviour
     /// Hit callback. Without the shield it inflicts 5 damage; with the shield
     /// it inflicts 2.5 via TakeDamage2 and plays the shield SFX.
     /// </summary>
-    /// <param name="other2">World-space impact point (same vector passed twice).</param>
+    /// <param name="hitPoint">World-space impact point (same vector passed twice).</param>
     /// <param name="other">Hitting GameObject (must carry a TrailCollider component).</param>
-    public void EnemyHit2(Vector3 other2, GameObject other)
+    public void EnemyHit2(Vector3 hitPoint, GameObject other)
     {
         // damageOnce limits hits to one per 0.25 s; hits inside that window are ignored
         // completely, not queued.
@@ -1473,7 +1473,7 @@ public class SpiderController : MonoBehaviour
             // The hitting object's owner becomes the player, which enables pursuit in Update.
             player = command.Rooter();
             command.Off();
-            GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other2, other2, 5f, other.gameObject.GetComponent<MeshCollider>(), null);
+            GetComponent<EnemyAI.EnemyHealth>().TakeDamage(hitPoint, hitPoint, 5f, other.gameObject.GetComponent<MeshCollider>(), null);
             Invoke("DamageDelay", 0.25f);
         }
         else if (!damageOnce && shieldOK == true)
@@ -1483,7 +1483,7 @@ public class SpiderController : MonoBehaviour
             player = command.Rooter();
             command.Off();
             // With the shield up, TakeDamage2 is called with 2.5 damage, half the unshielded 5.
-            GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(other2, other2, 2.5f, other.gameObject.GetComponent<MeshCollider>(), null);
+            GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(hitPoint, hitPoint, 2.5f, other.gameObject.GetComponent<MeshCollider>(), null);
             audioSource.PlayOneShot(shieldSound);
             Invoke("DamageDelay", 0.25f);
         }
