@@ -398,9 +398,9 @@ public class EnemyA4 : MonoBehaviour
                 fallTime = 6;
                 // A Rigidbody component is required on this object, or this line throws once
                 // fallTime passes 6.
-                Rigidbody a = GetComponent<Rigidbody>();
-                a.useGravity = false;
-                a.isKinematic = true;
+                Rigidbody body = GetComponent<Rigidbody>();
+                body.useGravity = false;
+                body.isKinematic = true;
                 navMeshAgent.enabled = true;
             }
         }
@@ -492,12 +492,12 @@ public class EnemyA4 : MonoBehaviour
 
             if( friend != null)
             {
-                EnemyA4 frie = friend.GetComponent<EnemyA4>();
-                if ( frie !=  null)
+                EnemyA4 friendAI = friend.GetComponent<EnemyA4>();
+                if ( friendAI !=  null)
                 {
-                    attackOK2 = frie.FireOK();
-                    shieldState = frie.ShieldOK();
-                    friendBreaker = frie.Breaker();
+                    attackOK2 = friendAI.FireOK();
+                    shieldState = friendAI.ShieldOK();
+                    friendBreaker = friendAI.Breaker();
                 }
             }
         }
@@ -541,8 +541,8 @@ public class EnemyA4 : MonoBehaviour
 
         }
 
-        EnemyAI.EnemyHealth wot = GetComponent<EnemyAI.EnemyHealth>();
-        killOnce = wot.KillOnce();
+        EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
+        killOnce = health.KillOnce();
         if (killOnce)
         {
             anim.SetTrigger("Death");
@@ -992,15 +992,15 @@ public class EnemyA4 : MonoBehaviour
     /// <summary>
     /// Only friends record this wall contact.
     /// </summary>
-    public void WallStop1(bool tru)
+    public void WallStop1(bool colliding)
     {
         if( gameObject.tag == "Friend")
         {
-            wallCol1 = tru;
+            wallCol1 = colliding;
         }
     }
 
-    public void WallStop2(bool tru2)
+    public void WallStop2(bool colliding)
     {
         
 
