@@ -293,9 +293,9 @@ public class BossKnight : MonoBehaviour {
 				return;
 			}
 		if (gameObject.CompareTag("Enemy")) {
-			var lantern2 = GameObject.FindGameObjectWithTag("Player");
-			if (lantern2 != null) {
-				var pController = lantern2.GetComponent<PlayerAction>();
+			var playerObject = GameObject.FindGameObjectWithTag("Player");
+			if (playerObject != null) {
+				var pController = playerObject.GetComponent<PlayerAction>();
 				if(pController != null) {
 					attackOK = pController.AttackOK();
 				}
