@@ -208,15 +208,15 @@ public class BossKnight : MonoBehaviour {
 		bloodPos = transform.position+new Vector3 (0,0.5f,0);
 		enemyAttackPoint = Random.Range (10f, 50f) + GameManager1.enemyAttackPoint*1.5f;
 		enemyDP = Random.Range (0.2f, 1f);
-		skin1 = transform.Find ("Sci_Fi_03_Armor").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin1 = transform.Find ("Sci_Fi_03_Armor").GetComponent<SkinnedMeshRenderer> ();
 		skin1.material = bossM1 [0];
-		skin2 = transform.Find ("Sci_Fi_03_Body").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin2 = transform.Find ("Sci_Fi_03_Body").GetComponent<SkinnedMeshRenderer> ();
 		skin2.material = bossM1 [1];
-		skin3 = transform.Find ("Sci_Fi_03_Feet").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin3 = transform.Find ("Sci_Fi_03_Feet").GetComponent<SkinnedMeshRenderer> ();
 		skin3.material = bossM1 [2];
-		skin4 = transform.Find ("Sci_Fi_03_Head").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin4 = transform.Find ("Sci_Fi_03_Head").GetComponent<SkinnedMeshRenderer> ();
 		skin4.material = bossM1 [3];
-		skin5 = transform.Find ("Sci_Fi_03_Leg").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin5 = transform.Find ("Sci_Fi_03_Leg").GetComponent<SkinnedMeshRenderer> ();
 		skin5.material = bossM1 [4];
 		chara = GetComponent <CharacterController> ();
 		gameManager = GameObject.Find ("GameManager");
@@ -244,7 +244,7 @@ public class BossKnight : MonoBehaviour {
 			shieldB = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_l/upperarm_l/lowerarm_l/hand_l/Shield").GetComponent<BoxCollider>();
 			footB = transform.Find("root/pelvis/thigh_r/calf_r/foot_r").GetComponent<SphereCollider>();
 		}
-		skin6 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject.GetComponent<MeshRenderer>();
+		skin6 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").GetComponent<MeshRenderer>();
 		skin6.material = bossM3;
 		eneHealth1 = GetComponent <EnemyAI.EnemyHealth> ();
 		

@@ -298,7 +298,7 @@ public class SpiderController : MonoBehaviour
         bodyMech = transform.Find("BH_Mech-LP").gameObject;
         bodyMech.SetActive(false);
 
-        audioSource2 = transform.Find("Foot").gameObject.GetComponent<AudioSource>();
+        audioSource2 = transform.Find("Foot").GetComponent<AudioSource>();
 
         chara = GetComponent<CharacterController>();
 
