@@ -1314,9 +1314,8 @@ public class BossKnight : MonoBehaviour {
 		if (damageOnce == false) {
 			if (shieldOK == false) {
 				damageOnce = true;
-				var rooter=other.gameObject.GetComponent<TrailCollider>().Rooter();
+				player = other.gameObject.GetComponent<TrailCollider>().Rooter();
 
-				player = rooter;
 					other.gameObject.GetComponent<TrailCollider>().Off();
 
 
@@ -1334,9 +1333,8 @@ public class BossKnight : MonoBehaviour {
 		if (damageOnce == false) {
 			if (shieldOK == true) {
 				damageOnce = true;
-				var rooter=other.gameObject.GetComponent<TrailCollider>().Rooter();
+				player = other.gameObject.GetComponent<TrailCollider>().Rooter();
 
-				player = rooter;
 				other.gameObject.GetComponent<TrailCollider>().Off();
 
 
