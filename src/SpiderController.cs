@@ -1467,21 +1467,21 @@ public class SpiderController : MonoBehaviour
         if (!damageOnce && shieldOK == false)
         {
             damageOnce = true;
-            // `other` must have a TrailCollider; without one, command is null and the next line
+            // `other` must have a TrailCollider; without one, trail is null and the next line
             // throws.
-            TrailCollider command = other.gameObject.GetComponent<TrailCollider>();
+            TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
             // The hitting object's owner becomes the player, which enables pursuit in Update.
-            player = command.Rooter();
-            command.Off();
+            player = trail.Rooter();
+            trail.Off();
             GetComponent<EnemyAI.EnemyHealth>().TakeDamage(hitPoint, hitPoint, 5f, other.gameObject.GetComponent<MeshCollider>(), null);
             Invoke("DamageDelay", 0.25f);
         }
         else if (!damageOnce && shieldOK == true)
         {
             damageOnce = true;
-            TrailCollider command = other.gameObject.GetComponent<TrailCollider>();
-            player = command.Rooter();
-            command.Off();
+            TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
+            player = trail.Rooter();
+            trail.Off();
             // With the shield up, TakeDamage2 is called with 2.5 damage, half the unshielded 5.
             GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(hitPoint, hitPoint, 2.5f, other.gameObject.GetComponent<MeshCollider>(), null);
             audioSource.PlayOneShot(shieldSound);
