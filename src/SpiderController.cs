@@ -99,7 +99,7 @@ public class SpiderController : MonoBehaviour
     /// <summary>Target saved during the backward dash, restored afterwards.</summary>
     private Transform    currentTarget;
     /// <summary>Point used as the backward-dash navigation destination.</summary>
-    private Vector3      dummy;
+    private Vector3      backPos;
 
     /// <summary>True while shield FX is active.</summary>
     private bool  shieldOK;
@@ -562,7 +562,7 @@ public class SpiderController : MonoBehaviour
         actor = GameObject.FindGameObjectWithTag("Player");
 
         // Backward-dash destination behind the spider
-        dummy = gameObject.transform.position - transform.forward * 7;
+        backPos = transform.position - transform.forward * 7;
 
         // Facing lock-on and combat logic if a target exists
         if (enemyTarget != null && !backMove)
@@ -600,7 +600,7 @@ public class SpiderController : MonoBehaviour
         if (distance < 100f && navMeshAgent.isOnNavMesh) {
             // Backward dash
             if (backMove) {
-                navMeshAgent.SetDestination(dummy);
+                navMeshAgent.SetDestination(backPos);
                 anim.SetBool("Walk", false);
                 anim.SetBool("Back", true);
                 transform.LookAt(currentTarget);
