@@ -942,14 +942,14 @@ public class SpiderController : MonoBehaviour
         // Primary: nearest-player sweep
         if (number < 7)
         {
-            GameObject[] temp = GameObject.FindGameObjectsWithTag("Player");
-            if (temp.Length != 0) {
-                foreach (GameObject obj in temp) {
-                    tmpDis = Vector3.Distance(obj.transform.position, transform.position);
+            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+            if (players.Length != 0) {
+                foreach (GameObject candidate in players) {
+                    tmpDis = Vector3.Distance(candidate.transform.position, transform.position);
                     if (nearDis == 0 || nearDis > tmpDis) {
                         nearDis = tmpDis;
-                        player = obj;
-                        aimTarget = obj.transform;
+                        player = candidate;
+                        aimTarget = candidate.transform;
                         enemyTarget = aimTarget;
                     }
                 }
