@@ -611,10 +611,10 @@ public class SpiderController : MonoBehaviour
         }
         else if (distance < maxShoothingDistance + 15f) {
             // In-range: roll for fire / shield
-            int AttackName = UnityEngine.Random.Range(0, 50);
+            int actionRoll = UnityEngine.Random.Range(0, 50);
 
             // Machine-gun burst
-            if (AttackName < 20 && fireOK == false && !staminaFull) {
+            if (actionRoll < 20 && fireOK == false && !staminaFull) {
                 // Each burst costs 10 stamina, so starting from 100 the tenth burst reaches 0 and
                 // begins regeneration.
                 stamina -= 10f;
@@ -627,7 +627,7 @@ public class SpiderController : MonoBehaviour
                 rightHandAnim.SetTrigger("Fire");
             }
             // Shield deployment
-            if (!shieldOK && AttackName >= 20 && AttackName <= 22 && !staminaFull) {
+            if (!shieldOK && actionRoll >= 20 && actionRoll <= 22 && !staminaFull) {
                 stamina -= 15f;
                 if (stamina <= 0f && !staminaFull) {
                     stamina = 0f;
@@ -1037,11 +1037,11 @@ public class SpiderController : MonoBehaviour
         // ----------------------------------------------------------------
         if (UnityEngine.Random.Range(0, 50) < 30 && distance > 0 && distance < maxShoothingDistance)
         {
-            int AttackName = UnityEngine.Random.Range(0, 50);
+            int actionRoll = UnityEngine.Random.Range(0, 50);
             anim.SetBool("Walk", false);
 
             // 1A ▸ Machine-gun burst
-            if (AttackName < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+            if (actionRoll < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                 stamina -= 10f;
                 if (stamina <= 0f && !staminaFull) {
                     stamina = 0f;
@@ -1050,18 +1050,18 @@ public class SpiderController : MonoBehaviour
 
                 // Range(0, 20) gives 0 to 19: in 15 of 20 cases (5 to 19) there is a hand-animator
                 // burst, and in 5 of 20 (0 to 4) a sweeping fire sequence.
-                int ranam = UnityEngine.Random.Range(0, 20);
-                if (ranam > 4) {
+                int burstRoll = UnityEngine.Random.Range(0, 20);
+                if (burstRoll > 4) {
                     fireOK = true;
                     leftHandAnim.SetTrigger("Fire");
                     rightHandAnim.SetTrigger("Fire");
                 }
-                if (ranam <= 4 && fireOK == false) {
+                if (burstRoll <= 4 && fireOK == false) {
                     whileShooting = true;
                 }
             }
             // 1B ▸ Shield prepped
-            if (!shieldOK && AttackName >= 20 && AttackName <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+            if (!shieldOK && actionRoll >= 20 && actionRoll <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                 stamina -= 15f;
                 if (stamina <= 0f && !staminaFull) {
                     stamina = 0f;
@@ -1074,7 +1074,7 @@ public class SpiderController : MonoBehaviour
             }
 
             // 1C ▸ Right sidestep roll
-            if (AttackName >= 27 && AttackName < 32 && !rightWalk && !leftWalk && !fireOK && !homingOK && !whileShooting && !jumpOK && !shieldOK) {
+            if (actionRoll >= 27 && actionRoll < 32 && !rightWalk && !leftWalk && !fireOK && !homingOK && !whileShooting && !jumpOK && !shieldOK) {
                 // The target is 2 or 3 units sideways (the integer Range excludes 4) and 5 units
                 // forward.
                 rightPos = transform.position + transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
@@ -1084,7 +1084,7 @@ public class SpiderController : MonoBehaviour
                 rightWalk = true;
             }
             // 1D ▸ Left sidestep roll
-            if (AttackName >= 32 && AttackName < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
+            if (actionRoll >= 32 && actionRoll < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
                 leftPos = transform.position - transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
                 anim.SetBool("Walk", false);
                 walkOK = false;
@@ -1092,7 +1092,7 @@ public class SpiderController : MonoBehaviour
                 leftWalk = true;
             }
             // 1E ▸ Power jump
-            if (AttackName >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
+            if (actionRoll >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
                 jumpOK = true;
                 jumpSound.SetActive(true);
                 anim.SetTrigger("Jump");
@@ -1132,28 +1132,28 @@ public class SpiderController : MonoBehaviour
                 dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
                 transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
                 anim.SetBool("Walk", false);
-                int AttackName = UnityEngine.Random.Range(0, 50);
+                int actionRoll = UnityEngine.Random.Range(0, 50);
 
                 // 2A ▸ Machine-gun burst
-                if (AttackName < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+                if (actionRoll < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                     stamina -= 10f;
                     if (stamina <= 0f && !staminaFull) {
                         stamina = 0f;
                         StartCoroutine("StaminaRegain");
                     }
 
-                    int ranam = UnityEngine.Random.Range(0, 20);
-                    if (ranam > 4) {
+                    int burstRoll = UnityEngine.Random.Range(0, 20);
+                    if (burstRoll > 4) {
                         fireOK = true;
                         leftHandAnim.SetTrigger("Fire");
                         rightHandAnim.SetTrigger("Fire");
                     }
-                    if (ranam <= 4 && fireOK == false) {
+                    if (burstRoll <= 4 && fireOK == false) {
                         whileShooting = true;
                     }
                 }
                 // 2B ▸ Shield prepped
-                if (!shieldOK && AttackName >= 20 && AttackName <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+                if (!shieldOK && actionRoll >= 20 && actionRoll <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                     stamina -= 15f;
                     if (stamina <= 0f && !staminaFull) {
                         stamina = 0f;
@@ -1165,7 +1165,7 @@ public class SpiderController : MonoBehaviour
                     Invoke("ShieldDelay", 2.0f);
                 }
                 // 2C ▸ Right sidestep roll
-                if (AttackName >= 27 && AttackName < 32 && !rightWalk && !leftWalk && !fireOK && !shieldOK && !homingOK && !jumpOK && !whileShooting) {
+                if (actionRoll >= 27 && actionRoll < 32 && !rightWalk && !leftWalk && !fireOK && !shieldOK && !homingOK && !jumpOK && !whileShooting) {
                     rightPos = transform.position + transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
                     anim.SetBool("Walk", false);
                     walkOK = false;
@@ -1174,7 +1174,7 @@ public class SpiderController : MonoBehaviour
                     rightWalk = true;
                 }
                 // 2D ▸ Left sidestep roll
-                if (AttackName >= 32 && AttackName < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
+                if (actionRoll >= 32 && actionRoll < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
                     leftPos = transform.position - transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
                     anim.SetBool("Walk", false);
                     walkOK = false;
@@ -1182,7 +1182,7 @@ public class SpiderController : MonoBehaviour
                 }
 
                 // 2E ▸ Power jump
-                if (AttackName >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
+                if (actionRoll >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
                     jumpOK = true;
                     jumpSound.SetActive(true);
                     anim.SetTrigger("Jump");
