@@ -59,9 +59,9 @@ public class SpiderController : MonoBehaviour
     private float   fuel     = 100f;  // Fuel – consumed continuously, regenerated when empty
 
     /// <summary>First sweep direction of the sweeping fire sequence is active.</summary>
-    private bool ABool = true;
+    private bool firstSweep = true;
     /// <summary>Return sweep direction of the sweeping fire sequence is active.</summary>
-    private bool BBool = true;
+    private bool returnSweep = true;
 
     /// <summary>Navigation component cached from the GameObject (RequireComponent).</summary>
     private NavMeshAgent navMeshAgent;
@@ -417,13 +417,13 @@ public class SpiderController : MonoBehaviour
             navMeshAgent.enabled = false;
 
             // First sweep while firing
-            if (ABool) {
+            if (firstSweep) {
                 // Only one Fire2 runs at a time; it fires after its 1.3 s wait and holds 2 s more,
                 // so a sweep fires a burst about every 3.3 s.
                 if (!fireOnce) {
                     StartCoroutine("Fire2");
                 }
-                BBool = false;
+                returnSweep = false;
                 // At 25 degrees per second the sweep goes from 0 to 35 in about 1.4 s, and then
                 // from 35 back to -35 in about 2.8 s.
                 rotate += 25f * Time.deltaTime;
@@ -431,17 +431,17 @@ public class SpiderController : MonoBehaviour
                     Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
                     mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
                 }
-                // Once rotate reaches 35, BBool turns on; BBool also clears ABool, so from the
-                // next frame only the return sweep runs.
+                // Once rotate reaches 35, returnSweep turns on; returnSweep also clears firstSweep,
+                // so from the next frame only the return sweep runs.
                 if (rotate >= 35f) {
-                    BBool = true;
+                    returnSweep = true;
                     firstShot = true;
                 }
             }
 
             // Return sweep while firing
-            if (BBool) {
-                ABool = false;
+            if (returnSweep) {
+                firstSweep = false;
                 if (!fireOnce) {
                     StartCoroutine("Fire2");
                 }
@@ -458,8 +458,8 @@ public class SpiderController : MonoBehaviour
                     navMeshAgent.enabled = true;
                     anim.SetBool("Walk", true);
                     fireOK = false;
-                    BBool = false;
-                    ABool = true;
+                    returnSweep = false;
+                    firstSweep = true;
                 }
             }
         }
