@@ -324,10 +324,10 @@ public class EnemyA4 : MonoBehaviour
         if (wallStop)
         {
             
-            // The integer Random.Range excludes its upper bound, so a is 0 or 1. Each side is
+            // The integer Random.Range excludes its upper bound, so side is 0 or 1. Each side is
             // picked half the time.
-            int a = UnityEngine.Random.Range(0, 2);
-            if (a == 0 && !leftRun)
+            int side = UnityEngine.Random.Range(0, 2);
+            if (side == 0 && !leftRun)
             {
                 anim.SetBool("Walk", false);
                 leftRun = true;
@@ -336,7 +336,7 @@ public class EnemyA4 : MonoBehaviour
                 runningPosition = transform.position - transform.right * 10;
                 anim.SetTrigger("TurnL");
             }
-            if (a == 1 && !rightRun)
+            if (side == 1 && !rightRun)
             {
                 anim.SetBool("Walk", false);
                 rightRun = true;
@@ -1351,11 +1351,11 @@ public class EnemyA4 : MonoBehaviour
 
     void SearchEnemy2()
     {
-        // a is 0 to 9. There is a 1-in-10 chance of targeting the player and 9-in-10 of targeting
+        // roll is 0 to 9. There is a 1-in-10 chance of targeting the player and 9-in-10 of targeting
         // the friend.
-        int a = Random.Range(0, 10);
+        int roll = Random.Range(0, 10);
        
-        if ( a == 0)
+        if ( roll == 0)
         {
             player = actor;
             if (player != null)
@@ -1365,7 +1365,7 @@ public class EnemyA4 : MonoBehaviour
             }
             
         }
-        else if ( a >= 1)
+        else if ( roll >= 1)
         {
 
             
@@ -1386,13 +1386,13 @@ public class EnemyA4 : MonoBehaviour
     void SearchEnemy3()
     {
         nearDis = 0;
-        int a = GameObject.FindGameObjectsWithTag("Enemy").Length;
+        int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
 
         // Random.Range(0, 10) < 7 gives a 7-in-10 chance of choosing the nearest enemy. Otherwise
         // the player is chosen.
         if ( Random.Range(0,10) < 7)
         {
-            if( a != 0)
+            if( enemyCount != 0)
             {
             GameObject[] array = GameObject.FindGameObjectsWithTag("Enemy");
             foreach (GameObject go in array)
