@@ -409,9 +409,9 @@ public class SpiderController : MonoBehaviour
             anim.enabled = false;
 
             if (enemyTarget != null) {
-                Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
+                Quaternion look = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
                 // The body pitches toward the target while its yaw follows the sweep in rotate.
-                mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
+                mechBody.transform.localRotation = Quaternion.Euler(look.eulerAngles.x, rotate, look.eulerAngles.z);
             }
 
             navMeshAgent.enabled = false;
@@ -428,8 +428,8 @@ public class SpiderController : MonoBehaviour
                 // from 35 back to -35 in about 2.8 s.
                 rotate += 25f * Time.deltaTime;
                 if (enemyTarget != null) {
-                    Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
+                    Quaternion look = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
+                    mechBody.transform.localRotation = Quaternion.Euler(look.eulerAngles.x, rotate, look.eulerAngles.z);
                 }
                 // Once rotate reaches 35, returnSweep turns on; returnSweep also clears firstSweep,
                 // so from the next frame only the return sweep runs.
@@ -447,8 +447,8 @@ public class SpiderController : MonoBehaviour
                 }
                 rotate -= 25f * Time.deltaTime;
                 if (enemyTarget != null) {
-                    Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
+                    Quaternion look = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
+                    mechBody.transform.localRotation = Quaternion.Euler(look.eulerAngles.x, rotate, look.eulerAngles.z);
                 }
                 if (rotate <= -35f) {
                     // Ends the sweep and gives control back to the animator and the agent; rotate
@@ -485,8 +485,8 @@ public class SpiderController : MonoBehaviour
             // The trail point is raised 8 units above the Dummy object, and the body moves by
             // direct position steps rather than through the NavMeshAgent.
             transform.position = Vector3.MoveTowards(transform.position, enemyTarget2.transform.position + new Vector3(0, 8f, 0), walkSpeed * Time.deltaTime);
-            Quaternion dosLook = Quaternion.LookRotation((enemyTarget2.position + new Vector3(0, 8f, 0)) - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation((enemyTarget2.position + new Vector3(0, 8f, 0)) - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
             anim.SetBool("Walk", true);
             // TrailDelay runs after 10 s and SearchEnemy clears the same flags after 15 s;
             // whichever comes first ends the trail.
@@ -567,8 +567,8 @@ public class SpiderController : MonoBehaviour
         // Facing lock-on and combat logic if a target exists
         if (enemyTarget != null && !backMove)
         {
-            Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
 
             UpdateAttack();
         }
@@ -718,8 +718,8 @@ public class SpiderController : MonoBehaviour
         // Face the target
         if (enemyTarget != null)
         {
-            Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
         }
     }
 
@@ -887,8 +887,8 @@ public class SpiderController : MonoBehaviour
         // Face the target
         if (enemyTarget != null)
         {
-            Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
         }
     }
 
@@ -994,8 +994,8 @@ public class SpiderController : MonoBehaviour
             return;
         }
 
-        Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+        Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
 
         distance = Vector3.Distance(transform.position, enemyTarget.position);
 
@@ -1028,8 +1028,8 @@ public class SpiderController : MonoBehaviour
     {
         if (enemyTarget == null || backMove) return;
 
-        Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+        Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
         distance = Vector3.Distance(transform.position, enemyTarget.position);
 
         // ----------------------------------------------------------------
@@ -1099,8 +1099,8 @@ public class SpiderController : MonoBehaviour
             }
 
             // Face the target and back off
-            dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
             if (navMeshAgent.isOnNavMesh && navMeshAgent.enabled)
             {
                 // Each frame the destination is set 2 units behind the current facing, so the mech
@@ -1129,8 +1129,8 @@ public class SpiderController : MonoBehaviour
             // In-range combat ▸ face the target
             if (distance <= maxShoothingDistance)
             {
-                dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+                look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
                 anim.SetBool("Walk", false);
                 int actionRoll = UnityEngine.Random.Range(0, 50);
 
@@ -1214,8 +1214,8 @@ public class SpiderController : MonoBehaviour
                 // Face lock while moving
                 else
                 {
-                    dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+                    look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
                 }
             }
         }
