@@ -208,15 +208,15 @@ public class BossKnight : MonoBehaviour {
 		bloodPos = transform.position+new Vector3 (0,0.5f,0);
 		enemyAttackPoint = Random.Range (10f, 50f) + GameManager1.enemyAttackPoint*1.5f;
 		enemyDP = Random.Range (0.2f, 1f);
-		skin1 = transform.Find ("Sci_Fi_03_Armor").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin1 = transform.Find ("Sci_Fi_03_Armor").GetComponent<SkinnedMeshRenderer> ();
 		skin1.material = bossM1 [0];
-		skin2 = transform.Find ("Sci_Fi_03_Body").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin2 = transform.Find ("Sci_Fi_03_Body").GetComponent<SkinnedMeshRenderer> ();
 		skin2.material = bossM1 [1];
-		skin3 = transform.Find ("Sci_Fi_03_Feet").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin3 = transform.Find ("Sci_Fi_03_Feet").GetComponent<SkinnedMeshRenderer> ();
 		skin3.material = bossM1 [2];
-		skin4 = transform.Find ("Sci_Fi_03_Head").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin4 = transform.Find ("Sci_Fi_03_Head").GetComponent<SkinnedMeshRenderer> ();
 		skin4.material = bossM1 [3];
-		skin5 = transform.Find ("Sci_Fi_03_Leg").gameObject.GetComponent<SkinnedMeshRenderer> ();
+		skin5 = transform.Find ("Sci_Fi_03_Leg").GetComponent<SkinnedMeshRenderer> ();
 		skin5.material = bossM1 [4];
 		chara = GetComponent <CharacterController> ();
 		gameManager = GameObject.Find ("GameManager");
@@ -234,17 +234,17 @@ public class BossKnight : MonoBehaviour {
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled=false;
 			sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject;
-			p1=sword.transform.Find("P1").gameObject.transform;
-			p2=sword.transform.Find("P2").gameObject.transform;
-			p3=sword.transform.Find("P3").gameObject.transform;
-			p4=sword.transform.Find("P4").gameObject.transform;
+			p1=sword.transform.Find("P1");
+			p2=sword.transform.Find("P2");
+			p3=sword.transform.Find("P3");
+			p4=sword.transform.Find("P4");
 			trailT=sword2.GetComponent<Tiny.Trail> ();
 			trailT.enabled = false;
 			trails=sword2.GetComponent<TrailsFX.TrailEffect> ();
 			shieldB = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_l/upperarm_l/lowerarm_l/hand_l/Shield").GetComponent<BoxCollider>();
 			footB = transform.Find("root/pelvis/thigh_r/calf_r/foot_r").GetComponent<SphereCollider>();
 		}
-		skin6 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject.GetComponent<MeshRenderer>();
+		skin6 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").GetComponent<MeshRenderer>();
 		skin6.material = bossM3;
 		eneHealth1 = GetComponent <EnemyAI.EnemyHealth> ();
 		
@@ -293,9 +293,9 @@ public class BossKnight : MonoBehaviour {
 				return;
 			}
 		if (gameObject.CompareTag("Enemy")) {
-			var lantern2 = GameObject.FindGameObjectWithTag("Player");
-			if (lantern2 != null) {
-				var pController = lantern2.GetComponent<PlayerAction>();
+			var playerObject = GameObject.FindGameObjectWithTag("Player");
+			if (playerObject != null) {
+				var pController = playerObject.GetComponent<PlayerAction>();
 				if(pController != null) {
 					attackOK = pController.AttackOK();
 				}
@@ -1306,7 +1306,7 @@ public class BossKnight : MonoBehaviour {
 	/// Hits from a TrailCollider. The hit switches that collider off and records its owner as the
 	/// new target.
 	/// </summary>
-	public void EnemyHit2(Vector3 other2, GameObject other){
+	public void EnemyHit2(Vector3 hitPoint, GameObject other){
 		if (killOnce == true) {
 			anim.SetTrigger("Death");
 			return;
@@ -1314,9 +1314,8 @@ public class BossKnight : MonoBehaviour {
 		if (damageOnce == false) {
 			if (shieldOK == false) {
 				damageOnce = true;
-				var rooter=other.gameObject.GetComponent<TrailCollider>().Rooter();
+				player = other.gameObject.GetComponent<TrailCollider>().Rooter();
 
-				player = rooter;
 					other.gameObject.GetComponent<TrailCollider>().Off();
 
 
@@ -1325,7 +1324,7 @@ public class BossKnight : MonoBehaviour {
 				anim.SetTrigger("Damage");
 				// Damage is the player's attack minus this boss's defense. For example, 40 - 0.5
 				// gives 39.5.
-				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other2+new Vector3(0f, 0.5f, 0f), other2, playerAP-enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
+				GetComponent<EnemyAI.EnemyHealth>().TakeDamage(hitPoint+new Vector3(0f, 0.5f, 0f), hitPoint, playerAP-enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
 				// Unlike EnemyHit, the hit latch reopens after 0.25 seconds.
 				Invoke("DamageDelay", 0.25f);
 			}
@@ -1334,9 +1333,8 @@ public class BossKnight : MonoBehaviour {
 		if (damageOnce == false) {
 			if (shieldOK == true) {
 				damageOnce = true;
-				var rooter=other.gameObject.GetComponent<TrailCollider>().Rooter();
+				player = other.gameObject.GetComponent<TrailCollider>().Rooter();
 
-				player = rooter;
 				other.gameObject.GetComponent<TrailCollider>().Off();
 
 

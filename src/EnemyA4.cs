@@ -200,10 +200,10 @@ public class EnemyA4 : MonoBehaviour
             swordB.enabled = false;
             // Every prefab that collects P1 to P4 requires these four child transforms under its
             // sword object.
-            p1 = sword.transform.Find("P1").gameObject.transform;
-            p2 = sword.transform.Find("P2").gameObject.transform;
-            p3 = sword.transform.Find("P3").gameObject.transform;
-            p4 = sword.transform.Find("P4").gameObject.transform;
+            p1 = sword.transform.Find("P1");
+            p2 = sword.transform.Find("P2");
+            p3 = sword.transform.Find("P3");
+            p4 = sword.transform.Find("P4");
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -247,10 +247,10 @@ public class EnemyA4 : MonoBehaviour
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject;
-            p1 = sword.transform.Find("P1").gameObject.transform;
-            p2 = sword.transform.Find("P2").gameObject.transform;
-            p3 = sword.transform.Find("P3").gameObject.transform;
-            p4 = sword.transform.Find("P4").gameObject.transform;
+            p1 = sword.transform.Find("P1");
+            p2 = sword.transform.Find("P2");
+            p3 = sword.transform.Find("P3");
+            p4 = sword.transform.Find("P4");
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -260,10 +260,10 @@ public class EnemyA4 : MonoBehaviour
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordD/Box").gameObject;
-            p1 = sword.transform.Find("P1").gameObject.transform;
-            p2 = sword.transform.Find("P2").gameObject.transform;
-            p3 = sword.transform.Find("P3").gameObject.transform;
-            p4 = sword.transform.Find("P4").gameObject.transform;
+            p1 = sword.transform.Find("P1");
+            p2 = sword.transform.Find("P2");
+            p3 = sword.transform.Find("P3");
+            p4 = sword.transform.Find("P4");
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -277,10 +277,10 @@ public class EnemyA4 : MonoBehaviour
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
             sword2 = transform.Find("Blader_Body_003_SKEL/Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Spine3/Bip001_R_Clavicle/Bip001_R_UpperArm/Bip001_R_Forearm/Bip001_R_Hand/SwordD").gameObject;
-            p1 = sword.transform.Find("P1").gameObject.transform;
-            p2 = sword.transform.Find("P2").gameObject.transform;
-            p3 = sword.transform.Find("P3").gameObject.transform;
-            p4 = sword.transform.Find("P4").gameObject.transform;
+            p1 = sword.transform.Find("P1");
+            p2 = sword.transform.Find("P2");
+            p3 = sword.transform.Find("P3");
+            p4 = sword.transform.Find("P4");
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
             
@@ -292,10 +292,10 @@ public class EnemyA4 : MonoBehaviour
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/HalberdB").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
-            p1 = sword.transform.Find("P1").gameObject.transform;
-            p2 = sword.transform.Find("P2").gameObject.transform;
-            p3 = sword.transform.Find("P3").gameObject.transform;
-            p4 = sword.transform.Find("P4").gameObject.transform;
+            p1 = sword.transform.Find("P1");
+            p2 = sword.transform.Find("P2");
+            p3 = sword.transform.Find("P3");
+            p4 = sword.transform.Find("P4");
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -305,10 +305,10 @@ public class EnemyA4 : MonoBehaviour
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/Sword2").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
-            p1 = sword.transform.Find("P1").gameObject.transform;
-            p2 = sword.transform.Find("P2").gameObject.transform;
-            p3 = sword.transform.Find("P3").gameObject.transform;
-            p4 = sword.transform.Find("P4").gameObject.transform;
+            p1 = sword.transform.Find("P1");
+            p2 = sword.transform.Find("P2");
+            p3 = sword.transform.Find("P3");
+            p4 = sword.transform.Find("P4");
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -324,10 +324,10 @@ public class EnemyA4 : MonoBehaviour
         if (wallStop)
         {
             
-            // The integer Random.Range excludes its upper bound, so a is 0 or 1. Each side is
+            // The integer Random.Range excludes its upper bound, so side is 0 or 1. Each side is
             // picked half the time.
-            int a = UnityEngine.Random.Range(0, 2);
-            if (a == 0 && !leftRun)
+            int side = UnityEngine.Random.Range(0, 2);
+            if (side == 0 && !leftRun)
             {
                 anim.SetBool("Walk", false);
                 leftRun = true;
@@ -336,7 +336,7 @@ public class EnemyA4 : MonoBehaviour
                 runningPosition = transform.position - transform.right * 10;
                 anim.SetTrigger("TurnL");
             }
-            if (a == 1 && !rightRun)
+            if (side == 1 && !rightRun)
             {
                 anim.SetBool("Walk", false);
                 rightRun = true;
@@ -398,9 +398,9 @@ public class EnemyA4 : MonoBehaviour
                 fallTime = 6;
                 // A Rigidbody component is required on this object, or this line throws once
                 // fallTime passes 6.
-                Rigidbody a = GetComponent<Rigidbody>();
-                a.useGravity = false;
-                a.isKinematic = true;
+                Rigidbody body = GetComponent<Rigidbody>();
+                body.useGravity = false;
+                body.isKinematic = true;
                 navMeshAgent.enabled = true;
             }
         }
@@ -492,12 +492,12 @@ public class EnemyA4 : MonoBehaviour
 
             if( friend != null)
             {
-                EnemyA4 frie = friend.GetComponent<EnemyA4>();
-                if ( frie !=  null)
+                EnemyA4 friendAI = friend.GetComponent<EnemyA4>();
+                if ( friendAI !=  null)
                 {
-                    attackOK2 = frie.FireOK();
-                    shieldState = frie.ShieldOK();
-                    friendBreaker = frie.Breaker();
+                    attackOK2 = friendAI.FireOK();
+                    shieldState = friendAI.ShieldOK();
+                    friendBreaker = friendAI.Breaker();
                 }
             }
         }
@@ -541,8 +541,8 @@ public class EnemyA4 : MonoBehaviour
 
         }
 
-        EnemyAI.EnemyHealth wot = GetComponent<EnemyAI.EnemyHealth>();
-        killOnce = wot.KillOnce();
+        EnemyAI.EnemyHealth health = GetComponent<EnemyAI.EnemyHealth>();
+        killOnce = health.KillOnce();
         if (killOnce)
         {
             anim.SetTrigger("Death");
@@ -940,7 +940,7 @@ public class EnemyA4 : MonoBehaviour
         {
             return;
         }
-        GameObject fx2 = Instantiate(crackEffect, effectPoint.transform.position, effectPoint.transform.rotation) as GameObject;
+        GameObject fx2 = Instantiate(crackEffect, effectPoint.transform.position, effectPoint.transform.rotation);
         Destroy(fx2, 2);
         
     }
@@ -992,15 +992,15 @@ public class EnemyA4 : MonoBehaviour
     /// <summary>
     /// Only friends record this wall contact.
     /// </summary>
-    public void WallStop1(bool tru)
+    public void WallStop1(bool colliding)
     {
         if( gameObject.tag == "Friend")
         {
-            wallCol1 = tru;
+            wallCol1 = colliding;
         }
     }
 
-    public void WallStop2(bool tru2)
+    public void WallStop2(bool colliding)
     {
         
 
@@ -1351,11 +1351,11 @@ public class EnemyA4 : MonoBehaviour
 
     void SearchEnemy2()
     {
-        // a is 0 to 9. There is a 1-in-10 chance of targeting the player and 9-in-10 of targeting
+        // roll is 0 to 9. There is a 1-in-10 chance of targeting the player and 9-in-10 of targeting
         // the friend.
-        int a = Random.Range(0, 10);
+        int roll = Random.Range(0, 10);
        
-        if ( a == 0)
+        if ( roll == 0)
         {
             player = actor;
             if (player != null)
@@ -1365,7 +1365,7 @@ public class EnemyA4 : MonoBehaviour
             }
             
         }
-        else if ( a >= 1)
+        else if ( roll >= 1)
         {
 
             
@@ -1386,13 +1386,13 @@ public class EnemyA4 : MonoBehaviour
     void SearchEnemy3()
     {
         nearDis = 0;
-        int a = GameObject.FindGameObjectsWithTag("Enemy").Length;
+        int enemyCount = GameObject.FindGameObjectsWithTag("Enemy").Length;
 
         // Random.Range(0, 10) < 7 gives a 7-in-10 chance of choosing the nearest enemy. Otherwise
         // the player is chosen.
         if ( Random.Range(0,10) < 7)
         {
-            if( a != 0)
+            if( enemyCount != 0)
             {
             GameObject[] array = GameObject.FindGameObjectsWithTag("Enemy");
             foreach (GameObject go in array)
@@ -2088,7 +2088,7 @@ public class EnemyA4 : MonoBehaviour
                 // A guarded hit deals no damage. It plays the block effect, animation and sound.
                 damageOnce = true;
 
-                GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+                GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
                 Destroy(fx2, 0.8f);
 
 
@@ -2201,7 +2201,7 @@ public class EnemyA4 : MonoBehaviour
                 damageOnce = true;
                 shieldOK = false;
 
-                GameObject fx2 = Instantiate(bladeEffect, transform.position, transform.rotation) as GameObject;
+                GameObject fx2 = Instantiate(bladeEffect, transform.position, transform.rotation);
                 Destroy(fx2, 0.8f);
                 EnemyAI.EnemyHealth ene = GetComponent<EnemyAI.EnemyHealth>();
                 // transform.parent is used without a check, so BSword particle systems must have a
@@ -2365,7 +2365,7 @@ public class EnemyA4 : MonoBehaviour
             player = other.gameObject.transform.root.gameObject;
             enemyTarget = player.transform;
 
-            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
             Destroy(fx2, 0.8f);
             // A guarded hit takes half damage. For example, 20 / 2 * 1 gives 10.
             eneHealth1.TakeDamage(bloodPos, bloodPos, playerAP / 2 * deathAP, other.gameObject.GetComponent<MeshCollider>(), null);
@@ -2382,7 +2382,7 @@ public class EnemyA4 : MonoBehaviour
     /// A trail-collider hit. The attacker comes from the TrailCollider's Rooter, and Off is called
     /// on the trail collider. The other object needs a TrailCollider component.
     /// </summary>
-    public void EnemyHit2(Vector3 other2,GameObject other)
+    public void EnemyHit2(Vector3 hitPoint,GameObject other)
     {
         if (killOnce)
         {
@@ -2403,7 +2403,7 @@ public class EnemyA4 : MonoBehaviour
             EnemyAI.EnemyHealth ene = GetComponent<EnemyAI.EnemyHealth>();
             // Blood spawns 0.5 units above the hit point. Damage is the current attack point minus
             // the enemy defense point.
-            ene.TakeDamage(other2 + new Vector3(0,0.5f,0), other2, playerAP1 - enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
+            ene.TakeDamage(hitPoint + new Vector3(0,0.5f,0), hitPoint, playerAP1 - enemyDP, other.gameObject.GetComponent<MeshCollider>(), null);
             way2 = false;
             Invoke("DamageDelay", 0.25f);
 
@@ -2422,7 +2422,7 @@ public class EnemyA4 : MonoBehaviour
             player = other.gameObject.transform.root.gameObject;
             enemyTarget = player.transform;
 
-            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation) as GameObject;
+            GameObject fx2 = Instantiate(bladeEffect, other.gameObject.transform.position, transform.rotation);
             Destroy(fx2, 0.8f);
             
             anim.SetTrigger("SDamage");

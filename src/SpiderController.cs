@@ -59,9 +59,9 @@ public class SpiderController : MonoBehaviour
     private float   fuel     = 100f;  // Fuel – consumed continuously, regenerated when empty
 
     /// <summary>First sweep direction of the sweeping fire sequence is active.</summary>
-    private bool ABool = true;
+    private bool firstSweep = true;
     /// <summary>Return sweep direction of the sweeping fire sequence is active.</summary>
-    private bool BBool = true;
+    private bool returnSweep = true;
 
     /// <summary>Navigation component cached from the GameObject (RequireComponent).</summary>
     private NavMeshAgent navMeshAgent;
@@ -99,7 +99,7 @@ public class SpiderController : MonoBehaviour
     /// <summary>Target saved during the backward dash, restored afterwards.</summary>
     private Transform    currentTarget;
     /// <summary>Point used as the backward-dash navigation destination.</summary>
-    private Vector3      dummy;
+    private Vector3      backPos;
 
     /// <summary>True while shield FX is active.</summary>
     private bool  shieldOK;
@@ -298,7 +298,7 @@ public class SpiderController : MonoBehaviour
         bodyMech = transform.Find("BH_Mech-LP").gameObject;
         bodyMech.SetActive(false);
 
-        audioSource2 = transform.Find("Foot").gameObject.GetComponent<AudioSource>();
+        audioSource2 = transform.Find("Foot").GetComponent<AudioSource>();
 
         chara = GetComponent<CharacterController>();
 
@@ -409,46 +409,46 @@ public class SpiderController : MonoBehaviour
             anim.enabled = false;
 
             if (enemyTarget != null) {
-                Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
+                Quaternion look = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
                 // The body pitches toward the target while its yaw follows the sweep in rotate.
-                mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
+                mechBody.transform.localRotation = Quaternion.Euler(look.eulerAngles.x, rotate, look.eulerAngles.z);
             }
 
             navMeshAgent.enabled = false;
 
             // First sweep while firing
-            if (ABool) {
+            if (firstSweep) {
                 // Only one Fire2 runs at a time; it fires after its 1.3 s wait and holds 2 s more,
                 // so a sweep fires a burst about every 3.3 s.
                 if (!fireOnce) {
                     StartCoroutine("Fire2");
                 }
-                BBool = false;
+                returnSweep = false;
                 // At 25 degrees per second the sweep goes from 0 to 35 in about 1.4 s, and then
                 // from 35 back to -35 in about 2.8 s.
                 rotate += 25f * Time.deltaTime;
                 if (enemyTarget != null) {
-                    Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
+                    Quaternion look = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
+                    mechBody.transform.localRotation = Quaternion.Euler(look.eulerAngles.x, rotate, look.eulerAngles.z);
                 }
-                // Once rotate reaches 35, BBool turns on; BBool also clears ABool, so from the
-                // next frame only the return sweep runs.
+                // Once rotate reaches 35, returnSweep turns on; returnSweep also clears firstSweep,
+                // so from the next frame only the return sweep runs.
                 if (rotate >= 35f) {
-                    BBool = true;
+                    returnSweep = true;
                     firstShot = true;
                 }
             }
 
             // Return sweep while firing
-            if (BBool) {
-                ABool = false;
+            if (returnSweep) {
+                firstSweep = false;
                 if (!fireOnce) {
                     StartCoroutine("Fire2");
                 }
                 rotate -= 25f * Time.deltaTime;
                 if (enemyTarget != null) {
-                    Quaternion dosLook = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
-                    mechBody.transform.localRotation = Quaternion.Euler(dosLook.eulerAngles.x, rotate, dosLook.eulerAngles.z);
+                    Quaternion look = Quaternion.LookRotation(enemyTarget.transform.position - mechBody.transform.position);
+                    mechBody.transform.localRotation = Quaternion.Euler(look.eulerAngles.x, rotate, look.eulerAngles.z);
                 }
                 if (rotate <= -35f) {
                     // Ends the sweep and gives control back to the animator and the agent; rotate
@@ -458,8 +458,8 @@ public class SpiderController : MonoBehaviour
                     navMeshAgent.enabled = true;
                     anim.SetBool("Walk", true);
                     fireOK = false;
-                    BBool = false;
-                    ABool = true;
+                    returnSweep = false;
+                    firstSweep = true;
                 }
             }
         }
@@ -485,8 +485,8 @@ public class SpiderController : MonoBehaviour
             // The trail point is raised 8 units above the Dummy object, and the body moves by
             // direct position steps rather than through the NavMeshAgent.
             transform.position = Vector3.MoveTowards(transform.position, enemyTarget2.transform.position + new Vector3(0, 8f, 0), walkSpeed * Time.deltaTime);
-            Quaternion dosLook = Quaternion.LookRotation((enemyTarget2.position + new Vector3(0, 8f, 0)) - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation((enemyTarget2.position + new Vector3(0, 8f, 0)) - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
             anim.SetBool("Walk", true);
             // TrailDelay runs after 10 s and SearchEnemy clears the same flags after 15 s;
             // whichever comes first ends the trail.
@@ -562,13 +562,13 @@ public class SpiderController : MonoBehaviour
         actor = GameObject.FindGameObjectWithTag("Player");
 
         // Backward-dash destination behind the spider
-        dummy = gameObject.transform.position - transform.forward * 7;
+        backPos = transform.position - transform.forward * 7;
 
         // Facing lock-on and combat logic if a target exists
         if (enemyTarget != null && !backMove)
         {
-            Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
 
             UpdateAttack();
         }
@@ -600,7 +600,7 @@ public class SpiderController : MonoBehaviour
         if (distance < 100f && navMeshAgent.isOnNavMesh) {
             // Backward dash
             if (backMove) {
-                navMeshAgent.SetDestination(dummy);
+                navMeshAgent.SetDestination(backPos);
                 anim.SetBool("Walk", false);
                 anim.SetBool("Back", true);
                 transform.LookAt(currentTarget);
@@ -611,10 +611,10 @@ public class SpiderController : MonoBehaviour
         }
         else if (distance < maxShoothingDistance + 15f) {
             // In-range: roll for fire / shield
-            int AttackName = UnityEngine.Random.Range(0, 50);
+            int actionRoll = UnityEngine.Random.Range(0, 50);
 
             // Machine-gun burst
-            if (AttackName < 20 && fireOK == false && !staminaFull) {
+            if (actionRoll < 20 && fireOK == false && !staminaFull) {
                 // Each burst costs 10 stamina, so starting from 100 the tenth burst reaches 0 and
                 // begins regeneration.
                 stamina -= 10f;
@@ -627,7 +627,7 @@ public class SpiderController : MonoBehaviour
                 rightHandAnim.SetTrigger("Fire");
             }
             // Shield deployment
-            if (!shieldOK && AttackName >= 20 && AttackName <= 22 && !staminaFull) {
+            if (!shieldOK && actionRoll >= 20 && actionRoll <= 22 && !staminaFull) {
                 stamina -= 15f;
                 if (stamina <= 0f && !staminaFull) {
                     stamina = 0f;
@@ -718,8 +718,8 @@ public class SpiderController : MonoBehaviour
         // Face the target
         if (enemyTarget != null)
         {
-            Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
         }
     }
 
@@ -887,8 +887,8 @@ public class SpiderController : MonoBehaviour
         // Face the target
         if (enemyTarget != null)
         {
-            Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
         }
     }
 
@@ -942,14 +942,14 @@ public class SpiderController : MonoBehaviour
         // Primary: nearest-player sweep
         if (number < 7)
         {
-            GameObject[] temp = GameObject.FindGameObjectsWithTag("Player");
-            if (temp.Length != 0) {
-                foreach (GameObject obj in temp) {
-                    tmpDis = Vector3.Distance(obj.transform.position, transform.position);
+            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+            if (players.Length != 0) {
+                foreach (GameObject candidate in players) {
+                    tmpDis = Vector3.Distance(candidate.transform.position, transform.position);
                     if (nearDis == 0 || nearDis > tmpDis) {
                         nearDis = tmpDis;
-                        player = obj;
-                        aimTarget = obj.transform;
+                        player = candidate;
+                        aimTarget = candidate.transform;
                         enemyTarget = aimTarget;
                     }
                 }
@@ -994,8 +994,8 @@ public class SpiderController : MonoBehaviour
             return;
         }
 
-        Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+        Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
 
         distance = Vector3.Distance(transform.position, enemyTarget.position);
 
@@ -1028,8 +1028,8 @@ public class SpiderController : MonoBehaviour
     {
         if (enemyTarget == null || backMove) return;
 
-        Quaternion dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-        transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+        Quaternion look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+        transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
         distance = Vector3.Distance(transform.position, enemyTarget.position);
 
         // ----------------------------------------------------------------
@@ -1037,11 +1037,11 @@ public class SpiderController : MonoBehaviour
         // ----------------------------------------------------------------
         if (UnityEngine.Random.Range(0, 50) < 30 && distance > 0 && distance < maxShoothingDistance)
         {
-            int AttackName = UnityEngine.Random.Range(0, 50);
+            int actionRoll = UnityEngine.Random.Range(0, 50);
             anim.SetBool("Walk", false);
 
             // 1A ▸ Machine-gun burst
-            if (AttackName < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+            if (actionRoll < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                 stamina -= 10f;
                 if (stamina <= 0f && !staminaFull) {
                     stamina = 0f;
@@ -1050,18 +1050,18 @@ public class SpiderController : MonoBehaviour
 
                 // Range(0, 20) gives 0 to 19: in 15 of 20 cases (5 to 19) there is a hand-animator
                 // burst, and in 5 of 20 (0 to 4) a sweeping fire sequence.
-                int ranam = UnityEngine.Random.Range(0, 20);
-                if (ranam > 4) {
+                int burstRoll = UnityEngine.Random.Range(0, 20);
+                if (burstRoll > 4) {
                     fireOK = true;
                     leftHandAnim.SetTrigger("Fire");
                     rightHandAnim.SetTrigger("Fire");
                 }
-                if (ranam <= 4 && fireOK == false) {
+                if (burstRoll <= 4 && fireOK == false) {
                     whileShooting = true;
                 }
             }
             // 1B ▸ Shield prepped
-            if (!shieldOK && AttackName >= 20 && AttackName <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+            if (!shieldOK && actionRoll >= 20 && actionRoll <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                 stamina -= 15f;
                 if (stamina <= 0f && !staminaFull) {
                     stamina = 0f;
@@ -1074,7 +1074,7 @@ public class SpiderController : MonoBehaviour
             }
 
             // 1C ▸ Right sidestep roll
-            if (AttackName >= 27 && AttackName < 32 && !rightWalk && !leftWalk && !fireOK && !homingOK && !whileShooting && !jumpOK && !shieldOK) {
+            if (actionRoll >= 27 && actionRoll < 32 && !rightWalk && !leftWalk && !fireOK && !homingOK && !whileShooting && !jumpOK && !shieldOK) {
                 // The target is 2 or 3 units sideways (the integer Range excludes 4) and 5 units
                 // forward.
                 rightPos = transform.position + transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
@@ -1084,7 +1084,7 @@ public class SpiderController : MonoBehaviour
                 rightWalk = true;
             }
             // 1D ▸ Left sidestep roll
-            if (AttackName >= 32 && AttackName < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
+            if (actionRoll >= 32 && actionRoll < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
                 leftPos = transform.position - transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
                 anim.SetBool("Walk", false);
                 walkOK = false;
@@ -1092,15 +1092,15 @@ public class SpiderController : MonoBehaviour
                 leftWalk = true;
             }
             // 1E ▸ Power jump
-            if (AttackName >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
+            if (actionRoll >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
                 jumpOK = true;
                 jumpSound.SetActive(true);
                 anim.SetTrigger("Jump");
             }
 
             // Face the target and back off
-            dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+            look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
             if (navMeshAgent.isOnNavMesh && navMeshAgent.enabled)
             {
                 // Each frame the destination is set 2 units behind the current facing, so the mech
@@ -1129,31 +1129,31 @@ public class SpiderController : MonoBehaviour
             // In-range combat ▸ face the target
             if (distance <= maxShoothingDistance)
             {
-                dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+                look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
                 anim.SetBool("Walk", false);
-                int AttackName = UnityEngine.Random.Range(0, 50);
+                int actionRoll = UnityEngine.Random.Range(0, 50);
 
                 // 2A ▸ Machine-gun burst
-                if (AttackName < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+                if (actionRoll < 20 && fireOK == false && !staminaFull && !shieldOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                     stamina -= 10f;
                     if (stamina <= 0f && !staminaFull) {
                         stamina = 0f;
                         StartCoroutine("StaminaRegain");
                     }
 
-                    int ranam = UnityEngine.Random.Range(0, 20);
-                    if (ranam > 4) {
+                    int burstRoll = UnityEngine.Random.Range(0, 20);
+                    if (burstRoll > 4) {
                         fireOK = true;
                         leftHandAnim.SetTrigger("Fire");
                         rightHandAnim.SetTrigger("Fire");
                     }
-                    if (ranam <= 4 && fireOK == false) {
+                    if (burstRoll <= 4 && fireOK == false) {
                         whileShooting = true;
                     }
                 }
                 // 2B ▸ Shield prepped
-                if (!shieldOK && AttackName >= 20 && AttackName <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
+                if (!shieldOK && actionRoll >= 20 && actionRoll <= 22 && !staminaFull && !fireOK && !homingOK && !whileShooting && !leftWalk && !rightWalk && !jumpOK) {
                     stamina -= 15f;
                     if (stamina <= 0f && !staminaFull) {
                         stamina = 0f;
@@ -1165,7 +1165,7 @@ public class SpiderController : MonoBehaviour
                     Invoke("ShieldDelay", 2.0f);
                 }
                 // 2C ▸ Right sidestep roll
-                if (AttackName >= 27 && AttackName < 32 && !rightWalk && !leftWalk && !fireOK && !shieldOK && !homingOK && !jumpOK && !whileShooting) {
+                if (actionRoll >= 27 && actionRoll < 32 && !rightWalk && !leftWalk && !fireOK && !shieldOK && !homingOK && !jumpOK && !whileShooting) {
                     rightPos = transform.position + transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
                     anim.SetBool("Walk", false);
                     walkOK = false;
@@ -1174,7 +1174,7 @@ public class SpiderController : MonoBehaviour
                     rightWalk = true;
                 }
                 // 2D ▸ Left sidestep roll
-                if (AttackName >= 32 && AttackName < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
+                if (actionRoll >= 32 && actionRoll < 37 && !leftWalk && !rightWalk && !fireOK && !shieldOK && !homingOK && !whileShooting && !jumpOK) {
                     leftPos = transform.position - transform.right * UnityEngine.Random.Range(2, 4) + transform.forward * 5;
                     anim.SetBool("Walk", false);
                     walkOK = false;
@@ -1182,7 +1182,7 @@ public class SpiderController : MonoBehaviour
                 }
 
                 // 2E ▸ Power jump
-                if (AttackName >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
+                if (actionRoll >= 37 && !leftWalk && !rightWalk && !fireOK && !homingOK && !shieldOK && !jumpOK && !whileShooting) {
                     jumpOK = true;
                     jumpSound.SetActive(true);
                     anim.SetTrigger("Jump");
@@ -1214,8 +1214,8 @@ public class SpiderController : MonoBehaviour
                 // Face lock while moving
                 else
                 {
-                    dosLook = Quaternion.LookRotation(enemyTarget.position - transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, dosLook, Time.deltaTime * rotateSpeed);
+                    look = Quaternion.LookRotation(enemyTarget.position - transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * rotateSpeed);
                 }
             }
         }
@@ -1458,32 +1458,32 @@ public class SpiderController : MonoBehaviour
     /// Hit callback. Without the shield it inflicts 5 damage; with the shield
     /// it inflicts 2.5 via TakeDamage2 and plays the shield SFX.
     /// </summary>
-    /// <param name="other2">World-space impact point (same vector passed twice).</param>
+    /// <param name="hitPoint">World-space impact point (same vector passed twice).</param>
     /// <param name="other">Hitting GameObject (must carry a TrailCollider component).</param>
-    public void EnemyHit2(Vector3 other2, GameObject other)
+    public void EnemyHit2(Vector3 hitPoint, GameObject other)
     {
         // damageOnce limits hits to one per 0.25 s; hits inside that window are ignored
         // completely, not queued.
         if (!damageOnce && shieldOK == false)
         {
             damageOnce = true;
-            // `other` must have a TrailCollider; without one, command is null and the next line
+            // `other` must have a TrailCollider; without one, trail is null and the next line
             // throws.
-            TrailCollider command = other.gameObject.GetComponent<TrailCollider>();
+            TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
             // The hitting object's owner becomes the player, which enables pursuit in Update.
-            player = command.Rooter();
-            command.Off();
-            GetComponent<EnemyAI.EnemyHealth>().TakeDamage(other2, other2, 5f, other.gameObject.GetComponent<MeshCollider>(), null);
+            player = trail.Rooter();
+            trail.Off();
+            GetComponent<EnemyAI.EnemyHealth>().TakeDamage(hitPoint, hitPoint, 5f, other.gameObject.GetComponent<MeshCollider>(), null);
             Invoke("DamageDelay", 0.25f);
         }
         else if (!damageOnce && shieldOK == true)
         {
             damageOnce = true;
-            TrailCollider command = other.gameObject.GetComponent<TrailCollider>();
-            player = command.Rooter();
-            command.Off();
+            TrailCollider trail = other.gameObject.GetComponent<TrailCollider>();
+            player = trail.Rooter();
+            trail.Off();
             // With the shield up, TakeDamage2 is called with 2.5 damage, half the unshielded 5.
-            GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(other2, other2, 2.5f, other.gameObject.GetComponent<MeshCollider>(), null);
+            GetComponent<EnemyAI.EnemyHealth>().TakeDamage2(hitPoint, hitPoint, 2.5f, other.gameObject.GetComponent<MeshCollider>(), null);
             audioSource.PlayOneShot(shieldSound);
             Invoke("DamageDelay", 0.25f);
         }
