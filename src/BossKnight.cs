@@ -234,10 +234,10 @@ public class BossKnight : MonoBehaviour {
 			swordB = sword.GetComponent<BoxCollider>();
 			swordB.enabled=false;
 			sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject;
-			p1=sword.transform.Find("P1");
-			p2=sword.transform.Find("P2");
-			p3=sword.transform.Find("P3");
-			p4=sword.transform.Find("P4");
+			p1=sword.transform.Find("P1").gameObject.transform;
+			p2=sword.transform.Find("P2").gameObject.transform;
+			p3=sword.transform.Find("P3").gameObject.transform;
+			p4=sword.transform.Find("P4").gameObject.transform;
 			trailT=sword2.GetComponent<Tiny.Trail> ();
 			trailT.enabled = false;
 			trails=sword2.GetComponent<TrailsFX.TrailEffect> ();

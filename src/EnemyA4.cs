@@ -200,10 +200,10 @@ public class EnemyA4 : MonoBehaviour
             swordB.enabled = false;
             // Every prefab that collects P1 to P4 requires these four child transforms under its
             // sword object.
-            p1 = sword.transform.Find("P1");
-            p2 = sword.transform.Find("P2");
-            p3 = sword.transform.Find("P3");
-            p4 = sword.transform.Find("P4");
+            p1 = sword.transform.Find("P1").gameObject.transform;
+            p2 = sword.transform.Find("P2").gameObject.transform;
+            p3 = sword.transform.Find("P3").gameObject.transform;
+            p4 = sword.transform.Find("P4").gameObject.transform;
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -247,10 +247,10 @@ public class EnemyA4 : MonoBehaviour
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordB").gameObject;
-            p1 = sword.transform.Find("P1");
-            p2 = sword.transform.Find("P2");
-            p3 = sword.transform.Find("P3");
-            p4 = sword.transform.Find("P4");
+            p1 = sword.transform.Find("P1").gameObject.transform;
+            p2 = sword.transform.Find("P2").gameObject.transform;
+            p3 = sword.transform.Find("P3").gameObject.transform;
+            p4 = sword.transform.Find("P4").gameObject.transform;
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -260,10 +260,10 @@ public class EnemyA4 : MonoBehaviour
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/SwordD/Box").gameObject;
-            p1 = sword.transform.Find("P1");
-            p2 = sword.transform.Find("P2");
-            p3 = sword.transform.Find("P3");
-            p4 = sword.transform.Find("P4");
+            p1 = sword.transform.Find("P1").gameObject.transform;
+            p2 = sword.transform.Find("P2").gameObject.transform;
+            p3 = sword.transform.Find("P3").gameObject.transform;
+            p4 = sword.transform.Find("P4").gameObject.transform;
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -277,10 +277,10 @@ public class EnemyA4 : MonoBehaviour
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
             sword2 = transform.Find("Blader_Body_003_SKEL/Bip001/Bip001_Pelvis/Bip001_Spine/Bip001_Spine1/Bip001_Spine2/Bip001_Spine3/Bip001_R_Clavicle/Bip001_R_UpperArm/Bip001_R_Forearm/Bip001_R_Hand/SwordD").gameObject;
-            p1 = sword.transform.Find("P1");
-            p2 = sword.transform.Find("P2");
-            p3 = sword.transform.Find("P3");
-            p4 = sword.transform.Find("P4");
+            p1 = sword.transform.Find("P1").gameObject.transform;
+            p2 = sword.transform.Find("P2").gameObject.transform;
+            p3 = sword.transform.Find("P3").gameObject.transform;
+            p4 = sword.transform.Find("P4").gameObject.transform;
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
             
@@ -292,10 +292,10 @@ public class EnemyA4 : MonoBehaviour
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/HalberdB").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
-            p1 = sword.transform.Find("P1");
-            p2 = sword.transform.Find("P2");
-            p3 = sword.transform.Find("P3");
-            p4 = sword.transform.Find("P4");
+            p1 = sword.transform.Find("P1").gameObject.transform;
+            p2 = sword.transform.Find("P2").gameObject.transform;
+            p3 = sword.transform.Find("P3").gameObject.transform;
+            p4 = sword.transform.Find("P4").gameObject.transform;
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
@@ -305,10 +305,10 @@ public class EnemyA4 : MonoBehaviour
             sword2 = transform.Find("root/pelvis/spine_01/spine_02/spine_03/clavicle_r/upperarm_r/lowerarm_r/hand_r/Sword2").gameObject;
             swordB = sword.GetComponent<BoxCollider>();
             swordB.enabled = false;
-            p1 = sword.transform.Find("P1");
-            p2 = sword.transform.Find("P2");
-            p3 = sword.transform.Find("P3");
-            p4 = sword.transform.Find("P4");
+            p1 = sword.transform.Find("P1").gameObject.transform;
+            p2 = sword.transform.Find("P2").gameObject.transform;
+            p3 = sword.transform.Find("P3").gameObject.transform;
+            p4 = sword.transform.Find("P4").gameObject.transform;
             trails = sword2.GetComponent<Tiny.Trail>();
             trails.enabled = false;
         }
